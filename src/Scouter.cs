@@ -1,0 +1,182 @@
+using UnityEngine;
+using System.Collections;
+
+
+using InControl;
+
+/// <summary>
+/// Marker that follows a drag, touch or right stick from an anchor and is clamped to a 14-unit
+/// square centred on myRect, flashing one edge hint per side it hits.
+/// </summary>
+public class Scouter : MonoBehaviour {
+	
+	public bool isTester;
+	private shooterRoot shrt;
+
+	Vector2 anchor;
+	Vector2 Stick;
+	Vector3 anchorB;
+	
+	public Transform myRect;
+	
+	internal int scoutTouchFingerId = -1;
+	
+	/// <summary>
+	/// The one-frame wait lets theOne.oneThis.oneShooterRoot exist before it is read; non-tester
+	/// instances then register and hide until Activate is called.
+	/// </summary>
+	IEnumerator Start () {
+		
+		yield return null;
+		
+		if (!isTester) {
+			
+			shrt = theOne.oneThis.oneShooterRoot;
+			
+			shrt.myScouter=this;
+			
+			gameObject.SetActive(false);
+		}
+		
+	}
+	
+	void Update () {
+		// Tester instances pass this check with shrt still null, so the first shrt access below
+		// needs a shooterRoot to have been assigned.
+		if (!isTester && shrt==null) {
+			return;
+		}
+		
+		Debug.Log("Scounter");
+		
+		if (!shrt.isMobilePlatform) {
+			
+			float stickAxisX =InputManager.ActiveDevice.RightStickX;
+			float stickAxisY =InputManager.ActiveDevice.RightStickY;
+			
+			
+			
+			Debug.Log(stickAxisX+"."+stickAxisY);
+			
+			Vector2 v =InputManager.ActiveDevice.RightStick;
+			// Stick input is accumulated as a screen-pixel offset at 500 px per second, so holding
+			// the stick keeps the marker moving.
+			v*=Time.deltaTime* 500f;
+			
+			Stick+=v;
+		
+			// With no mouse button and a centred stick the marker hides; OnEnable then clears the
+			// accumulated stick offset.
+			if (Input.GetMouseButton(0) || stickAxisX!=0 || stickAxisY!=0) {
+			
+				Vector2 v2 = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+				// Dragging moves the marker opposite to the pointer: the offset is anchor minus
+				// pointer, plus the stick sum.
+				Vector2 v3 = anchor - v2 + Stick;
+				
+				// Screen pixels map to world units by 20 per screen width, e.g. a 960 px drag on a
+				// 1920 px screen moves 10 units on x or z.
+				Vector3 v3b = new Vector3(v3.x, 0,v3.y)*20f/Screen.width;
+				Vector3 alvo = anchorB + v3b;
+				
+				// Clamp to within 7 units of myRect on each axis; wigets 1 and 2 are the x edge
+				// hints, 0 and 3 the z edge hints, each faded from 1 to 0 over 1 s.
+				if (alvo.x<myRect.position.x-7) {
+					alvo.x= myRect.position.x-7;
+					shrt.SetTweenAlpha(shrt.jtjPanel.wigets[1].GetComponent<TweenAlpha>(),1f,0f,1f);
+				} else if (alvo.x > myRect.position.x+7) {
+					alvo.x = myRect.position.x+7;
+					shrt.SetTweenAlpha(shrt.jtjPanel.wigets[2].GetComponent<TweenAlpha>(),1f,0f,1f);
+				} 
+				if (alvo.z<myRect.position.z-7) {
+					alvo.z= myRect.position.z-7;
+					shrt.SetTweenAlpha(shrt.jtjPanel.wigets[0].GetComponent<TweenAlpha>(),1f,0f,1f);
+				} else if (alvo.z > myRect.position.z+7) {
+					alvo.z = myRect.position.z+7;
+					shrt.SetTweenAlpha(shrt.jtjPanel.wigets[3].GetComponent<TweenAlpha>(),1f,0f,1f);
+				} 
+				
+				transform.position = alvo;
+					
+
+				
+			}else {
+			
+				gameObject.SetActive(false);
+				
+			}
+		}
+		
+		
+		// mobile
+		if (scoutTouchFingerId != -1) {
+			// scoutTouchFingerId is passed to GetTouch as a touch index, so it must stay valid
+			// while the touch lasts.
+			Touch t = Input.GetTouch(scoutTouchFingerId);
+			
+			// Ending or cancelling the touch releases the finger and hides the marker.
+			if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) {
+				// disable
+				scoutTouchFingerId = -1;
+				gameObject.SetActive(false);
+			} else {
+			
+				Vector2 v3 = anchor - (Vector2) t.position;
+				
+				Vector3 v3b = new Vector3(v3.x, 0,v3.y)*20f/Screen.width;
+				Vector3 alvo = anchorB + v3b;
+				
+				if (alvo.x<myRect.position.x-7) {
+					alvo.x= myRect.position.x-7;
+					shrt.SetTweenAlpha(shrt.jtjPanel.wigets[1].GetComponent<TweenAlpha>(),1f,0f,1f);
+				} else if (alvo.x > myRect.position.x+7) {
+					alvo.x = myRect.position.x+7;
+					shrt.SetTweenAlpha(shrt.jtjPanel.wigets[2].GetComponent<TweenAlpha>(),1f,0f,1f);
+				} 
+				if (alvo.z<myRect.position.z-7) {
+					alvo.z= myRect.position.z-7;
+					shrt.SetTweenAlpha(shrt.jtjPanel.wigets[0].GetComponent<TweenAlpha>(),1f,0f,1f);
+				} else if (alvo.z > myRect.position.z+7) {
+					alvo.z = myRect.position.z+7;
+					shrt.SetTweenAlpha(shrt.jtjPanel.wigets[3].GetComponent<TweenAlpha>(),1f,0f,1f);
+				} 
+				
+				transform.position = alvo;
+			}
+			
+		}
+		
+		
+	}
+	
+	/// <summary>
+	/// Returns false without moving anything when already active, so a second touch or click cannot
+	/// re-anchor a running scout.
+	/// </summary>
+	public bool Activate(Vector2 screenPoint, Vector3 position) {
+		
+		if (gameObject.activeSelf) {
+			return false;
+		}
+		
+		
+		anchor = screenPoint;
+		anchorB = position;
+		// Placing the marker at the anchor before enabling keeps it from showing at its old
+		// position for a frame.
+		transform.position = position;
+		
+		gameObject.SetActive(true);
+		
+		return true;
+		
+		
+	}
+	
+		public void OnEnable() {
+		
+		Stick = Vector2.zero;
+		
+	}
+	
+}

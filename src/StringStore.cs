@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class StringStore : MonoBehaviour {
+	
+	public string[] strings;
+	public string fileName;
+}

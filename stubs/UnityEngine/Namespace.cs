@@ -1,0 +1,2 @@
+// Unity engine stand-in: the UnityEngine namespace.
+namespace UnityEngine { }

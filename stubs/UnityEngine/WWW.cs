@@ -1,0 +1,5 @@
+// Unity engine stand-in: WWW.
+namespace UnityEngine
+{
+	public class WWW { }
+}

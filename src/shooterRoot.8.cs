@@ -159,7 +159,7 @@ public partial class shooterRoot : MonoBehaviour
     /// Note that _onOff true clears the mode flag, and false with _delayA 0 sets it immediately.
     /// The coroutine then starts and compares its request against that pre-set flag.
     /// </summary>
-    internal void SetShootMode(byte _h0l1r2, bool _onOff, float _delayA, float _delayB)
+    internal void SetShootMode(byte _h0l1r2, bool _onOff, float _delayA = 0, float _delayB = 0)
     {
         switch (_h0l1r2)
         {

@@ -417,7 +417,7 @@ public partial class shooterRoot : MonoBehaviour
     #region GooglePlayService
     public void LicenseRequestResult(AN_LicenseRequestResult result)
     {
-        if (result == AN_LicenseRequestResult.Licensed)
+        if (result == AN_LicenseRequestResult.LICENSED)
         {
             this.Valid = true;
         }

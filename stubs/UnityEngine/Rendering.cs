@@ -1,21 +1,127 @@
-// Unity engine stand-in: renderers, materials, textures and lights (state only).
+// Unity engine stand-in: renderers, materials, textures, lights, particles, GL and RenderSettings (state only: nothing is drawn).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 namespace UnityEngine
 {
-	public class Renderer : Component { }
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		public Material[] materials = new Material[0];
+
+		public Material material
+		{
+			get { if (materials.Length == 0) materials = new[] { new Material() }; return materials[0]; }
+			set { if (materials.Length == 0) materials = new Material[1]; materials[0] = value; }
+		}
+	}
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
-	public class LineRenderer : Renderer { }
-	public class ParticleSystemRenderer : Renderer { }
-	public class Material : Object { }
-	public class Shader : Object { }
-	public class Texture : Object { }
-	public class Texture2D : Texture { }
-	public class RenderTexture : Texture { }
-	public enum TextureFormat { ARGB32, RGB24 }
-	public class Light : Behaviour { }
-	public class ParticleSystem : Component { }
-	public class GUITexture : Behaviour { }
-	public static class GL { }
-	public static class RenderSettings { }
+
+	public class LineRenderer : Renderer
+	{
+		public Vector3[] positions = new Vector3[0];
+		public Color startColor = Color.white, endColor = Color.white;
+
+		public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
+		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
+		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+	}
+
+	public class Material : Object
+	{
+		Dictionary<string, Color> colors = new Dictionary<string, Color>();
+
+		public void SetColor(string name, Color color) { colors[name] = color; }
+		public Color GetColor(string name) { Color c; return colors.TryGetValue(name, out c) ? c : Color.white; }
+	}
+
+	public class Texture : Object
+	{
+		public int width, height;
+	}
+
+	public enum TextureFormat { ARGB32 = 5, RGB24 = 3 }
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
+
+		// Nothing is drawn, so the screen read back is black and the texture stays as it is.
+		public void ReadPixels(Rect source, int destX, int destY) { }
+		public void Apply() { }
+
+		// A real PNG (8-bit RGB, unfiltered rows) of the texture's black pixels.
+		public byte[] EncodeToPNG()
+		{
+			MemoryStream raw = new MemoryStream();
+			using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Optimal, true))
+				for (int y = 0; y < height; y++)
+					z.Write(new byte[1 + 3 * width]);
+			MemoryStream png = new MemoryStream();
+			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+			Chunk(png, "IHDR", new byte[] { (byte)(width >> 24), (byte)(width >> 16), (byte)(width >> 8), (byte)width, (byte)(height >> 24), (byte)(height >> 16), (byte)(height >> 8), (byte)height, 8, 2, 0, 0, 0 });
+			Chunk(png, "IDAT", raw.ToArray());
+			Chunk(png, "IEND", new byte[0]);
+			return png.ToArray();
+		}
+
+		static void Chunk(MemoryStream png, string type, byte[] data)
+		{
+			byte[] body = new byte[4 + data.Length];
+			for (int i = 0; i < 4; i++) body[i] = (byte)type[i];
+			data.CopyTo(body, 4);
+			uint crc = 0xFFFFFFFF;
+			foreach (byte b in body)
+			{
+				crc ^= b;
+				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+			}
+			crc = ~crc;
+			int n = data.Length;
+			png.Write(new byte[] { (byte)(n >> 24), (byte)(n >> 16), (byte)(n >> 8), (byte)n });
+			png.Write(body);
+			png.Write(new byte[] { (byte)(crc >> 24), (byte)(crc >> 16), (byte)(crc >> 8), (byte)crc });
+		}
+	}
+
+	public class RenderTexture : Texture
+	{
+		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+	}
+
+	public class Light : Behaviour
+	{
+		public float intensity = 1f;
+		public Color color = Color.white;
+	}
+
+	public class ParticleSystem : Component
+	{
+		public bool isPlaying;
+
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+	}
+
+	public class GUITexture : Behaviour
+	{
+		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+		public Rect pixelInset;
+	}
+
+	public static class GL
+	{
+		public static bool invertCulling;
+
+		public static void SetRevertBackfacing(bool revertBackFaces) { invertCulling = revertBackFaces; }
+	}
+
+	public static class RenderSettings
+	{
+		public static Color fogColor = Color.gray;
+	}
+
 	public class ScriptableObject : Object { }
 }

@@ -1,5 +1,28 @@
-// Unity engine stand-in: WWW.
+// Unity engine stand-in: WWW (a real HTTP GET, or a file read for file://).
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
 namespace UnityEngine
 {
-	public class WWW { }
+	public class WWW : YieldInstruction
+	{
+		static HttpClient client = new HttpClient();
+		Task<byte[]> task;
+
+		public WWW(string url)
+		{
+			task = url.StartsWith("file://") ? Task.Run(() => File.ReadAllBytes(url.Substring(7))) : client.GetByteArrayAsync(url);
+		}
+
+		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
+
+		// A poll waits up to one frame of real time for the transfer, as a device's frame would.
+		public bool isDone { get { return ((IAsyncResult)task).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(Time.unscaledDeltaTime)); } }
+		public string error { get { return task.IsFaulted ? task.Exception.InnerException.Message : null; } }
+		public string text { get { return task.IsCompletedSuccessfully ? Encoding.UTF8.GetString(task.Result) : ""; } }
+		// A coroutine that yields this waits while it is not done.
+		internal override bool KeepWaiting() { return !isDone; }
+	}
 }

@@ -70,6 +70,7 @@ namespace UnityEngine
 		internal object wait;
 		internal float resumeAt;
 		internal int yieldFrame;
+		internal Coroutine waiter;
 
 		internal override bool KeepWaiting() { return !done; }
 
@@ -81,8 +82,16 @@ namespace UnityEngine
 			bool more;
 			try { more = routine.MoveNext(); }
 			catch (System.Exception e) { Debug.LogException(e); more = false; }
-			if (!more || done) { Stop(); return; }
+			if (!more || done)
+			{
+				bool ended = !done;
+				Stop();
+				// A routine waiting on this one goes on at once, as in Unity.
+				if (ended && waiter != null && !waiter.done && waiter.wait == this) waiter.Step();
+				return;
+			}
 			wait = routine.Current;
+			if (wait is Coroutine) ((Coroutine)wait).waiter = this;
 			yieldFrame = Time.frameCount;
 			if (wait is WaitForSeconds) resumeAt = Time.time + ((WaitForSeconds)wait).seconds;
 		}

@@ -84,6 +84,7 @@ namespace UnityEngine
 			Vector3 v = localPosition + localRotation * Vector3.Scale(localScale, p);
 			return parentT == null ? v : parentT.TransformPoint(v);
 		}
+		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 v = Quaternion.Inverse(localRotation) * ((parentT == null ? p : parentT.InverseTransformPoint(p)) - localPosition);

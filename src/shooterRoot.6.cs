@@ -422,9 +422,9 @@ public partial class shooterRoot : MonoBehaviour
                         Quaternion Q22 = Quaternion.LookRotation(-sideDirection);
 
                         float f1 = Quaternion.Angle(Q1, Q11);
-                        float f2 = Quaternion.Angle(Q1, Q22);
+                        float f3 = Quaternion.Angle(Q1, Q22);
 
-                        if (f1 < f2)
+                        if (f1 < f3)
                         {
                             moveDirection = sideDirection;
                         }

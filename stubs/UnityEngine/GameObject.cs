@@ -85,15 +85,16 @@ namespace UnityEngine
 		Component[] GetComponentsInChildren(Type type, bool includeInactive)
 		{
 			List<Component> r = new List<Component>();
-			Collect(t, type, includeInactive, r);
+			// A prefab counts as active when its own flag is set.
+			if (includeInactive || (asset ? activeFlag : activeInHierarchy)) Collect(t, type, includeInactive, r);
 			return r.ToArray();
 		}
 		static void Collect(Transform t, Type type, bool includeInactive, List<Component> r)
 		{
-			if (!includeInactive && !t.gameObject.activeInHierarchy) return;
 			foreach (Component c in t.gameObject.components)
 				if (type.IsInstanceOfType(c) && !c.destroyed) r.Add(c);
-			foreach (Transform child in t.children) Collect(child, type, includeInactive, r);
+			foreach (Transform child in t.children)
+				if (includeInactive || child.gameObject.activeFlag) Collect(child, type, includeInactive, r);
 		}
 
 		// Calls the named method, private ones too, on every MonoBehaviour of this object.

@@ -36,7 +36,8 @@ namespace UnityEngine
 		// PlayerPrefs' file.
 		public static string PrefsPath = Path.Combine(Path.GetTempPath(), "GamePlayerPrefs.json");
 
-		// Ends every object at once (no messages) and sets the clock, input, prefs, level and settings back.
+		// Ends every object at once (no messages) and sets the clock, input (gamepad too), prefs, level,
+		// settings and the Android plug-in's event subscribers back.
 		public static void Reset()
 		{
 			foreach (GameObject go in scene)
@@ -56,6 +57,10 @@ namespace UnityEngine
 			Resources.Reset();
 			QualitySettings.Reset();
 			Random.seed = 0;
+			GUI.SetHeld(null);
+			AudioListener.volume = 1f;
+			InControl.InputManager.Reset();
+			AndroidNativeHost.Reset();
 		}
 
 		public static void RunFrames(int n) { for (int i = 0; i < n && !QuitRequested; i++) Frame(); }

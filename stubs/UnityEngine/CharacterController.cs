@@ -1,4 +1,4 @@
-// Unity engine stand-in: CharacterController (a box-shaped capsule moved in steps and pushed out of the colliders it enters).
+// Unity engine stand-in: CharacterController (its capsule taken as a box, moved in steps and pushed out of the colliders it enters).
 using System.Collections.Generic;
 namespace UnityEngine
 {
@@ -6,10 +6,8 @@ namespace UnityEngine
 
 	public class ControllerColliderHit
 	{
-		public CharacterController controller;
 		public Collider collider;
 		public Vector3 point, normal, moveDirection;
-		public float moveLength;
 
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
@@ -45,7 +43,7 @@ namespace UnityEngine
 					Vector3 normal = push.normalized;
 					flags |= normal.y > 0.7f ? CollisionFlags.Below : normal.y < -0.7f ? CollisionFlags.Above : CollisionFlags.Sides;
 					if (!hits.Exists(h => h.collider == c))
-						hits.Add(new ControllerColliderHit { controller = this, collider = c, point = c.ClosestPoint(WorldBounds().center), normal = normal, moveDirection = motion.normalized, moveLength = motion.magnitude });
+						hits.Add(new ControllerColliderHit { collider = c, point = c.ClosestPoint(WorldBounds().center), normal = normal, moveDirection = motion.normalized });
 				}
 			}
 			isGrounded = (flags & CollisionFlags.Below) != 0;

@@ -43,10 +43,13 @@ namespace UnityEngine
 					ey = (float)Math.Atan2(f.x, f.z) * Mathf.Rad2Deg;
 					ez = (float)Math.Atan2(r.y, u.y) * Mathf.Rad2Deg;
 				}
-				return new Vector3(Mathf.Repeat(ex, 360f), Mathf.Repeat(ey, 360f), Mathf.Repeat(ez, 360f));
+				return new Vector3(Deg(ex), Deg(ey), Deg(ez));
 			}
 			set { this = Euler(value); }
 		}
+
+		// An angle in [0, 360).
+		static float Deg(float a) { a = Mathf.Repeat(a, 360f); return a >= 360f ? 0f : a; }
 
 		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)

@@ -16,7 +16,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 		internal GameObject(string name, bool withTransform)
 		{
@@ -60,12 +59,6 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			return null;
 		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-				if (c.GetType().Name == type && !c.destroyed) return c;
-			return null;
-		}
 
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 		public Component GetComponentInChildren(Type type)
@@ -100,7 +93,6 @@ namespace UnityEngine
 		// Calls the named method, private ones too, on every MonoBehaviour of this object.
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
@@ -116,8 +108,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public static GameObject Find(string name)
 		{
@@ -139,11 +129,6 @@ namespace UnityEngine
 			foreach (GameObject go in Host.Scene())
 				if (go.activeInHierarchy && go.tag == tag) r.Add(go);
 			return r.ToArray();
-		}
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
 		}
 
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }

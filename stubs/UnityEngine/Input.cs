@@ -5,11 +5,9 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		None = 0, Tab = 9, Return = 13, Escape = 27, Space = 32,
 		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		RightShift = 303, LeftShift, RightControl, LeftControl
+		LeftShift = 304
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -18,7 +16,6 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -31,7 +28,6 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return now.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return now.Contains(key) && !before.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return !now.Contains(key) && before.Contains(key); }
 		public static bool GetMouseButton(int button) { return mouseNow[button]; }
 		public static bool GetMouseButtonDown(int button) { return mouseNow[button] && !mouseBefore[button]; }
 		public static bool GetMouseButtonUp(int button) { return !mouseNow[button] && mouseBefore[button]; }

@@ -59,6 +59,10 @@ namespace UnityEngine
 			Random.seed = 0;
 			GUI.SetHeld(null);
 			AudioListener.volume = 1f;
+			Cloud.Analytics.UnityAnalytics.appId = null;
+			Cloud.Analytics.UnityAnalytics.events.Clear();
+			GL.invertCulling = false;
+			RenderSettings.fogColor = Color.gray;
 			InControl.InputManager.Reset();
 			AndroidNativeHost.Reset();
 		}

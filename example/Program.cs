@@ -8,7 +8,7 @@ using UnityEngine;
 static class Program
 {
 	const string Password = "example";
-	static shooterRoot player;
+	internal static shooterRoot player;
 	static Transform ui;
 	static UISprite cover;
 	static StringLabel hp, level, bullets, grenades;
@@ -20,16 +20,7 @@ static class Program
 
 	static void Main(string[] args)
 	{
-		Host.Reset();
-		Application.SetPlatform(RuntimePlatform.WindowsPlayer);
-		for (int i = 0; i + 1 < args.Length; i += 2)
-		{
-			if (args[i] == "--platform") Application.SetPlatform((RuntimePlatform)System.Enum.Parse(typeof(RuntimePlatform), args[i + 1]));
-			if (args[i] == "--screen") Screen.SetSize(int.Parse(args[i + 1].Split('x')[0]), int.Parse(args[i + 1].Split('x')[1]));
-		}
-		string url = SheetService.Sheets.Start(Path.Combine(Host.ProjectRoot, "data", "sheets"), Password);
-		Host.OnSceneLoad = LoadScene;
-		FirstScene(url);
+		Boot(args);
 		for (string line; !Host.QuitRequested && (line = System.Console.ReadLine()) != null; )
 		{
 			string[] w = line.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
@@ -40,7 +31,22 @@ static class Program
 		SheetService.Sheets.Stop();
 	}
 
-	static void Command(string[] w)
+	// The first scene as Unity would load it, on a fresh device; the tests boot through here too.
+	internal static void Boot(params string[] args)
+	{
+		Host.Reset();
+		Application.SetPlatform(RuntimePlatform.WindowsPlayer);
+		for (int i = 0; i + 1 < args.Length; i += 2)
+		{
+			if (args[i] == "--platform") Application.SetPlatform((RuntimePlatform)System.Enum.Parse(typeof(RuntimePlatform), args[i + 1]));
+			if (args[i] == "--screen") Screen.SetSize(int.Parse(args[i + 1].Split('x')[0]), int.Parse(args[i + 1].Split('x')[1]));
+		}
+		string url = SheetService.Sheets.Start(Path.Combine(Host.ProjectRoot, "data", "sheets"), Password);
+		Host.OnSceneLoad = LoadScene;
+		FirstScene(url);
+	}
+
+	internal static void Command(params string[] w)
 	{
 		switch (w[0])
 		{

@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+// The game as the start runs it: boot from the first scene, reach the title, start a stage.
+static class Play
+{
+	public static shooterRoot Title()
+	{
+		Program.Boot();
+		Host.RunSeconds(12);
+		return Program.player;
+	}
+
+	// Stage N of the stage list, started from the title's menus as a player would.
+	public static shooterRoot Stage(int n = 0)
+	{
+		Title();
+		Do("press ButtonSet_mission");
+		Host.RunSeconds(3);
+		Do("stage " + n);
+		Do("press ButtonSet_start");
+		Host.RunSeconds(6);
+		return Program.player;
+	}
+
+	// One command of the start (see README), e.g. "key Space down".
+	public static void Do(string line) { Program.Command(line.Split(' ')); }
+
+	// Runs the action with the console captured and returns what it printed.
+	public static string Log(Action action)
+	{
+		TextWriter old = Console.Out;
+		StringWriter w = new StringWriter();
+		Console.SetOut(w);
+		try { action(); } finally { Console.SetOut(old); }
+		return w.ToString();
+	}
+}

@@ -113,7 +113,7 @@ static class Program
 		System.Console.WriteLine("panels " + string.Join(" ", shown.Select(g => g.name)));
 		foreach (UILabel l in ui.gameObject.GetComponentsInChildren<UILabel>())
 			if (l.alpha > 0f && !string.IsNullOrEmpty(l.text)) System.Console.WriteLine("  " + l.name + ": " + l.text.Replace("\r", "").Replace("\n", " / "));
-		System.Console.WriteLine("hp " + hp.text + "  level " + level.text + "  bullets " + bullets.text + "  grenades " + grenades.text);
+		System.Console.WriteLine("hp " + hp.text + "  level " + level.text + "  bullets " + bullets.text + "  grenades " + grenades.text + "  at " + player.transform.position);
 	}
 
 	// The object at path under parent: the last name is a new object with the given components, the names before it are found or made.
@@ -173,6 +173,7 @@ static class Program
 		Go(one, "Dogma13L");
 		Go(one, "Dogma13R");
 		Add<Scouter>(one, "Scouter").myRect = p.transform;
+		Go(one, "CaptureAndSave", typeof(CaptureAndSave));
 
 		// Art that is not rebuilt is a blank placeholder.
 		GameObject blank = Prefab("Blank");
@@ -222,7 +223,7 @@ static class Program
 			Go(P, "Label_stageA", fading), Go(P, "Label_stageB", fading), Go(P, "Label_bossA", fading), Go(P, "Label_bossB", fading), Go(P, "StageMessage"),
 			Go(P, "Label_message", typeof(UILabel)), Go(P, "Label_levelUp", typeof(UILabel), typeof(TweenAlpha), typeof(TweenScale)) };
 		Go(P, "Label_talkShadow", typeof(UILabel));
-		Go(P, "BackgroundAuto");
+		Go(P, "BackgroundAuto", typeof(UISprite));
 		Go(P, "QuestLabel", typeof(StringLabel), typeof(TweenScale));
 
 		NGUIPanel play = Add<NGUIPanel>(game, "Panel__Play");

@@ -7,6 +7,7 @@ namespace UnityEngine
 
 		// Not Unity API: the host holds the repeat button with this text (null releases it).
 		public static void SetHeld(string buttonText) { held = buttonText; }
+		internal static void Reset() { held = lastLabel = null; }
 
 		public static bool RepeatButton(Rect position, string text) { return text == held; }
 

@@ -57,7 +57,7 @@ namespace UnityEngine
 			Resources.Reset();
 			QualitySettings.Reset();
 			Random.seed = 0;
-			GUI.SetHeld(null);
+			GUI.Reset();
 			AudioListener.volume = 1f;
 			Cloud.Analytics.UnityAnalytics.appId = null;
 			Cloud.Analytics.UnityAnalytics.events.Clear();

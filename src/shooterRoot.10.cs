@@ -276,7 +276,7 @@ public partial class shooterRoot : MonoBehaviour
             else if (atkTime < 0.2f)
             {
                 // Invulnerability is renewed each frame in this window for 0.1 s at a time.
-                BeImmortal(0.1f);
+                StartCoroutine(BeImmortal(0.1f));
                 if (VoiceOut)
                 {
                     myAudio_effect.PlayOneShot(audioClips[18]);

@@ -38,6 +38,8 @@ public partial class shooterRoot : MonoBehaviour
             }
         }
 
+        joyLposition = new Vector2(InControl.InputManager.ActiveDevice.LeftStickX, InControl.InputManager.ActiveDevice.LeftStickY);
+        joyRposition = InControl.InputManager.ActiveDevice.RightStick;
         InputByKeyboard();
 
         Vector2 cacheShootScreenPointL = Vector2.zero;

@@ -499,7 +499,7 @@ public partial class shooterRoot : MonoBehaviour {
 		moveSpeed = 0;
 		bool isHitted = false;
 
-		BeImmortal(0.2f);
+		StartCoroutine(BeImmortal(0.2f));
 
 		float tCounter = 0;
 		while(tCounter<duration){

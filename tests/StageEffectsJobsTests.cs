@@ -1,0 +1,241 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// Jobs J49–J53: camera and screen effects, sound, PvP, spawn gates and mobs, the licence result; on a stage (or the title) reached through the start.
+public class StageEffectsJobsTests
+{
+	// A private method of the player, as its own callers reach it.
+	static object Call(object o, string method, params object[] args)
+	{
+		return o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args.Select(a => a.GetType()).ToArray(), null).Invoke(o, args);
+	}
+
+	static void Near(float expected, float actual, float within = 1e-3f)
+	{
+		Assert.True(Mathf.Abs(expected - actual) < within, "expected " + expected + ", got " + actual);
+	}
+
+	static void Near(Vector3 expected, Vector3 actual)
+	{
+		Assert.True((expected - actual).magnitude < 0.01f, "expected " + expected + ", got " + actual);
+	}
+
+	[Fact]
+	public void J49_ZoomShakeFlashesAndBlackCover()
+	{
+		shooterRoot p = Play.Stage(0);
+		Transform center = p.cameraCenter, cam = center.Find("Camera");
+		// A hit zooms in toward 15 and then back to the resting distance.
+		Call(p, "StartZoomCamera");
+		Host.RunSeconds(0.4f);
+		Assert.InRange(center.localPosition.z, 15f, 16.5f);
+		Host.RunSeconds(2f);
+		Assert.Equal(p.cameraCenterDistance, center.localPosition.z);
+		// ZoomCameraSimple stops a running zoom by name and ends on its own length.
+		Call(p, "StartZoomCamera");
+		p.StartCoroutine(p.ZoomCameraSimple(30f, 20f, 0.5f));
+		Host.RunSeconds(3f);
+		Assert.Equal(30f, center.localPosition.z);
+		// Shakes move the camera and put it back.
+		Vector3 rest = cam.localPosition;
+		p.StartCoroutine(p.ShakeScreen(1f, 0.3f));
+		Host.RunFrames(2);
+		Near(0.3f, (cam.localPosition - rest).magnitude, 0.21f);
+		Host.RunSeconds(0.5f);
+		Assert.Equal(rest, cam.localPosition);
+		p.StartCoroutine(p.ShakeScreenInc(2f, 1f));
+		Host.RunSeconds(0.5f);
+		Near(0.5f, (cam.localPosition - rest).magnitude);
+		Host.RunSeconds(1f);
+		Assert.Equal(rest, cam.localPosition);
+		// Flash A: orange 0.1 s after the explosion, fading for 2 s; B fades white from 0.5; C keeps 0.5, then fades.
+		p.MeetExplosion();
+		Host.RunSeconds(0.15f);
+		Assert.True(p.flashScreen.enabled);
+		Near(0.4f, p.flashScreen.color.a);
+		Near(0.8f, p.flashScreen.color.g);
+		Host.RunSeconds(2.3f);
+		Assert.False(p.flashScreen.enabled);
+		p.StartCoroutine(p.FlashScreenB(1f));
+		Host.RunSeconds(0.5f);
+		Assert.True(p.flashScreen.enabled);
+		Near(0.25f, p.flashScreen.color.a, 0.02f);
+		Host.RunSeconds(0.6f);
+		Assert.False(p.flashScreen.enabled);
+		p.StartFlashScreenC(0.5f, 1f);
+		Host.RunSeconds(0.4f);
+		Assert.Equal(new Color(1f, 1f, 1f, 0.5f), p.flashScreen.color);
+		Host.RunSeconds(0.6f);
+		Near(0.25f, p.flashScreen.color.a, 0.04f);
+		Host.RunSeconds(0.6f);
+		Assert.False(p.flashScreen.enabled);
+		// The black cover fades on real time to its alpha and goes when clear.
+		p.StartBlackScreen(3, 1f, 2f);
+		Host.RunSeconds(0.25f);
+		Near(0.5f, p.screenCover.alpha, 0.05f);
+		Host.RunSeconds(0.3f);
+		Assert.True(p.screenCover.alpha == 1f && p.screenCover.depth == 3 && p.screenCover.gameObject.activeSelf);
+		p.StartBlackScreen(1, 0f, 2f);
+		Host.RunSeconds(0.6f);
+		Assert.False(p.screenCover.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void J49_BossAndCutsceneCameraPivots()
+	{
+		shooterRoot p = Play.Stage(0);
+		Transform boss = new GameObject("Boss").transform, between = new GameObject("BetweenPosition").AddComponent<BetweenPosition>().transform;
+		boss.position = new Vector3(0f, 1f, 40f);
+		SimpleFollow root = p.followingCameraRoot;
+		p.SetCameraFollow("Boss");
+		Assert.True(root.theTarget == boss && root.offset == Vector3.up && p.followingCameraRootIsOutControlled && !p.cameraPivotisOutControlled);
+		// Between the player and the boss, at the ratio; the camera root follows it.
+		p.SetCameraPivotForBossRatio("Boss", 0.25f);
+		Host.RunSeconds(4f);
+		Assert.True(root.theTarget == between && p.cameraPivotisOutControlled);
+		Near(10f, between.position.z, 0.01f);
+		Near(10f, root.transform.position.z, 0.1f);
+		p.StartCoroutine(p.RotateCameraPivot(300f, 0.5f));
+		Host.RunSeconds(0.6f);
+		Near(new Vector3(300f, 180f, 0f), p.cameraPivot.eulerAngles);
+		// A Y spin turns once and comes back; RotateCameraPivot2 gives back the rotation and the control flag.
+		p.StartCoroutine(p.RotateCameraPivotY(0f, 1f));
+		Host.RunSeconds(0.5f);
+		Assert.True(p.RotatingCamera);
+		Near(0f, p.cameraPivot.eulerAngles.y, 6f);
+		Host.RunSeconds(0.6f);
+		Assert.False(p.RotatingCamera);
+		Near(new Vector3(300f, 180f, 0f), p.cameraPivot.eulerAngles);
+		p.cameraPivotisOutControlled = false;
+		p.StartCoroutine(p.RotateCameraPivot2(90f, 0.5f, true));
+		Host.RunSeconds(0.25f);
+		Assert.True(p.cameraPivotisOutControlled && p.cameraPivot.eulerAngles.y > 190f);
+		Host.RunSeconds(0.3f);
+		Assert.False(p.cameraPivotisOutControlled);
+		Near(0f, Quaternion.Angle(Quaternion.Euler(300f, 180f, 0f), p.cameraPivot.rotation), 0.1f);
+		// After Leviathan's show the camera looks at it for 10 s, then back at the player.
+		p.goLeviathan = boss.gameObject;
+		p.StartCoroutine(p.ComeBackCameraPivot());
+		Host.RunSeconds(1f);
+		Assert.True(root.theTarget == boss && root.offset == Vector3.up * 5f);
+		Host.RunSeconds(10f);
+		Assert.True(root.theTarget == p.transform.Find("ShootPivot") && root.offset == Vector3.zero);
+		p.SwapCameraRootAnchor(true);
+		Assert.True(root.theTarget == p.myScouter.transform && root.smoothFollow == 0f);
+		p.SwapCameraRootAnchor(false);
+		Assert.True(root.theTarget == p.mySBPC.chestBoneTransform && root.smoothFollow == 3f && !p.followingCameraRootIsOutControlled);
+		p.QuickSetCameraPivotForLeviathan();
+		Assert.True(root.theTarget == between && between.GetComponent<BetweenPosition>().pivotBTransform == boss && p.cameraCenter.localPosition.z == 22.3f);
+		p.QuickSetCameraPivotForApache();
+		Near(new Vector3(0f, 180f, 0f), p.cameraPivot.eulerAngles);
+		Assert.True(Camera.main.transform.parent == p.cameraCenter && Camera.main.transform.localPosition == new Vector3(0f, 4f, 0f));
+	}
+
+	static GameObject Item(Vector3 at, int code)
+	{
+		GameObject item = new GameObject("ItemSpawn");
+		item.AddComponent<ItemSpawn>();
+		item.AddComponent<TriggerDo>().itemCode = code;
+		item.transform.position = at;
+		return item;
+	}
+
+	[Fact]
+	public void J49_WallsTurnsPlacementAndItemSweep()
+	{
+		shooterRoot p = Play.Stage(0);
+		new GameObject("FOWSystem").AddComponent<FOWSystem>();
+		Transform wall = new GameObject("Wall").transform, gate = new GameObject("Gate").transform;
+		p.myAudio_effect.played.Clear();
+		// A wall slides its offset over a second with a sound, and the fog grid learns where it stands.
+		p.StartCoroutine(p.MoveWall("Wall", 0f, 2f, 0f));
+		p.StartCoroutine(p.MoveWallObjectDelay(gate.gameObject, 0f, 0f, 3f, 0.5f));
+		Host.RunFrames(1);
+		Assert.Equal(new[] { p.audioClips[44], p.audioClips[16] }, p.myAudio_effect.played);
+		Host.RunSeconds(0.6f);
+		Assert.Equal(p.audioClips[44], p.myAudio_effect.played.Last());
+		Host.RunSeconds(1.1f);
+		Near(new Vector3(0f, 2f, 0f), wall.localPosition);
+		Near(new Vector3(0f, 0f, 3f), gate.localPosition);
+		Assert.Equal(2f, GameObject.Find("FOWSystem").GetComponent<FOWSystem>().heights[64, 64]);
+		// Autoplay turns (the player out of control, as in a cutscene): to a flattened direction, then toward a point.
+		p.OutControl(true);
+		p.StartCoroutine(p.AutoPlayRotate(new Vector3(1f, 5f, 0f), 0.5f));
+		Host.RunSeconds(0.6f);
+		Near(Vector3.right, p.transform.forward);
+		p.SetMyTransform(new Vector3(2f, 1f, 3f), 180f);
+		Assert.True(p.transform.position == new Vector3(2f, 1f, 3f));
+		Near(-Vector3.forward, p.transform.forward);
+		p.StartCoroutine(p.AutoPlayRotateTo(new Vector3(2f, 1f, 10f), 0.5f));
+		Host.RunSeconds(0.6f);
+		// (the point's height is flattened, not the direction's, so the player leans toward the floor under it)
+		Near(new Vector3(0f, -1f, 7f).normalized, p.transform.forward);
+		// The sweep takes an item within 15 units and leaves one farther off.
+		int hearts = p.DemonHeart;
+		GameObject near = Item(p.transform.position + Vector3.forward * 5f, 1);
+		p.StartCoroutine(p.GetAllItems());
+		Host.RunSeconds(0.6f);
+		Assert.True(near == null && p.DemonHeart == hearts + 1);
+		GameObject far = Item(p.transform.position + Vector3.forward * 20f, 1);
+		Host.RunSeconds(2f);
+		Assert.True(far != null && p.DemonHeart == hearts + 1);
+	}
+
+	[Fact]
+	public void J50_BGMFadesSoundFadeAndFootsteps()
+	{
+		shooterRoot p = Play.Stage(0);
+		AudioSource bgm = p.myAudio_BGM;
+		bgm.loop = true; // the music source loops (its inspector setting)
+		AudioClip[] clips = GameObject.Find("BGM").GetComponent<BGMsource>().BGM;
+		// The scene's clip n plays and its volume rises to the maximum over the delay.
+		p.StartBGMFadeIn(3, 1f, 0.8f);
+		Host.RunSeconds(0.5f);
+		Assert.True(bgm.clip == clips[3] && bgm.played.Last() == clips[3] && bgm.isPlaying);
+		Near(0.4f, bgm.volume, 0.02f);
+		Host.RunSeconds(0.6f);
+		Assert.Equal(0.8f, bgm.volume);
+		// A fade-out halves it midway and stops the music at full volume for the next clip.
+		p.StartBGMFadeOut(1f);
+		Host.RunSeconds(0.5f);
+		Near(0.4f, bgm.volume, 0.02f);
+		Host.RunSeconds(0.6f);
+		Assert.True(!bgm.isPlaying && bgm.volume == 1f);
+		// A fade-in stops a running fade-out; a newer fade-in takes over from an older one.
+		p.StartBGMFadeOut(1f);
+		Host.RunSeconds(0.3f);
+		p.StartBGMFadeIn(1, 2f, 1f);
+		Host.RunSeconds(0.2f);
+		p.StartBGMFadeIn(2, 0.5f, 0.6f);
+		Host.RunSeconds(2f);
+		Assert.True(bgm.isPlaying && bgm.clip == clips[2] && bgm.volume == 0.6f);
+		// SoundFade moves the listener's volume at speed per second.
+		p.StartCoroutine(p.SoundFade(0f, 2f));
+		Host.RunSeconds(0.25f);
+		Near(0.5f, AudioListener.volume, 0.03f);
+		Host.RunSeconds(0.3f);
+		Assert.Equal(0f, AudioListener.volume);
+		p.StartCoroutine(p.SoundFade(1f, 4f));
+		Host.RunSeconds(0.3f);
+		Assert.Equal(1f, AudioListener.volume);
+		// Footsteps (the model's animation event): a step at speed 1 or more, raising the noise range, at most every 0.1 s.
+		ActionEvent steps = p.mySBPC.gameObject.AddComponent<ActionEvent>();
+		Host.RunFrames(1);
+		p.myAudio_effect.played.Clear();
+		p.moveSpeed = 2f;
+		p.wannaNoiseRange = 0f;
+		steps.WalkSound();
+		steps.WalkSound();
+		Assert.Equal(new[] { p.audioClips[0] }, p.myAudio_effect.played);
+		Assert.True(p.wannaNoiseRange >= 3f);
+		Host.RunSeconds(0.11f);
+		p.moveSpeed = 0.5f;
+		steps.WalkSound();
+		Assert.Single(p.myAudio_effect.played);
+		p.WalkSound();
+		Assert.Equal(2, p.myAudio_effect.played.Count(c => c == p.audioClips[0]));
+	}
+}

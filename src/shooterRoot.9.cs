@@ -658,7 +658,7 @@ public partial class shooterRoot : MonoBehaviour {
 		}else{
 			buttonMIsPressed = false;
 			button.transform.parent.parent.Find("Sprite_arrow").GetComponent<SpotSprite>().isBreaked = true;
-			StartCoroutine(ButtonMOff(button.transform.parent.Find("ButtonSet_MenuOn").gameObject));
+			StartCoroutine(ButtonMOff(button.transform.parent.parent.Find("ButtonSet_MenuOn").gameObject));
 		}
 	}
 	

@@ -170,6 +170,8 @@ static class Program
 		Go(one, "CameraRoot/CameraPivot/TiltX", typeof(CameraTilt));
 		GameObject cam = Go(one, "CameraRoot/CameraPivot/TiltX/TiltY/CameraCenter/Camera", typeof(Camera));
 		cam.tag = "MainCamera";
+		// The camera centre sits out along the pivot's forward and faces back at the player.
+		cam.transform.parent.localEulerAngles = new Vector3(0f, 180f, 0f);
 		Go(one, "Dogma13L");
 		Go(one, "Dogma13R");
 		Add<Scouter>(one, "Scouter").myRect = p.transform;

@@ -36,6 +36,19 @@ public class StageJobsTests
 		return mob;
 	}
 
+	// A point of the world on the screen, as the start's click and touch commands take it.
+	static string Screen(Vector3 world)
+	{
+		Vector3 s = Camera.main.WorldToScreenPoint(world);
+		return s.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + s.y.ToString(System.Globalization.CultureInfo.InvariantCulture);
+	}
+	static Vector3 Ahead(shooterRoot p, float distance)
+	{
+		Vector3 f = Camera.main.transform.forward;
+		f.y = 0f;
+		return p.transform.position + f.normalized * distance;
+	}
+
 	// The model's animation events (ActionEvent), as the character's animations send them.
 	static ActionEvent Events(shooterRoot p)
 	{
@@ -98,5 +111,45 @@ public class StageJobsTests
 
 		Key("Q");
 		Assert.Equal("DashAttackShort", p.playingActionName);
+	}
+
+	[Fact]
+	public void J33_ClickLatchReturnAndDrop()
+	{
+		shooterRoot p = Play.Stage();
+		Mob mob = MakeMob(p, Ahead(p, 2.5f));
+		ShootableObject so = mob.GetComponent<ShootableObject>();
+		Play.Do("click " + Screen(mob.transform.position));
+		AimPoint hand = p.apL.lockedTarget == so ? p.apL : p.apR, other = hand == p.apL ? p.apR : p.apL;
+		Assert.Same(so, hand.lockedTarget);
+		Play.Do("seconds 0.2");
+		Assert.True(p.isShootMode && B(p, "isShootModeHead") && B(p, "isShootModeLeft") && B(p, "isShootModeRight"));
+		Assert.Equal(125f, p.ShootRing.GetComponent<simpleRotate>().rotateSpeedZ);
+		Assert.True(p.ShootRing.enabled && !p.AimRing.enabled);
+
+		Input.SetMousePosition(Camera.main.WorldToScreenPoint(Ahead(p, 2.5f) + Vector3.right * 3f));
+		Input.SetMouseButton(0, true);
+		Host.RunFrames(2);
+		Assert.True(other.isLatching && !hand.isLatching && other.lockedTarget == null);
+		Input.SetMouseButton(0, false);
+		Host.RunFrames(1);
+
+		Key("X");
+		Assert.True(p.apL.lockedTarget == null && p.apR.lockedTarget == null && !p.isShootMode);
+		Key("Return");
+		Assert.Same(so, p.apL.lockedTarget ?? p.apR.lockedTarget);
+
+		// The right stick aims: the locks are dropped and the aim ring shows.
+		Play.Do("stick R 0.5 0.5");
+		Play.Do("seconds 0.5");
+		Assert.True(p.apL.isPading && p.apL.lockedTarget == null && p.apR.lockedTarget == null);
+		Assert.True(p.AimRing.enabled && !p.ShootRing.enabled);
+		Play.Do("stick R 0 0");
+
+		// No target in sight: the miss sound and both hands latch ahead for a frame.
+		mob.transform.position = Ahead(p, -6f);
+		Key("Return");
+		Assert.Same(p.audioClips[12], p.myAudio_effect.played[p.myAudio_effect.played.Count - 1]);
+		Assert.True(p.apL.isLatching && p.apR.isLatching && p.apL.lockedTarget == null);
 	}
 }

@@ -158,6 +158,8 @@ static class Program
 
 		GameObject p = Go(one, "shooterRoot", typeof(CharacterController), typeof(LineRenderer), typeof(Achievements), typeof(shooterRoot));
 		player = p.GetComponent<shooterRoot>();
+		// The player's transform stands at its feet.
+		p.GetComponent<CharacterController>().center = Vector3.up;
 		Go(one, "AimPivot", typeof(SimpleFollow));
 		foreach (string hand in new[] { "H", "L", "R" })
 			Add<RealAimPointPivot>(one, "AimPivot/Pivot(" + hand + ")").myAP = Add<AimPoint>(p.transform, "ShootPivot/AimPoint(" + hand + ")");

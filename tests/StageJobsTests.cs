@@ -18,7 +18,7 @@ public class StageJobsTests
 		return v is ObscuredFloat ? (ObscuredFloat)v : v is ObscuredInt ? (ObscuredInt)v : Convert.ToSingle(v);
 	}
 	static bool B(shooterRoot p, string f) { return (bool)Get(p, f); }
-	static void Key(string key) { Play.Do("key " + key + " down"); Host.RunFrames(1); Play.Do("key " + key + " up"); }
+	static void Key(string key) { Play.Do("key " + key + " down"); Host.RunFrames(1); Play.Do("key " + key + " up"); Host.RunFrames(1); }
 
 	// A mob of the stage: the Mob, its ShootableObject body with a kinematic rigidbody and a collider, facing the player.
 	static Mob MakeMob(shooterRoot p, Vector3 at, Mob.MobType type = Mob.MobType.soldier)
@@ -31,7 +31,7 @@ public class StageJobsTests
 		mob.myMobType = type;
 		mob.hitPointMax = mob.hitPoint = 5000f;
 		go.AddComponent<Rigidbody>().isKinematic = true;
-		go.AddComponent<CapsuleCollider>();
+		go.AddComponent<CapsuleCollider>().center = Vector3.up;
 		go.AddComponent<ShootableObject>().myShotMaster = go.transform;
 		return mob;
 	}
@@ -119,7 +119,7 @@ public class StageJobsTests
 		shooterRoot p = Play.Stage();
 		Mob mob = MakeMob(p, Ahead(p, 2.5f));
 		ShootableObject so = mob.GetComponent<ShootableObject>();
-		Play.Do("click " + Screen(mob.transform.position));
+		Play.Do("click " + Screen(mob.transform.position + Vector3.up));
 		AimPoint hand = p.apL.lockedTarget == so ? p.apL : p.apR, other = hand == p.apL ? p.apR : p.apL;
 		Assert.Same(so, hand.lockedTarget);
 		Play.Do("seconds 0.2");
@@ -148,8 +148,55 @@ public class StageJobsTests
 
 		// No target in sight: the miss sound and both hands latch ahead for a frame.
 		mob.transform.position = Ahead(p, -6f);
-		Key("Return");
+		Play.Do("key Return down");
+		Host.RunFrames(1);
 		Assert.Same(p.audioClips[12], p.myAudio_effect.played[p.myAudio_effect.played.Count - 1]);
 		Assert.True(p.apL.isLatching && p.apR.isLatching && p.apL.lockedTarget == null);
+	}
+
+	[Fact]
+	public void J34_GrenadeAimThrowCancelAndClaymore()
+	{
+		shooterRoot p = Play.Stage();
+		int count = p.grenadesCount;
+		Vector3 aim = Ahead(p, 2.5f) + Vector3.right * 2f;
+		Input.SetMousePosition(Camera.main.WorldToScreenPoint(aim));
+		Key("V");
+		Assert.True(B(p, "isFragMode") && p.fragRing.activeSelf);
+		Play.Do("click " + Screen(aim));
+		Assert.True((p.fragRing.transform.position - aim).magnitude < 0.01f);
+		Host.RunFrames(1);
+		Assert.True(p.playingActionName == "FragReal" && !B(p, "isFragMode") && N(p, "fragCool") < 1f);
+		Assert.Equal(count - 1, (int)p.grenadesCount);
+		Assert.Equal((count - 1).ToString(), p.grenadesCountStringLabel.text);
+		Grenade g = null;
+		for (int i = 0; i < 64 && g == null; i++) { Host.RunFrames(1); g = UnityEngine.Object.FindObjectOfType<Grenade>(); }
+		Vector3 v = p.CalculateVelocity(g.transform.position, g.wannaBangPosition, N(p, "fragReachTime"));
+		Assert.True((g.rigidbody.velocity - v).magnitude < 1e-3f && (g.wannaBangPosition - aim).magnitude < 0.01f);
+		// The arc meets the aim point, where the grenade goes off well before its 3 s fuse.
+		Play.Do("seconds " + (N(p, "fragReachTime") + 0.1f).ToString(System.Globalization.CultureInfo.InvariantCulture));
+		Assert.True(g == null && Time.time < g.timeToBang);
+		Play.Do("seconds 0.5");
+		Assert.Equal(1f, N(p, "fragCool"));
+
+		// The top-right touch zone aims; released there it cancels. Without grenades V does nothing.
+		Play.Do("touch 1270 710");
+		Assert.True(!B(p, "isFragMode") && p.grenadesCount == count - 1 && p.playingActionName == "");
+		p.grenadesCount = 0;
+		Key("V");
+		Assert.False(B(p, "isFragMode"));
+
+		// The test character places a claymore where it aims, within 2 of itself.
+		p.grenadesCount = 2;
+		p.mySBPC.gameObject.AddComponent<SBPC_test>();
+		aim = p.transform.position + Vector3.right * 1.5f;
+		Input.SetMousePosition(Camera.main.WorldToScreenPoint(aim));
+		Key("V");
+		Assert.True(p.transform.Find("ring_greenRange").gameObject.activeSelf);
+		Play.Do("click " + Screen(aim));
+		Host.RunFrames(1);
+		Assert.Equal("PlaceClaymore", p.playingActionName);
+		Play.Do("seconds 1.5");
+		Assert.True(p.grenadesCount == 1 && p.playingActionName == "");
 	}
 }

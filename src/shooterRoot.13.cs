@@ -794,7 +794,7 @@ public partial class shooterRoot : MonoBehaviour
 	public void ResetAllStageMessege()
 	{
 		StopCoroutine("StageStartComment");
-		StopCoroutine("PopUpMessage");
+		if (popUp != null) StopCoroutine(popUp);
 		// Widget 4 is not touched here, and ResetAllPopUp leaves widgets 2, 3 and 9 as they are.
 		panel__Public.wigets[1].SetActive (false);
 		panel__Public.wigets[2].SetActive (false);
@@ -811,7 +811,7 @@ public partial class shooterRoot : MonoBehaviour
 
 	public void ResetAllPopUp()
 	{
-		StopCoroutine("PopUpMessage");
+		if (popUp != null) StopCoroutine(popUp);
 		panel__Public.wigets[5].SetActive (false);
 		panel__Public.wigets[6].SetActive (false);
 		panel__Public.wigets[7].SetActive (false);
@@ -849,7 +849,7 @@ public partial class shooterRoot : MonoBehaviour
 			break;
 		}
 
-		StartCoroutine(PopUpMessage(message, waitSeconds));
+		popUp = StartCoroutine(PopUpMessage(message, waitSeconds));
 	}
 
 

@@ -594,6 +594,7 @@ public partial class shooterRoot : MonoBehaviour {
 	string getItemComment;
 	int getItemSoundNumber;
 	UILabel popupMessage;
+	Coroutine popUp;
 	internal NGUIPanel panel__Public;
 	internal NGUIPanel panel__Play;
 	internal NGUIPanel panel_TitleMenuA;

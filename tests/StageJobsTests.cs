@@ -18,6 +18,7 @@ public class StageJobsTests
 		return v is ObscuredFloat ? (ObscuredFloat)v : v is ObscuredInt ? (ObscuredInt)v : Convert.ToSingle(v);
 	}
 	static bool B(shooterRoot p, string f) { return (bool)Get(p, f); }
+	static void Frames(Func<bool> until) { for (int i = 0; i < 128 && !until(); i++) Host.RunFrames(1); }
 	static void Key(string key) { Play.Do("key " + key + " down"); Host.RunFrames(1); Play.Do("key " + key + " up"); Host.RunFrames(1); }
 
 	// A mob of the stage: the Mob, its ShootableObject body with a kinematic rigidbody and a collider, facing the player.
@@ -198,5 +199,44 @@ public class StageJobsTests
 		Assert.Equal("PlaceClaymore", p.playingActionName);
 		Play.Do("seconds 1.5");
 		Assert.True(p.grenadesCount == 1 && p.playingActionName == "");
+	}
+
+	[Fact]
+	public void J35_MeleeStepsFrontBehindAndUnmeleeable()
+	{
+		shooterRoot p = Play.Stage();
+		ActionEvent events = Events(p);
+		Play.Do("stick L 0 1");
+		Play.Do("seconds 1");
+		Play.Do("stick L 0 0");
+		Mob mob = MakeMob(p, p.transform.position + Vector3.forward * 3f);
+		float d = N(p, "meleeDamage"), hp = mob.hitPoint;
+		// Front hits: melee damage plus a tenth of the mob's hit points, the third step twice the melee damage.
+		float[] hits = { d + 500f, d + 500f, 2f * d + 500f, 5000f + d };
+		// A fresh combo starts within 1.2, the next steps within 1.6; from behind after a combo, within 0.8.
+		float[] range = { 1.1f, 1.4f, 1.4f, 0.7f };
+		for (int step = 1; step <= 4; step++)
+		{
+			// The mob stands in reach; the fourth time it has turned its back.
+			mob.transform.position = p.transform.position + Vector3.forward * range[step - 1];
+			mob.transform.rotation = Quaternion.LookRotation(step < 4 ? -Vector3.forward : Vector3.forward);
+			Play.Do("stick L 0 1");
+			Host.RunFrames(1);
+			Play.Do("stick L 0 0");
+			Assert.Equal("MeleeB", p.playingActionName);
+			Assert.Equal(step < 4 ? step : 1, (sbyte)Get(p, "meleeBState"));
+			Assert.True(B(p, "isImmortal"));
+			events.MeleeA();
+			Host.RunFrames(1);
+			hp -= hits[step - 1];
+			Assert.Equal(hp, mob.hitPoint, 2);
+			Frames(() => p.playingActionName == "");
+		}
+		Assert.True(mob == null);
+
+		Mob turret = MakeMob(p, p.transform.position + Vector3.forward * 1.4f, Mob.MobType.turret);
+		Play.Do("stick L 0 1");
+		Play.Do("seconds 0.5");
+		Assert.True(p.playingActionName == "" && turret.hitPoint == 5000f);
 	}
 }

@@ -238,4 +238,209 @@ public class StageEffectsJobsTests
 		p.WalkSound();
 		Assert.Equal(2, p.myAudio_effect.played.Count(c => c == p.audioClips[0]));
 	}
+
+	// What the PvP scene holds: the scoreboard, two bots (the friend and PvPBotA, with their guns) and the random floor.
+	static Gun PvPScene()
+	{
+		PvPScore score = new GameObject("PvPScore").AddComponent<PvPScore>();
+		score.labels = Enumerable.Range(0, 4).Select(i => new GameObject("Label" + i).AddComponent<UILabel>()).ToArray();
+		Transform bots = new GameObject("PvPBots").transform;
+		Gun gun = null;
+		foreach (string name in new[] { "PvPBotFriend", "PvPBotA" })
+		{
+			PvPBot bot = new GameObject(name).AddComponent<PvPBot>();
+			bot.transform.parent = bots;
+			bot.isFriend = name == "PvPBotFriend";
+			bot.myNickName = "Nick" + name.Substring(6);
+			gun = bot.gameObject.AddComponent<Gun>();
+			gun.myPvPBot = bot;
+		}
+		bots.gameObject.AddComponent<PvPBotsManager>();
+		new GameObject("RandomStage").AddComponent<RandomStage>();
+		Host.RunFrames(1);
+		return gun;
+	}
+
+	static string Message() { return GameObject.Find("Label_message").GetComponent<UILabel>().text; }
+
+	[Fact]
+	public void J51_PvPDeathsTakeLivesCountKillsRespawnAndTheLastEndsTheMatch()
+	{
+		shooterRoot p = Play.Title();
+		p.PvPStart(new[] { "A", "B" }, new[] { 3, 4 });
+		Host.RunSeconds(6f);
+		Assert.True(Application.loadedLevelName == "PvP" && p.pvpNames[1] == "B" && p.pvpLevels[1] == 4);
+		Gun gunA = PvPScene();
+		p.isImmortal = false;
+		for (int death = 1; death <= 2; death++)
+		{
+			// The bot's gun marks itself as the killer as its shot lands.
+			p.killMeGun = gunA;
+			Assert.True(p.StartHit(gunA.transform.position, 0, 0f, 1e6f));
+			Host.RunFrames(1);
+			Assert.True(p.isDead && PvPScore.oneThis.scores[0] == 3 - death && PvPScore.oneThis.kills[2] == death);
+			Assert.True(PvPScore.oneThis.labels[0].text == (3 - death) + " / 0" && PvPScore.oneThis.labels[2].text == "0 / " + death);
+			Assert.StartsWith("[FF0000]NickA[-] killed [00FF00]", Message());
+			Assert.EndsWith(death == 1 ? "\n" : "\n[FF0000]NickA[-]: double kill", Message().Replace("\r", ""));
+			Host.RunSeconds(3.1f);
+			Assert.False(p.isDead);
+			Assert.True(p.hitPoint > 0f && Vector3.Distance(p.transform.position, gunA.transform.position) > 10f);
+			Host.RunSeconds(3.5f);
+		}
+		// The last life: the lose message, then back to the title.
+		p.killMeGun = gunA;
+		p.StartHit(gunA.transform.position, 0, 0f, 1e6f);
+		Host.RunSeconds(2.5f);
+		Assert.Equal("You lose.", Message());
+		Host.RunSeconds(8f);
+		Assert.Equal("TitleSceneNemo_01", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void J51_PvPMenuAndAWin()
+	{
+		shooterRoot p = Play.Title();
+		// The title's pop-up holder (in the title scene); the PvP menu goes under it and the title menu fades out.
+		new GameObject("Pop_Offset");
+		p.StartPvpMenu();
+		Host.RunFrames(1);
+		Assert.True(GameObject.Find("Pop_Offset/prf_PvPMenu(Clone)") != null && !p.panel_TitleMenuA.isInputable);
+		p.PvPStart(new[] { "A" }, new[] { 1 });
+		Host.RunSeconds(6f);
+		p.StartPvPEnd(true);
+		Host.RunSeconds(2.5f);
+		Assert.True(!p.isOnStage && Message() == "You win!");
+		Assert.Equal(GameObject.Find("BGM").GetComponent<BGMsource>().BGM[1], p.myAudio_BGM.clip);
+		Host.RunSeconds(8f);
+		Assert.Equal("TitleSceneNemo_01", Application.loadedLevelName);
+	}
+
+	// The stage's "Mobs" with its gate manager and gates; the item prefabs the gates drop, by code.
+	static MobSpawnGate[] Gates(params theOne.GOCode[] codes)
+	{
+		Transform mobs = new GameObject("Mobs").transform;
+		MobSpawnGate[] gates = codes.Select(code => new GameObject("Gate").AddComponent<MobSpawnGate>()).ToArray();
+		for (int i = 0; i < gates.Length; i++)
+		{
+			gates[i].itemCode = codes[i];
+			gates[i].transform.parent = mobs;
+			gates[i].transform.position = new Vector3(i * 3f, 0f, 5f);
+		}
+		mobs.gameObject.AddComponent<MobSpawnGateManager>();
+		foreach (theOne.GOCode code in new[] { theOne.GOCode.randomKeyA, theOne.GOCode.itemCaseC, theOne.GOCode.itemCaseD })
+		{
+			theOne.oneThis.gos[(int)code] = new GameObject(code.ToString());
+			theOne.oneThis.gos[(int)code].SetActive(false);
+		}
+		return gates;
+	}
+
+	[Fact]
+	public void J52_ClosingGatesShrinksThemGivesExperienceAndItemsAndQueuesSpawns()
+	{
+		shooterRoot p = Play.Stage(0);
+		MobSpawnGate[] gates = Gates(theOne.GOCode.itemCaseC, theOne.GOCode.randomKeyA, theOne.GOCode.none, theOne.GOCode.none, theOne.GOCode.none);
+		GameObject keySign = new GameObject("effect_keySign(Clone)");
+		keySign.transform.parent = p.transform;
+		p.StartCoroutine(p.RepeatCheckGatesSpawn(0f));
+		int exp = p.experiencePoint;
+		p.StartCloseSpawnGate(gates[0]);
+		p.StartCloseSpawnGate(gates[1]);
+		Host.RunSeconds(3.5f);
+		Assert.True(p.playingActionName == "CloseSpawnGate" && p.closingSpawnGate == gates[0] && p.MobSpawnQueue == 0);
+		Assert.InRange(gates[0].transform.localScale.x, 0.7f, 0.8f);
+		Host.RunSeconds(2.5f);
+		// The gate is gone, the manager holds the rest, experience 100 + 10 a stage level, and its item drops above the player.
+		Assert.True(gates[0] == null && MobSpawnGateManager.oneThis.myMobSpawnGates.Length == 4);
+		Assert.Equal(exp + 100 + 10 * p.NowStageLevel, (int)p.experiencePoint);
+		GameObject item = GameObject.Find("itemCaseC(Clone)");
+		Near(p.transform.position + Vector3.up * 2f, item.transform.position);
+		Assert.NotNull(GameObject.Find("HolyFireStrike"));
+		Host.RunSeconds(1.2f);
+		Assert.True(p.playingActionName == "" && p.MobSpawnQueue == 1);
+		// A key gate also hides the key sign; the JH close is a plain coroutine that drops nothing.
+		p.StartCloseSpawnGate(gates[1]);
+		Host.RunSeconds(7f);
+		Assert.True(gates[1] == null && !keySign.activeSelf && GameObject.Find("randomKeyA(Clone)") != null);
+		p.StartCloseSpawnGateJH(gates[2]);
+		Host.RunSeconds(1.5f);
+		Assert.True(p.playingActionName == "" && gates[2].transform.localScale.x < 1f);
+		Host.RunSeconds(4.5f);
+		Assert.True(gates[2] == null && p.closingSpawnGate == null && p.experiencePoint == exp + 3 * (100 + 10 * p.NowStageLevel));
+		Assert.Equal(2, p.MobSpawnQueue);
+	}
+
+	// The fog's colour within 0.01 (its last fade step stops short of the goal).
+	static bool Fog(Color c)
+	{
+		Color f = RenderSettings.fogColor;
+		return Mathf.Abs(f.r - c.r) + Mathf.Abs(f.g - c.g) + Mathf.Abs(f.b - c.b) < 0.01f;
+	}
+
+	[Fact]
+	public void J52_AbyssGatesFogAndScoreMobSpawnsAndBossLoot()
+	{
+		shooterRoot p = Play.Stage(0);
+		p.GameMode = shooterRoot.ENUMgameMode.Abyss;
+		MobSpawnGate[] gates = Gates(theOne.GOCode.none, theOne.GOCode.none, theOne.GOCode.none, theOne.GOCode.none);
+		Color fog = RenderSettings.fogColor, red = new Color(0.3607f, 0.2314f, 0.2118f);
+		int score = p.AbyssScore;
+		// In Abyss the fog reddens as gates close (from the original at 8 gates), and a close scores 5.
+		p.StartCoroutine(p.RepeatCheckGatesSpawnAbyss(0f));
+		Host.RunSeconds(1.2f);
+		Assert.True(p.MobSpawnQueue == 1 && Fog(Color.Lerp(red, fog, 0.5f)));
+		p.StartCloseSpawnGate(gates[0]);
+		Host.RunSeconds(8f);
+		Assert.True(p.AbyssScore == score + 5 && Fog(Color.Lerp(red, fog, 3f / 8f)));
+		UnityEngine.Object.Destroy(gates[1].gameObject);
+		Host.RunSeconds(1.2f);
+		Assert.Equal(2, p.MobSpawnQueue);
+		// A random mob 16 to 20 away in group 1, until the group is full.
+		GameObject manager = new GameObject("MobsManager");
+		manager.SetActive(false);
+		manager.AddComponent<MobsManager>().groupSizes = new[] { 0, 2 };
+		manager.SetActive(true);
+		new GameObject("RandomStage").AddComponent<RandomStage>().size = new Vector3(100f, 0f, 100f);
+		GameObject zombie = new GameObject("Zombie");
+		zombie.AddComponent<Mob>();
+		zombie.SetActive(false);
+		for (int i = 0; i < 2; i++)
+		{
+			Mob mob = (Mob)Call(p, "RandomSpawnMob", zombie);
+			Vector3 away = mob.transform.position - p.transform.position;
+			Assert.True(mob.gameObject.activeSelf && mob.indexNumber == i && mob.isInitiallyHostile && away.y == 0f);
+			Assert.InRange(away.magnitude, 16f, 20f);
+		}
+		Assert.Null(Call(p, "RandomSpawnMob", zombie));
+		// Boss loot: item case D or C at the spot.
+		for (int i = 0; i < 8; i++) p.SpawnItemCaseFromBoss(new Vector3(1f, 2f, 3f));
+		foreach (string loot in new[] { "itemCaseC(Clone)", "itemCaseD(Clone)" })
+			Assert.True(GameObject.Find(loot).transform.position == new Vector3(1f, 2f, 3f));
+	}
+
+	[Fact]
+	public void J53_LicensedSetsValidAnyOtherResultShowsLicenseFailedAndQuits()
+	{
+		shooterRoot p = Play.Title();
+		// QuitTimer marks the check done only when valid; a licensed result makes it valid.
+		p.Valid = false;
+		p.LicenseCheck = false;
+		p.StartCoroutine("QuitTimer");
+		Assert.False(p.LicenseCheck);
+		p.LicenseRequestResult(AN_LicenseRequestResult.LICENSED);
+		Assert.True(p.Valid && p.LicenseCheck);
+		p.LicenseCheck = false;
+		p.StartCoroutine("QuitTimer");
+		Assert.True(p.LicenseCheck);
+		// Any other result leaves it invalid, shows the dialog from MainText 66 and 57, and quits as it closes.
+		p.Valid = false;
+		string log = Play.Log(() =>
+		{
+			p.LicenseRequestResult(AN_LicenseRequestResult.NOT_LICENSED);
+			Assert.False(Host.QuitRequested);
+			Host.RunFrames(1);
+		});
+		Assert.Contains("AndroidMessage: License Failed | License check failed. The game will close. [OK]", log);
+		Assert.True(Host.QuitRequested && !p.Valid && p.LicenseCheck);
+	}
 }

@@ -271,7 +271,6 @@ public class StageEffectsJobsTests
 		Host.RunSeconds(6f);
 		Assert.True(Application.loadedLevelName == "PvP" && p.pvpNames[1] == "B" && p.pvpLevels[1] == 4);
 		Gun gunA = PvPScene();
-		p.isImmortal = false;
 		for (int death = 1; death <= 2; death++)
 		{
 			// The bot's gun marks itself as the killer as its shot lands.

@@ -239,4 +239,47 @@ public class StageJobsTests
 		Play.Do("seconds 0.5");
 		Assert.True(p.playingActionName == "" && turret.hitPoint == 5000f);
 	}
+
+	[Fact]
+	public void J36_SneakScouterHideInABarrelAndPick()
+	{
+		shooterRoot p = Play.Stage();
+		UISprite icon = (UISprite)Get(p, "sneakCoolUIFilledSprite");
+		Key("C");
+		Assert.True(p.isSneakMode && icon.color == new Color(0.9f, 0.6f, 0.1f, 1f));
+		Assert.Same(p.transform.Find("ShootPivot/[forward]"), p.followingCameraRoot.theTarget);
+		Key("C");
+		Assert.True(p.isSneakMode && N(p, "sneakCool") < 1f);
+
+		// A touch while sneaking sends the scouter out and the camera after it.
+		Play.Do("seconds 0.6");
+		Input.SetTouches(new Touch { position = Camera.main.WorldToScreenPoint(Ahead(p, 2f)), phase = TouchPhase.Began });
+		Host.RunFrames(1);
+		Assert.True(p.myScouter.gameObject.activeSelf && p.myScouter.scoutTouchFingerId == 0);
+		Assert.Same(p.myScouter.transform, p.followingCameraRoot.theTarget);
+		Input.SetTouches();
+		Host.RunFrames(1);
+		Key("C");
+		Assert.True(!p.isSneakMode && icon.color == Color.white && icon.fillAmount < 1f);
+
+		// A barrel of the stage: picked with C when near, the player hides in it; C again throws it off.
+		GameObject barrel = new GameObject("Barrel");
+		barrel.transform.position = p.transform.position + Vector3.forward * 0.8f;
+		barrel.AddComponent<Rigidbody>().useGravity = false;
+		MvO_Barrel hidable = barrel.AddComponent<MvO_Barrel>();
+		hidable.myColliders = new Collider[] { barrel.AddComponent<CapsuleCollider>(), barrel.AddComponent<SphereCollider>() };
+		barrel.AddComponent<Pickable>().receiver = barrel;
+		Play.Do("seconds 0.7");
+		Key("C");
+		Assert.Equal("HideInObject", p.playingActionName);
+		Play.Do("seconds 0.6");
+		Assert.True(p.theHidable == hidable && barrel.transform.parent == p.transform && p.isShootDisabled && !p.isSneakMode);
+		Assert.True(barrel.rigidbody.isKinematic && !hidable.myColliders[1].enabled && p.mySBPC.myAnimator.transform.localScale.x < 0.7f);
+		Assert.False(p.getPickTarget());
+		Vector3 drift = barrel.rigidbody.velocity;
+		Key("C");
+		Assert.True(p.theHidable == null && barrel.transform.parent == null && !barrel.rigidbody.isKinematic && hidable.myColliders[0].enabled);
+		// Thrown back against the way the player went in, and up.
+		Assert.True((barrel.rigidbody.velocity - drift - new Vector3(0f, 4f, -4f)).magnitude < 1e-3f);
+	}
 }

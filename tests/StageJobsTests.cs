@@ -50,6 +50,17 @@ public class StageJobsTests
 		return p.transform.position + f.normalized * distance;
 	}
 
+	// The Beast boss of its stage: its rush direction and the horn it bites with.
+	static BossBeast Beast(Vector3 rush, Vector3 horn)
+	{
+		BossBeast beast = new GameObject("BossBeast").AddComponent<BossBeast>();
+		beast.moveDirection = rush;
+		beast.myHorn = new GameObject("Horn").transform;
+		beast.myHorn.position = horn;
+		Host.RunFrames(1);
+		return beast;
+	}
+
 	// The model's animation events (ActionEvent), as the character's animations send them.
 	static ActionEvent Events(shooterRoot p)
 	{
@@ -281,5 +292,88 @@ public class StageJobsTests
 		Assert.True(p.theHidable == null && barrel.transform.parent == null && !barrel.rigidbody.isKinematic && hidable.myColliders[0].enabled);
 		// Thrown back against the way the player went in, and up.
 		Assert.True((barrel.rigidbody.velocity - drift - new Vector3(0f, 4f, -4f)).magnitude < 1e-3f);
+	}
+
+	[Fact]
+	public void J37_HitTypesHpBarRegenerationAndWhenHitsAreIgnored()
+	{
+		shooterRoot p = Play.Stage();
+		float max = p.hitPointMax, hp = p.hitPoint;
+		Vector3 foe = p.transform.position + Vector3.forward * 2f;
+		Assert.True(p.StartHit(foe, 1, 0f, 100f));
+		Assert.Equal("HitNormal", p.playingActionName);
+		hp -= 100f;
+		Assert.Equal(hp, p.hitPoint, 2);
+		Assert.Equal(0.29f + 0.7f * hp / max, ((UISprite)Get(p, "myHPUIFilledSprite")).fillAmount, 4);
+		Assert.Equal((int)hp + "/" + max, ((StringLabel)Get(p, "myHPStringLabel")).text);
+		// Pushed away from the attacker; no healing for a second after the hit, then every second.
+		Play.Do("seconds 0.9");
+		Assert.True(p.playingActionName == "" && p.transform.position.z < -0.5f);
+		Assert.Equal(hp, p.hitPoint, 2);
+		Play.Do("seconds 1.2");
+		Assert.True(p.hitPoint > hp + 1f);
+
+		Assert.True(p.StartHit(foe, 2, 50f, 10f));
+		Assert.Equal("HitKnockBack", p.playingActionName);
+		Play.Do("seconds 0.6");
+		Assert.True(p.StartHit(foe, 2, 5f, 10f));
+		Assert.Equal("KnockDown", p.playingActionName);
+		Play.Do("seconds 1.6");
+
+		// The Beast's rush carries the player its way (type 3) or away from the given point (type 4).
+		BossBeast beast = Beast(Vector3.right, Vector3.zero);
+		hp = p.hitPoint;
+		float x = p.transform.position.x;
+		Assert.True(p.StartHit(foe, 3, 0f, 10f));
+		Assert.Equal("HitByBeastRush", p.playingActionName);
+		Play.Do("seconds 0.9");
+		Assert.True(p.playingActionName == "" && p.transform.position.x > x + 6f);
+		Assert.Equal(hp - 10f - beast.damageA, p.hitPoint, 2);
+		Assert.True(p.StartHit(foe, 4, 0f, 10f));
+		Assert.Equal(foe, p.moveDirection);
+		Play.Do("seconds 0.9");
+
+		hp = p.hitPoint;
+		p.isImmortal = true;
+		Assert.False(p.StartHit(foe, 1, 0f, 100f));
+		p.isImmortal = false;
+		Assert.True(p.StartHit(foe, 0, 0f, 0f));
+		Host.RunFrames(1);
+		Assert.True(p.isDead && p.hitPoint == 0f);
+		Assert.False(p.StartHit(foe, 1, 0f, 100f));
+	}
+
+	[Fact]
+	public void J37_KnockBackKnockUpShockAreaAndBeastBite()
+	{
+		shooterRoot p = Play.Stage();
+		p.StartKnockBack(p.transform.position + Vector3.forward, 2f);
+		Assert.Equal("KnockBack", p.playingActionName);
+		Play.Do("seconds 0.5");
+		Assert.True(p.playingActionName == "" && p.transform.position.z < -1f);
+
+		p.KnockUp(0.6f);
+		Play.Do("seconds 0.15");
+		Assert.True(p.transform.position.y > 0.3f);
+		Play.Do("seconds 1");
+		Assert.True(p.transform.position.y < 0.01f);
+
+		// A shock close by knocks the player down and up; farther than its radius, only up.
+		p.IfInShockArea(p.transform.position + Vector3.right * 5f, 4f);
+		Assert.True(p.playingActionName == "" && N(p, "fallSpeed") < 0f);
+		p.IfInShockArea(p.transform.position + Vector3.right, 4f);
+		Assert.Equal("KnockDown", p.playingActionName);
+		Play.Do("seconds 2");
+
+		// Bitten, the player hangs under the Beast's horn, is thrown and lands: damageB in all.
+		BossBeast beast = Beast(Vector3.right, p.transform.position + new Vector3(0f, 3f, 2f));
+		float hp = p.hitPoint;
+		p.StartBoomUpByBeast(0.6f, Vector3.right);
+		Host.RunFrames(1);
+		Assert.True(p.playingActionName == "BoomUpByBeast" && p.transform.position == beast.myHorn.position - Vector3.up);
+		Assert.Equal(beast.myHorn.position, p.mySBPC.myRagdollControl.ragdollBones[6].transform.position);
+		Play.Do("seconds 3");
+		Assert.True(p.playingActionName == "" && !B(p, "isNoHeal") && p.transform.position.x > beast.myHorn.position.x + 5f);
+		Assert.Equal(hp - beast.damageB, p.hitPoint, 2);
 	}
 }

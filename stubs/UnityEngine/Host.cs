@@ -34,7 +34,7 @@ namespace UnityEngine
 		}
 
 		// PlayerPrefs' file.
-		public static string PrefsPath = Path.Combine(Path.GetTempPath(), "GamePlayerPrefs.json");
+		public static string PrefsPath = Path.Combine(Path.GetTempPath(), "GamePlayerPrefs" + System.Environment.ProcessId + ".json");
 
 		// Ends every object at once (no messages) and sets the clock, input (gamepad too), prefs, level,
 		// settings and the Android plug-in's event subscribers back.

@@ -122,9 +122,7 @@ public partial class shooterRoot : MonoBehaviour {
 			return;
 		}
 		BleedingCounter = 2f;
-		// This checks the flame damage, not the bleeding damage, so no bleed starts while a flame
-		// debuff is active.
-		if(debuffFlameDamage==0){
+		if(debuffBleedingDamage==0){
 			StartCoroutine("DebuffBleeding");
 		}
 	}

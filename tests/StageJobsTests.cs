@@ -376,4 +376,114 @@ public class StageJobsTests
 		Assert.True(p.playingActionName == "" && !B(p, "isNoHeal") && p.transform.position.x > beast.myHorn.position.x + 5f);
 		Assert.Equal(hp - beast.damageB, p.hitPoint, 2);
 	}
+
+	[Fact]
+	public void J38_FlameBurningDestinyAndGolamFlame()
+	{
+		shooterRoot p = Play.Stage();
+		float flame = 5f + 0.5f * p.NowStageLevel;
+		Play.Do("stick L 1 0");
+		Play.Do("seconds 1");
+		float speed = p.moveSpeed, hp = p.hitPoint;
+		ParticleSystem fx = p.transform.Find("effect_debuffFlame").particleSystem;
+		// One hit, then slowed for 0.2 s.
+		p.StartDebuffFlame(0);
+		Assert.True(p.debuffFlameDamage == flame && fx.isPlaying && p.mySBPC.myAnimator.speed == 0.6f);
+		Assert.Equal(hp - flame, p.hitPoint, 2);
+		Play.Do("seconds 0.15");
+		Assert.Equal(speed * 0.6f, p.moveSpeed, 2);
+		Play.Do("seconds 0.2");
+		Assert.True(p.debuffFlameDamage == 0f && !fx.isPlaying && p.mySBPC.myAnimator.speed == 1f);
+		Assert.Equal(speed, p.moveSpeed, 2);
+		Play.Do("stick L 0 0");
+
+		// Burning: 1 to 5 every 0.2 s for 2 s.
+		Set(p, "timeToRegenerateHPAgain", float.MaxValue);
+		hp = p.hitPoint;
+		p.StartDebuffFlame(1);
+		Assert.True(p.transform.Find("effect_debuffBurning").particleSystem.isPlaying);
+		Play.Do("seconds 2.2");
+		Assert.InRange(hp - p.hitPoint, 10f, 50f);
+		Assert.False(p.transform.Find("effect_debuffBurning").particleSystem.isPlaying);
+
+		// The destiny flame slows without a hit; the golam flame hits once.
+		hp = p.hitPoint;
+		p.StartDebuffFlameDestiny();
+		Assert.True(p.isDebuffed && p.debuffFlameDestinyDamage == flame && p.hitPoint == hp && fx.isPlaying);
+		Play.Do("seconds 0.25");
+		Assert.True(!p.isDebuffed && p.debuffFlameDestinyDamage == 0f);
+		p.StartGolamDebuffFlame();
+		Assert.True(p.debuffGolamFlameDamage == flame && p.hitPoint == hp - flame);
+		Play.Do("seconds 0.25");
+		Assert.Equal(0f, p.debuffGolamFlameDamage);
+		p.isImmortal = true;
+		p.StartDebuffFlame(0);
+		p.StartGolamDebuffFlame();
+		Assert.True(p.debuffFlameDamage == 0f && p.debuffGolamFlameDamage == 0f && p.hitPoint == hp - flame);
+	}
+
+	[Fact]
+	public void J38_BleedingParalyzeDebuffsAndStopAll()
+	{
+		shooterRoot p = Play.Stage();
+		Set(p, "timeToRegenerateHPAgain", float.MaxValue);
+		float bleed = 2f + 0.2f * p.NowStageLevel, hp = p.hitPoint;
+		ParticleSystem fx = p.transform.Find("effect_debuffBleeding").particleSystem;
+		p.StartDebuffBleeding();
+		Assert.True(p.isDebuffed && p.debuffBleedingDamage == bleed && fx.isPlaying);
+		Assert.Equal(hp - bleed, p.hitPoint, 2);
+		// A second bleed restarts the count of ten ticks of the one running; it does not bleed twice as fast.
+		Play.Do("seconds 0.5");
+		p.StartDebuffBleeding();
+		hp = p.hitPoint;
+		Play.Do("seconds 1");
+		Assert.InRange(hp - p.hitPoint, 4f * bleed, 6f * bleed);
+		Play.Do("seconds 1.2");
+		Assert.True(!p.isDebuffed && p.debuffBleedingDamage == 0f && !fx.isPlaying);
+		// Bleeding never kills.
+		p.hitPoint = 2.5f * bleed;
+		p.StartDebuffBleeding();
+		Play.Do("seconds 2.5");
+		Assert.True(!p.isDead && Mathf.Abs(p.hitPoint - 0.5f * bleed) < 1e-3f);
+		p.hitPoint = p.hitPointMax;
+
+		// Paralyzed, the stick works the other way round.
+		p.StartDebuffParalyze(0.6f);
+		Play.Do("stick L 1 0");
+		Play.Do("seconds 0.5");
+		Assert.True(p.isParalized && p.transform.position.x < -0.2f);
+		Play.Do("seconds 0.5");
+		float x = p.transform.position.x;
+		Play.Do("seconds 0.5");
+		Assert.True(!p.isParalized && p.transform.position.x > x + 0.2f);
+		Play.Do("stick L 0 0");
+
+		// A named debuff effect of the player's: ticks of 10 + a tenth of the level until it ends, then the effect goes off on its own.
+		GameObject effect = new GameObject("effect_poison");
+		effect.transform.parent = p.transform;
+		selfOffInTime off = effect.AddComponent<selfOffInTime>();
+		ParticleSystem poison = effect.AddComponent<ParticleSystem>();
+		hp = p.hitPoint;
+		p.StartDebuff("effect_poison", 0.5f);
+		Assert.True(p.isDebuffed && effect.activeSelf && !off.enabled && poison.isPlaying && p.mySBPC.myAnimator.speed == 0.6f);
+		Play.Do("seconds 0.7");
+		Assert.Equal(hp - 3f * (10f + 0.1f * p.NowStageLevel), p.hitPoint, 2);
+		Assert.True(!p.isDebuffed && off.enabled && !poison.isPlaying && p.mySBPC.myAnimator.speed == 1f);
+		Play.Do("seconds 1.1");
+		Assert.False(effect.activeSelf);
+		hp = p.hitPoint;
+		p.StartDebuff2();
+		Assert.True(p.isDebuffed && p.mySBPC.myAnimator.speed == 0.7f);
+		Play.Do("seconds 2.1");
+		Assert.True(!p.isDebuffed && p.hitPoint == hp && p.mySBPC.myAnimator.speed == 1f);
+
+		// Leaving through the pause menu's supply button stops every running debuff.
+		p.StartDebuffBleeding();
+		p.StartDebuffParalyze(5f);
+		Key("Escape");
+		Play.Do("seconds 1");
+		Play.Do("press ButtonSet_supply");
+		Play.Do("seconds 1");
+		Assert.True(!p.isDebuffed && !p.isParalized && p.debuffBleedingDamage == 0f && !fx.isPlaying);
+	}
 }

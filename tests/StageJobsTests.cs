@@ -38,11 +38,12 @@ public class StageJobsTests
 	}
 
 	// A point of the world on the screen, as the start's click and touch commands take it.
-	static string Screen(Vector3 world)
+	static string At(Vector3 world)
 	{
 		Vector3 s = Camera.main.WorldToScreenPoint(world);
 		return s.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + s.y.ToString(System.Globalization.CultureInfo.InvariantCulture);
 	}
+	// A point on the ground the given distance ahead of the player as the camera looks.
 	static Vector3 Ahead(shooterRoot p, float distance)
 	{
 		Vector3 f = Camera.main.transform.forward;
@@ -131,7 +132,7 @@ public class StageJobsTests
 		shooterRoot p = Play.Stage();
 		Mob mob = MakeMob(p, Ahead(p, 2.5f));
 		ShootableObject so = mob.GetComponent<ShootableObject>();
-		Play.Do("click " + Screen(mob.transform.position + Vector3.up));
+		Play.Do("click " + At(mob.transform.position + Vector3.up));
 		AimPoint hand = p.apL.lockedTarget == so ? p.apL : p.apR, other = hand == p.apL ? p.apR : p.apL;
 		Assert.Same(so, hand.lockedTarget);
 		Play.Do("seconds 0.2");
@@ -175,14 +176,14 @@ public class StageJobsTests
 		Input.SetMousePosition(Camera.main.WorldToScreenPoint(aim));
 		Key("V");
 		Assert.True(B(p, "isFragMode") && p.fragRing.activeSelf);
-		Play.Do("click " + Screen(aim));
+		Play.Do("click " + At(aim));
 		Assert.True((p.fragRing.transform.position - aim).magnitude < 0.01f);
 		Host.RunFrames(1);
 		Assert.True(p.playingActionName == "FragReal" && !B(p, "isFragMode") && N(p, "fragCool") < 1f);
 		Assert.Equal(count - 1, (int)p.grenadesCount);
 		Assert.Equal((count - 1).ToString(), p.grenadesCountStringLabel.text);
 		Grenade g = null;
-		for (int i = 0; i < 64 && g == null; i++) { Host.RunFrames(1); g = UnityEngine.Object.FindObjectOfType<Grenade>(); }
+		Frames(() => (g = UnityEngine.Object.FindObjectOfType<Grenade>()) != null);
 		Vector3 v = p.CalculateVelocity(g.transform.position, g.wannaBangPosition, N(p, "fragReachTime"));
 		Assert.True((g.rigidbody.velocity - v).magnitude < 1e-3f && (g.wannaBangPosition - aim).magnitude < 0.01f);
 		// The arc meets the aim point, where the grenade goes off well before its 3 s fuse.
@@ -192,7 +193,13 @@ public class StageJobsTests
 		Assert.Equal(1f, N(p, "fragCool"));
 
 		// The top-right touch zone aims; released there it cancels. Without grenades V does nothing.
-		Play.Do("touch 1270 710");
+		Input.SetTouches(new Touch { position = new Vector2(1270f, 710f), phase = TouchPhase.Began });
+		Host.RunFrames(1);
+		Assert.True(B(p, "isFragMode"));
+		Input.SetTouches(new Touch { position = new Vector2(1270f, 710f), phase = TouchPhase.Ended });
+		Host.RunFrames(1);
+		Input.SetTouches();
+		Host.RunFrames(1);
 		Assert.True(!B(p, "isFragMode") && p.grenadesCount == count - 1 && p.playingActionName == "");
 		p.grenadesCount = 0;
 		Key("V");
@@ -205,7 +212,7 @@ public class StageJobsTests
 		Input.SetMousePosition(Camera.main.WorldToScreenPoint(aim));
 		Key("V");
 		Assert.True(p.transform.Find("ring_greenRange").gameObject.activeSelf);
-		Play.Do("click " + Screen(aim));
+		Play.Do("click " + At(aim));
 		Host.RunFrames(1);
 		Assert.Equal("PlaceClaymore", p.playingActionName);
 		Play.Do("seconds 1.5");

@@ -7,6 +7,11 @@ static class Play
 {
 	public static shooterRoot Title()
 	{
+		// A fresh process: the game's own statics start from their defaults, as the clock does.
+		MobsManager.timeToPeace = 0f;
+		RandomStage.stageLevel = 0;
+		BossDestiny.phaseNumber = 0;
+		BossRoom.setName = null;
 		Program.Boot();
 		Host.RunSeconds(12);
 		return Program.player;

@@ -4,20 +4,11 @@ using System.Reflection;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Jobs J13, J14, J19–J24: the root, the dialog, the boss room and strengths, and the player's and enemies' small parts on the stand-in's loop.
 public class GameClassesTests
 {
-	const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-	// The game's internal fields, by name.
-	static object Get(object o, string field) { return o.GetType().GetField(field, Any).GetValue(o); }
-	static void Set(object o, string field, object value)
-	{
-		FieldInfo f = o.GetType().GetField(field, Any);
-		f.SetValue(o, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, value) : value);
-	}
-
 	static GameObject Go(string name, bool active, Transform parent = null)
 	{
 		GameObject go = new GameObject(name);

@@ -5,14 +5,11 @@ using System.Reflection;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Jobs J45–J48: Google Play, screenshots and sharing, tutorials, autoplay and chat, messages; through the start.
 public class OnlineJobsTests
 {
-	const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-	static object Get(object o, string field) { return o.GetType().GetField(field, Any).GetValue(o); }
-	static void Set(object o, string field, object value) { o.GetType().GetField(field, Any).SetValue(o, value); }
 	static UILabel Label(GameObject go) { return go.GetComponent<UILabel>(); }
 
 	[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 // The game as the start runs it: boot from the first scene, reach the title, start a stage.
@@ -40,5 +41,15 @@ static class Play
 		Console.SetOut(w);
 		try { action(); } finally { Console.SetOut(old); }
 		return w.ToString();
+	}
+
+	const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+	// The game's private fields, by name (an enum field takes its number).
+	public static object Get(object o, string field) { return o.GetType().GetField(field, Any).GetValue(o); }
+	public static void Set(object o, string field, object value)
+	{
+		FieldInfo f = o.GetType().GetField(field, Any);
+		f.SetValue(o, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, value) : value);
 	}
 }

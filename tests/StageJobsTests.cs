@@ -3,14 +3,11 @@ using System.Reflection;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Jobs J31–J38: the player's moves, actions, aim, grenades, melee, sneak, hits and debuffs in a stage started from the title.
 public class StageJobsTests
 {
-	const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-	static object Get(object o, string f) { return o.GetType().GetField(f, Any).GetValue(o); }
-	static void Set(object o, string f, object v) { o.GetType().GetField(f, Any).SetValue(o, v); }
 	// A number field of the player, plain or obscured.
 	static float N(shooterRoot p, string f)
 	{

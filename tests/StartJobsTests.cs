@@ -8,11 +8,11 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.Cloud.Analytics;
 using Xunit;
+using static Play;
 
 // Jobs J15–J18, J25, J26, J28–J30: the first scene's loader, boot, the sheet texts and stages, the labels and option readouts, the title menus, a stage's start and the way back.
 public class StartJobsTests
 {
-	static object Get(object o, string field) { return o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o); }
 
 	// Boots and lets the string stores download their sheets.
 	static shooterRoot Boot()

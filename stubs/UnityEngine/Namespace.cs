@@ -1,2 +1,0 @@
-// Unity engine stand-in: the UnityEngine namespace.
-namespace UnityEngine { }

@@ -173,12 +173,15 @@ public class GameClassesTests
 		events.WalkSound();
 		events.WalkSound();
 		Assert.Single(audio.played);
+		Assert.Equal(0.7f, audio.oneShotVolume, 4);
 		Assert.Equal(3f, (float)(ObscuredFloat)Get(shrt, "wannaNoiseRange"));
-		Set(shrt, "wannaNoiseRange", (ObscuredFloat)5f);
+		Set(shrt, "wannaNoiseRange", (ObscuredFloat)7f);
+		Set(shrt, "moveSpeed", (ObscuredFloat)4f);
 		Host.RunSeconds(0.1f);
 		events.WalkSound();
 		Assert.Equal(2, audio.played.Count);
-		Assert.Equal(5f, (float)(ObscuredFloat)Get(shrt, "wannaNoiseRange"));
+		Assert.Equal(0.75f, audio.oneShotVolume);
+		Assert.Equal(7f, (float)(ObscuredFloat)Get(shrt, "wannaNoiseRange"));
 		int[] codes = new Action[] { events.MeleeA, events.MeleeB, events.MeleeC, events.DashAttack, events.DashAttackShort }
 			.Select(a => { a(); return (int)(ObscuredInt)Get(shrt, "MeleeEvent"); }).ToArray();
 		Assert.Equal(new[] { 1, 2, 3, 10, 11 }, codes);

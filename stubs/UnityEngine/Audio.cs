@@ -14,6 +14,8 @@ namespace UnityEngine
 		public bool loop;
 		// Not Unity API: every clip played (Play and PlayOneShot), for the host and the tests.
 		public List<AudioClip> played = new List<AudioClip>();
+		// Not Unity API: the volume scale of the last PlayOneShot.
+		public float oneShotVolume;
 		bool playing;
 		float startTime, startClock;
 
@@ -28,7 +30,7 @@ namespace UnityEngine
 		public void Play() { played.Add(clip); startClock = Time.time; playing = true; }
 		public void Stop() { playing = false; startTime = 0f; }
 		public void PlayOneShot(AudioClip clip) { played.Add(clip); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { played.Add(clip); }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { played.Add(clip); oneShotVolume = volumeScale; }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 	}
 

@@ -161,10 +161,9 @@ namespace UnityEngine
 			foreach (Transform child in t.children.ToArray()) Activate(child);
 		}
 
-		// A subtree that became inactive: OnDisable, and its coroutines stop.
+		// A subtree that became inactive: OnDisable, and its coroutines stop (children already inactive are left as they are).
 		internal static void Deactivate(Transform t)
 		{
-			if (!t.gameObject.activeFlag) return;
 			foreach (Component c in t.gameObject.components.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
@@ -172,7 +171,8 @@ namespace UnityEngine
 				mb.StopAllCoroutines();
 				if (mb.enabled) Send(mb, "OnDisable");
 			}
-			foreach (Transform child in t.children.ToArray()) Deactivate(child);
+			foreach (Transform child in t.children.ToArray())
+				if (child.gameObject.activeFlag) Deactivate(child);
 		}
 
 		internal static void DestroyNow(Object o)

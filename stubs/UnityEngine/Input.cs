@@ -48,7 +48,8 @@ namespace UnityEngine
 		public static void SetKey(KeyCode key, bool down) { if (down) held.Add(key); else held.Remove(key); }
 		public static void SetMouseButton(int button, bool down) { mouseHeld[button] = down; }
 		public static void SetMousePosition(Vector3 position) { mouse = position; }
-		public static void SetTouches(params Touch[] t) { touches = t; }
+		// As Unity simulates the mouse from touches, the mouse goes to the first touch.
+		public static void SetTouches(params Touch[] t) { touches = t; if (t.Length > 0) mouse = t[0].position; }
 		public static void SetAcceleration(Vector3 a) { accel = a; }
 
 		internal static void NextFrame()

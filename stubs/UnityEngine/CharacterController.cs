@@ -21,7 +21,8 @@ namespace UnityEngine
 		public bool isGrounded { get; private set; }
 		public Vector3 velocity { get; private set; }
 
-		internal override Bounds WorldBounds() { return Box(center, new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f)); }
+		// The capsule is round about y, so its box does not turn with the body.
+		internal override Bounds WorldBounds() { return new Bounds(transform.TransformPoint(center), new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f)); }
 
 		// Moves in steps of at most the radius; after each step every solid collider it overlaps pushes it out
 		// the shortest way. Pushed up is Below (grounded), down is Above, anything else Sides.

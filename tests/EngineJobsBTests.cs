@@ -105,16 +105,14 @@ public class EngineJobsBTests
 	public void J11_MirrorCameraReversesCullingOnlyWhileRenderingAndTargetsTheReflection()
 	{
 		Host.Reset();
-		MirrorReflection.m_ReflectionTexture = new RenderTexture(256, 256, 16);
+		Make<MirrorReflection>("Mirror", false);
 		Camera cam = Make<Camera>("ReflectionCamera", false);
 		cam.gameObject.AddComponent<ReflectionCameraControl>();
 		CullingProbe probe = cam.gameObject.AddComponent<CullingProbe>();
 		Host.RunFrames(1);
-		Assert.Null(cam.targetTexture);
-		cam.Render();
 		Assert.True(probe.reversedInRender);
 		Assert.False(GL.invertCulling);
-		Assert.Same(MirrorReflection.m_ReflectionTexture, cam.targetTexture);
+		Assert.True(cam.targetTexture != null && cam.targetTexture == MirrorReflection.m_ReflectionTexture);
 	}
 
 	[Fact]

@@ -44,8 +44,8 @@ namespace UnityEngine
 			return new Ray(transform.position + transform.rotation * d * nearClipPlane, transform.rotation * d);
 		}
 
-		// The camera's scripts get OnPreRender and OnPostRender around the (empty) drawing.
-		public void Render()
+		// The camera's scripts get OnPreRender and OnPostRender around the (empty) drawing; the frame loop renders each enabled camera after LateUpdate.
+		internal void Render()
 		{
 			SendMessage("OnPreRender", null, SendMessageOptions.DontRequireReceiver);
 			SendMessage("OnPostRender", null, SendMessageOptions.DontRequireReceiver);

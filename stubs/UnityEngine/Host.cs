@@ -99,6 +99,8 @@ namespace UnityEngine
 				}
 			Resume(0);
 			Pass("LateUpdate");
+			foreach (GameObject go in Scene())
+				if (go.activeInHierarchy && go.camera != null && go.camera.enabled) go.camera.Render();
 			Pass("OnGUI");
 			Resume(2);
 			for (int i = 0; i < destroyQueue.Count; i++)

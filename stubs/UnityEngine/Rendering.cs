@@ -1,8 +1,6 @@
 // Unity engine stand-in: renderers, materials, textures, lights, particles, GL and RenderSettings (state only: nothing is drawn).
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.IO.Compression;
 namespace UnityEngine
 {
 	public class Renderer : Component
@@ -51,39 +49,6 @@ namespace UnityEngine
 		// Nothing is drawn, so the screen read back is black and the texture stays as it is.
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }
-
-		// A real PNG (8-bit RGB, unfiltered rows) of the texture's black pixels.
-		public byte[] EncodeToPNG()
-		{
-			MemoryStream raw = new MemoryStream();
-			using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Optimal, true))
-				for (int y = 0; y < height; y++)
-					z.Write(new byte[1 + 3 * width]);
-			MemoryStream png = new MemoryStream();
-			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-			Chunk(png, "IHDR", new byte[] { (byte)(width >> 24), (byte)(width >> 16), (byte)(width >> 8), (byte)width, (byte)(height >> 24), (byte)(height >> 16), (byte)(height >> 8), (byte)height, 8, 2, 0, 0, 0 });
-			Chunk(png, "IDAT", raw.ToArray());
-			Chunk(png, "IEND", new byte[0]);
-			return png.ToArray();
-		}
-
-		static void Chunk(MemoryStream png, string type, byte[] data)
-		{
-			byte[] body = new byte[4 + data.Length];
-			for (int i = 0; i < 4; i++) body[i] = (byte)type[i];
-			data.CopyTo(body, 4);
-			uint crc = 0xFFFFFFFF;
-			foreach (byte b in body)
-			{
-				crc ^= b;
-				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-			}
-			crc = ~crc;
-			int n = data.Length;
-			png.Write(new byte[] { (byte)(n >> 24), (byte)(n >> 16), (byte)(n >> 8), (byte)n });
-			png.Write(body);
-			png.Write(new byte[] { (byte)(crc >> 24), (byte)(crc >> 16), (byte)(crc >> 8), (byte)crc });
-		}
 	}
 
 	public class RenderTexture : Texture

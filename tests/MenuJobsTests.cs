@@ -360,6 +360,7 @@ public class MenuJobsTests
 		p.StartCoroutine(StageEnd(p));
 		Host.RunSeconds(3f);
 		Assert.True((int)p.stageLevelLimit == 1 && ObscuredPrefs.GetInt("stageLevelLimit") == 1 && jtj.wigets[4].activeSelf && jtj.wigets[5].activeSelf);
+		Assert.Equal(1, Events("Clear_Mission_000"));
 		Assert.Equal(new[] { "Stage 2", " Warehouse", "Clear the warehouse.", "Next stage", "Stage 2", "Restart", "Stage 1", "Exit" },
 			new[] { Label(jtj, 5, "Preview_StageNum"), Label(jtj, 5, "Preview_Label"), Label(jtj, 5, "Description"), Label(jtj, 4, "ButtonSet_Next/Stage_Name_Next"),
 				Label(jtj, 4, "ButtonSet_Next/Stage_Next"), Label(jtj, 4, "ButtonSet_Restart/Stage_Name_Restart"), Label(jtj, 4, "ButtonSet_Restart/Stage_Restart"), Label(jtj, 4, "ButtonSet_exit/Exit_Label") });

@@ -3,7 +3,7 @@ using System;
 
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
-	public struct ObscuredInt : IEquatable<ObscuredInt>
+	public struct ObscuredInt : IEquatable<ObscuredInt>, IFormattable
 	{
 		int key, hidden;
 
@@ -16,6 +16,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public override string ToString() { return ((int)this).ToString(); }
 		public string ToString(string format) { return ((int)this).ToString(format); }
+		public string ToString(string format, IFormatProvider provider) { return ((int)this).ToString(format, provider); }
 		public bool Equals(ObscuredInt other) { return (int)this == (int)other; }
 		public override bool Equals(object obj) { return obj is ObscuredInt && Equals((ObscuredInt)obj); }
 		public override int GetHashCode() { return ((int)this).GetHashCode(); }

@@ -158,12 +158,15 @@ static class Program
 
 		GameObject p = Go(one, "shooterRoot", typeof(CharacterController), typeof(LineRenderer), typeof(Achievements), typeof(shooterRoot));
 		player = p.GetComponent<shooterRoot>();
-		// The player's transform stands at its feet.
+		// The player's transform stands at its feet, with a character's radius, on a layer of its own that its rays leave out.
 		p.GetComponent<CharacterController>().center = Vector3.up;
+		p.GetComponent<CharacterController>().radius = 0.3f;
+		p.layer = 8;
 		Go(one, "AimPivot", typeof(SimpleFollow));
 		foreach (string hand in new[] { "H", "L", "R" })
 			Add<RealAimPointPivot>(one, "AimPivot/Pivot(" + hand + ")").myAP = Add<AimPoint>(p.transform, "ShootPivot/AimPoint(" + hand + ")");
 		Go(p.transform, "ShootPivot/[forward]");
+		p.transform.Find("ShootPivot").localPosition = Vector3.up * 1.3f;
 		foreach (string n in new[] { "audio_effect", "audio_BGM" }) Go(p.transform, n, typeof(AudioSource));
 		Go(p.transform, "ring_noiseRange", typeof(MeshRenderer));
 		foreach (string n in new[] { "ring_moveDirection", "ring_shootDirection", "ring_greenRange", "effect_blast" }) Go(p.transform, n);
@@ -193,7 +196,7 @@ static class Program
 		foreach (FieldInfo f in typeof(Achievements).GetFields())
 			f.SetValue(player.Achievement, f.FieldType == typeof(string) ? (object)f.Name : Enumerable.Range(0, 40).Select(i => f.Name + i).ToArray());
 		player.audioClips = Clips(45);
-		player.layerMasks = Enumerable.Repeat((LayerMask)~0, 14).ToArray();
+		player.layerMasks = Enumerable.Repeat((LayerMask)~(1 << p.layer), 14).ToArray();
 		player.texts = new string[18];
 		player.texts[16] = "Level";
 		player.texts[17] = "Class";

@@ -84,6 +84,39 @@ public class StageJobsTests
 		Play.Do("seconds 0.5");
 		Assert.Equal(0f, (float)p.moveSpeed);
 		Assert.Equal(stopped, p.transform.position);
+
+		// Pushed into a wall at an angle, the body stops at it in wall mode and slides along it.
+		Transform pivot = (Transform)Get(p, "cameraPivot");
+		Assert.Equal(315f, pivot.eulerAngles.x, 1);
+		BoxCollider wall = Box(p.transform.position + new Vector3(1.5f, 1.5f, 0f), new Vector3(1f, 3f, 20f));
+		Play.Do("stick L 1 0.3");
+		Play.Do("seconds 1");
+		Vector3 at = p.transform.position;
+		Play.Do("seconds 0.5");
+		Vector3 slid = p.transform.position - at;
+		Assert.True(B(p, "isWallMode") && wall.bounds.min.x - at.x < 0.4f && Mathf.Abs(slid.x) < 0.01f && slid.z > 0.3f, "at " + at + ", slid " + slid);
+		// A block between the camera and the player tilts the camera up until it sees past it; gone, the camera comes back down.
+		Play.Do("stick L 0 0");
+		GameObject block = Box(Vector3.Lerp(Camera.main.transform.position, p.transform.position, 0.5f), Vector3.one * 3f).gameObject;
+		Play.Do("seconds 1");
+		Assert.InRange(pivot.eulerAngles.x, 290f, 310f);
+		UnityEngine.Object.Destroy(block);
+		Play.Do("seconds 2");
+		Assert.Equal(315f, pivot.eulerAngles.x, 0);
+		// Walking at a low climbable top, the body hops onto it.
+		Box(p.transform.position + new Vector3(0f, 0.3f, -2f), new Vector3(2f, 0.6f, 2f)).tag = "CanClimb";
+		Play.Do("stick L 0 -1");
+		Frames(() => p.playingActionName == "ShortJump");
+		Play.Do("seconds 1");
+		Assert.True(p.transform.position.y > 0.59f, "at " + p.transform.position);
+	}
+
+	static BoxCollider Box(Vector3 at, Vector3 size)
+	{
+		BoxCollider box = new GameObject("Box").AddComponent<BoxCollider>();
+		box.transform.position = at;
+		box.size = size;
+		return box;
 	}
 
 	[Fact]
@@ -202,13 +235,13 @@ public class StageJobsTests
 		Key("V");
 		Assert.False(B(p, "isFragMode"));
 
-		// The test character places a claymore where it aims, within 2 of itself.
+		// The test character places a claymore where it aims, within 2 of itself, even just past its own body as the camera sees it.
 		p.grenadesCount = 2;
 		p.mySBPC.gameObject.AddComponent<SBPC_test>();
-		aim = p.transform.position + Vector3.right * 1.5f;
+		aim = Ahead(p, 1f);
 		Input.SetMousePosition(Camera.main.WorldToScreenPoint(aim));
 		Key("V");
-		Assert.True(p.transform.Find("ring_greenRange").gameObject.activeSelf);
+		Assert.True(p.transform.Find("ring_greenRange").gameObject.activeSelf && (p.fragRing.transform.position - aim).magnitude < 0.01f);
 		Play.Do("click " + At(aim));
 		Host.RunFrames(1);
 		Assert.Equal("PlaceClaymore", p.playingActionName);

@@ -293,6 +293,8 @@ static class Program
 		foreach (string n in new[] { "Description", "Preview_Label", "Preview_StageNum" }) Go(preview.transform, n, typeof(UILabel));
 		System.Type[] hint = { typeof(UISprite), typeof(TweenAlpha) };
 		jtj.wigets = new[] { Go(J, "Hint_left", hint), Go(J, "Hint_right", hint), Go(J, "Hint_top", hint), Go(J, "Hint_bottom", hint), Off(clear), Off(preview) };
+		// The edge hints are hidden until the scouter flashes one.
+		foreach (GameObject h in jtj.wigets.Take(4)) { h.GetComponent<UISprite>().alpha = 0f; h.GetComponent<TweenAlpha>().enabled = false; }
 
 		// The inspector's menus and dialogs, hidden until the code shows them.
 		player.CenterRing = Go(game, "CenterRing", typeof(UICenterRing));

@@ -291,29 +291,23 @@ public class GameClassesTests
 		Near(new Vector3(5f, 1f, 5f), point.transform.position);
 	}
 
-	// The player with its edge hints, and the scouter after its registering frame.
+	// The start's scouter, registered and hidden, and the player's edge hints, hidden until the scouter flashes one.
 	static Scouter Scout(out shooterRoot shrt, out TweenAlpha[] hints)
 	{
-		shrt = Root();
-		NGUIPanel jtj = Go("jtj", false).AddComponent<NGUIPanel>();
-		jtj.wigets = Enumerable.Range(0, 4).Select(i => Go("hint" + i, false)).ToArray();
-		hints = jtj.wigets.Select(w => w.AddComponent<TweenAlpha>()).ToArray();
-		foreach (TweenAlpha t in hints) t.enabled = false;
-		Set(shrt, "jtjPanel", jtj);
-		Scouter s = Go("Scouter", true).AddComponent<Scouter>();
-		s.myRect = Go("Rect", true).transform;
-		Host.RunFrames(2);
+		shrt = Play.Stage();
+		hints = shrt.jtjPanel.wigets.Take(4).Select(w => w.GetComponent<TweenAlpha>()).ToArray();
+		Assert.All(hints, t => Assert.True(!t.enabled && t.GetComponent<UISprite>().alpha == 0f));
+		Scouter s = (Scouter)Get(shrt, "myScouter");
+		Assert.True(s != null && !s.gameObject.activeSelf && s.myRect == shrt.transform);
 		return s;
 	}
 
 	[Fact]
 	public void J24_ScouterFollowsDragAndStickWithinItsSquareAndHidesOnRelease()
 	{
-		Host.Reset();
 		shooterRoot shrt;
 		TweenAlpha[] hints;
 		Scouter s = Scout(out shrt, out hints);
-		Assert.True(Get(shrt, "myScouter") == s && !s.gameObject.activeSelf);
 		Assert.True(s.Activate(new Vector2(640f, 360f), new Vector3(1f, 0f, 0f)));
 		Assert.False(s.Activate(Vector2.zero, new Vector3(9f, 0f, 9f)));
 		Assert.Equal(new Vector3(1f, 0f, 0f), s.transform.position);
@@ -340,7 +334,6 @@ public class GameClassesTests
 	[Fact]
 	public void J24_ScouterFollowsItsTouchUntilItEnds()
 	{
-		Host.Reset();
 		shooterRoot shrt;
 		TweenAlpha[] hints;
 		Scouter s = Scout(out shrt, out hints);

@@ -73,9 +73,10 @@ static class Program
 				Input.SetTouches();
 				break;
 			case "press": Press(w[1]); break;
-			// What an entry of the title's stage list does when tapped.
+			// What an entry of the title's stage list does when tapped; a row whose Enable is not "1" is locked.
 			case "stage":
 				int n = int.Parse(w[1]);
+				if (!GameObject.Find("TextDatas/StageNames").GetComponent<StringStore_Google_Stages>().isOn[n]) { System.Console.WriteLine("stage " + n + " is locked"); break; }
 				JAManager.I.m_nTitleBStageIndex = n;
 				player.SetMission(n);
 				player.SubMenuChangePreview(JAStruckMng.I.GetStagePreview(n));

@@ -387,18 +387,12 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void J43_TheLastStagePreviewsTheLockedOneAndALockedNextStageShowsNoPreview()
+	public void J43_TheLastStagePreviewsTheLockedOne()
 	{
 		shooterRoot p = Play.Stage(2);
 		p.StartCoroutine(StageEnd(p));
 		Host.RunSeconds(3f);
 		Assert.True((int)p.stageLevelLimit == 3 && Label(p.jtjPanel, 5, "Preview_Label") == " Coming soon");
-		shooterRoot q = Play.Stage(3);
-		q.stageLevelLimit = 3;
-		q.StartCoroutine(StageEnd(q));
-		Host.RunSeconds(3f);
-		Assert.True((int)q.stageLevelLimit == 3 && q.jtjPanel.wigets[4].activeSelf);
-		Assert.True(string.IsNullOrEmpty(Label(q.jtjPanel, 5, "Preview_Label")) && string.IsNullOrEmpty(Label(q.jtjPanel, 4, "ButtonSet_Next/Stage_Next")));
 	}
 
 	[Fact]

@@ -336,8 +336,9 @@ static class Program
 		player.SplashScreen.CreatedBy = Off(Go(player.SplashScreen.transform, "CreatedBy", typeof(UISprite), typeof(TweenAlpha), typeof(TweenScale)));
 		player.SplashScreen.CreatedBy.GetComponent<TweenAlpha>().from = 0f;
 
-		// The first scene's loader, which removes itself once done; then everything wakes as the scene would.
+		// The first scene's loader, which removes itself once done, and the analytics start; then everything wakes as the scene would.
 		Add<DownloadObb>(one, "DownloadObb").shrt = player;
+		Go(null, "UnityAnalytics", typeof(UnityAnalyticsIntegration));
 		one.gameObject.SetActive(true);
 		ui.gameObject.SetActive(true);
 	}

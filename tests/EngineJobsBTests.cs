@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Cloud.Analytics;
 using Xunit;
 
-// Jobs J4, J7, J8, J9, J11, J12: the engine-only scripts on the stand-in's loop.
+// Jobs J4, J7, J8, J9, J11, J12: the engine-only scripts on the stand-in's loop (J12 in the start's first scene).
 public class EngineJobsBTests
 {
 	static T Make<T>(string name, bool withChild) where T : Component
@@ -118,9 +118,7 @@ public class EngineJobsBTests
 	[Fact]
 	public void J12_AnalyticsStartsWithTheAppId()
 	{
-		Host.Reset();
-		UnityAnalytics.appId = null;
-		Make<UnityAnalyticsIntegration>("Analytics", false);
+		Program.Boot();
 		Host.RunFrames(1);
 		Assert.Equal("YOUR_UNITY_ANALYTICS_APP_ID", UnityAnalytics.appId);
 	}

@@ -12,9 +12,9 @@ static class Program
 	static Transform ui;
 	static UISprite cover;
 	static StringLabel hp, level, bullets, grenades;
-	// The handler that each menu's NGUI buttons call, by the object that holds the menu.
+	// The handler that each menu's NGUI buttons call, by the object that holds the menu (or by the button set, for one of its own).
 	static Dictionary<string, string> handlers = new Dictionary<string, string> {
-		{ "Panel_TitleMenuA", "StartMenuButton" }, { "Panel_TitleMenuB", "SubMenuButton" }, { "Panel_GameOverMenu", "GameOverMenuButton" },
+		{ "ButtonSet_abyss", "DungeonStart" }, { "Panel_TitleMenuA", "StartMenuButton" }, { "Panel_TitleMenuB", "SubMenuButton" }, { "Panel_GameOverMenu", "GameOverMenuButton" },
 		{ "Panel_PauseMenu", "PauseMenuButton" }, { "OptionMenuObject", "OptionMenuButton" }, { "jtj", "ClearMenuButton" },
 		{ "ScreenShotObject", "ScreenShotMenuButton" }, { "AskAbyssStart", "AbyssMenuButton" }, { "CheckBoxObject", "Button_" } };
 

@@ -413,7 +413,7 @@ public class MenuJobsTests
 	public void J44_WithoutASavedBestDungeonStartGoesStraightToARandomDungeonAndRoomsFollowTheRoll()
 	{
 		shooterRoot p = Play.Title();
-		p.DungeonStart();
+		Play.Do("press ButtonSet_abyss");
 		Assert.False(p.AskAbyssStart.activeSelf);
 		Host.RunSeconds(8f);
 		Assert.True(Application.loadedLevelName == "RandomDungeon" && p.GameMode == shooterRoot.ENUMgameMode.Abyss && (int)p.AbyssLevel == 51 && RandomStage.stageLevel == 51);
@@ -440,7 +440,7 @@ public class MenuJobsTests
 	{
 		shooterRoot p = Play.Title();
 		p.SavedAbyssLevel = 55;
-		p.DungeonStart();
+		Play.Do("press ButtonSet_abyss");
 		Transform ask = p.AskAbyssStart.transform;
 		Assert.True(p.AskAbyssStart.activeSelf);
 		Assert.Equal(new[] { "Start the Abyss at your saved level? (Level 5)", "Level 1", "Level 5" }, new[] { "TextLabels/MainText/MainLabel", "Buttons/No/Label", "Buttons/Yes/Label" }
@@ -455,7 +455,7 @@ public class MenuJobsTests
 	{
 		shooterRoot p = Play.Title();
 		p.SavedAbyssLevel = 55;
-		p.DungeonStart();
+		Play.Do("press ButtonSet_abyss");
 		Play.Do("press Yes");
 		Host.RunSeconds(8f);
 		Assert.True(Application.loadedLevelName == "Shelter" && (int)p.AbyssLevel == 55 && Events("Abyss_Start_Best") == 1);

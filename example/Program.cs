@@ -14,7 +14,7 @@ static class Program
 	static StringLabel hp, level, bullets, grenades;
 	// The handler that each menu's NGUI buttons call, by the object that holds the menu (or by the button set, for one of its own).
 	static Dictionary<string, string> handlers = new Dictionary<string, string> {
-		{ "ButtonSet_abyss", "DungeonStart" }, { "Panel_TitleMenuA", "StartMenuButton" }, { "Panel_TitleMenuB", "SubMenuButton" }, { "Panel_GameOverMenu", "GameOverMenuButton" },
+		{ "ButtonSet_abyss", "DungeonStart" }, { "ButtonSet_M", "ButtonM" }, { "ButtonSet_MenuOn", "ButtonMOn" }, { "Panel_TitleMenuA", "StartMenuButton" }, { "Panel_TitleMenuB", "SubMenuButton" }, { "Panel_GameOverMenu", "GameOverMenuButton" },
 		{ "Panel_PauseMenu", "PauseMenuButton" }, { "OptionMenuObject", "OptionMenuButton" }, { "jtj", "ClearMenuButton" },
 		{ "ScreenShotObject", "ScreenShotMenuButton" }, { "AskAbyssStart", "AbyssMenuButton" }, { "CheckBoxObject", "Button_" } };
 
@@ -260,6 +260,10 @@ static class Program
 		player.myCrossLabel = Add<StringLabel>(Y, "Cross/Label");
 		player.myCrossFill = Add<UISprite>(Y, "Cross/SpriteFill");
 		player.myScoreLabel = Add<StringLabel>(Y, "Label_score");
+		// The M button, with the arrow and the menu button it shows beside it.
+		Set(Y, "ButtonSet_M");
+		Off(Go(Y, "Sprite_arrow", typeof(SpotSprite)));
+		Off(Set(Y, "ButtonSet_MenuOn"));
 		// The play HUD is faded out until a stage fades it in.
 		foreach (UIWidget widget in play.GetComponentsInChildren<UIWidget>(true)) widget.alpha = 0f;
 

@@ -159,23 +159,24 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void J40_ButtonMShowsItsArrowAndMenuButtonThenStopsTheArrowAndHidesIt()
+	public void J40_ButtonMShowsItsArrowAndTheMenuButtonThatPausesAndResumesThenHidesThem()
 	{
 		shooterRoot p = Play.Stage(0);
 		Transform hud = p.panel__Play.transform;
-		GameObject button = new GameObject("Button");
-		button.transform.parent = new GameObject("ButtonSet_M").transform;
-		button.transform.parent.parent = hud;
-		SpotSprite arrow = new GameObject("Sprite_arrow").AddComponent<SpotSprite>();
-		arrow.transform.parent = hud;
-		arrow.gameObject.SetActive(false);
-		GameObject menuOn = new GameObject("ButtonSet_MenuOn");
-		menuOn.transform.parent = hud;
-		menuOn.SetActive(false);
-		p.gameObject.SendMessage("ButtonM", button);
+		SpotSprite arrow = hud.Find("Sprite_arrow").GetComponent<SpotSprite>();
+		GameObject menuOn = hud.Find("ButtonSet_MenuOn").gameObject;
+		Play.Do("press ButtonSet_M");
 		Host.RunSeconds(0.3f);
 		Assert.True(arrow.gameObject.activeSelf && menuOn.activeSelf && arrow.transform.position != Vector3.zero);
-		p.gameObject.SendMessage("ButtonM", button);
+		// The menu button it shows opens the pause menu, and closes it again.
+		GameObject pause = Get<NGUIPanel>(p, "panel_PauseMenu").gameObject;
+		Play.Do("press ButtonSet_MenuOn");
+		Host.RunSeconds(1f);
+		Assert.True(pause.activeSelf && Time.timeScale < 0.001f);
+		Play.Do("press ButtonSet_MenuOn");
+		Host.RunSeconds(1f);
+		Assert.True(!pause.activeSelf && Time.timeScale == 1f);
+		Play.Do("press ButtonSet_M");
 		Host.RunSeconds(0.2f);
 		Assert.True(arrow.isBreaked && arrow.transform.position == Vector3.zero && !menuOn.activeSelf);
 	}

@@ -37,7 +37,7 @@ public class EngineJobsTests
 	public void J1_XMLTest_prints_weapon_entry_3()
 	{
 		Host.Reset();
-		string output = Console_(() => InFolder(Path.Combine(Host.ProjectRoot, "data"), () =>
+		string output = Console_(() => InFolder(Host.ProjectRoot, () =>
 		{
 			new GameObject("XML").AddComponent<XMLTest>();
 			Host.RunFrames(1);
@@ -51,7 +51,7 @@ public class EngineJobsTests
 		Host.Reset();
 		typeof(XMLParser).GetField("gunNames", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		Assert.Throws<NullReferenceException>(() => XMLParser.Name(0));
-		XMLParser.Parse(Path.Combine(Host.ProjectRoot, "data", "theXml.xml"));
+		XMLParser.Parse(Path.Combine(Host.ProjectRoot, "theXml.xml"));
 		Assert.Throws<IndexOutOfRangeException>(() => XMLParser.Weight(5));
 		string empty = Path.Combine(TempDir(), "empty.xml");
 		File.WriteAllText(empty, "<?xml version=\"1.0\"?><weapons></weapons>");

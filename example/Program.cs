@@ -20,6 +20,10 @@ static class Program
 
 	static void Main(string[] args)
 	{
+		// A device keeps its PlayerPrefs between runs: in the file PLAYER_PREFS_FILE names, or in the user's local data folder.
+		Host.PrefsPath = System.Environment.GetEnvironmentVariable("PLAYER_PREFS_FILE") ?? Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "shooterRoot", "PlayerPrefs.json");
+		Host.KeepPrefs = true;
+		Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(Host.PrefsPath)));
 		Boot(args);
 		for (string line; !Host.QuitRequested && (line = System.Console.ReadLine()) != null; )
 		{
@@ -31,7 +35,7 @@ static class Program
 		SheetService.Sheets.Stop();
 	}
 
-	// The first scene as Unity would load it, on a fresh device; the tests boot through here too.
+	// The first scene as Unity would load it, on the device the prefs file holds (a fresh one for the tests, who boot through here too).
 	internal static void Boot(params string[] args)
 	{
 		Host.Reset();

@@ -33,10 +33,12 @@ namespace UnityEngine
 			set { root = value; }
 		}
 
-		// PlayerPrefs' file.
+		// PlayerPrefs' file: one per process unless the host names another.
 		public static string PrefsPath = Path.Combine(Path.GetTempPath(), "GamePlayerPrefs" + System.Environment.ProcessId + ".json");
+		// Whether Reset keeps that file, as a device keeps its PlayerPrefs between runs (the start); otherwise each Reset is a fresh device (the tests).
+		public static bool KeepPrefs;
 
-		// Ends every object at once (no messages) and sets the clock, input (gamepad too), prefs, level,
+		// Ends every object at once (no messages) and sets the clock, input (gamepad too), prefs (unless kept), level,
 		// settings and the Android plug-in's event subscribers back.
 		public static void Reset()
 		{

@@ -39,7 +39,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			values = null;
-			File.Delete(Host.PrefsPath);
+			if (!Host.KeepPrefs) File.Delete(Host.PrefsPath);
 		}
 	}
 }

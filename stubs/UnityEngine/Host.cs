@@ -20,6 +20,8 @@ namespace UnityEngine
 		public static bool QuitRequested { get; internal set; }
 		// Runs after each FixedUpdate step (for the physics stand-ins).
 		internal static event Action FixedStep;
+		// Runs after Update and its coroutines (for the animators).
+		internal static event Action AnimationStep;
 
 		// The folder holding Game.csproj, found by walking up from the base directory.
 		public static string ProjectRoot
@@ -98,6 +100,7 @@ namespace UnityEngine
 						if (Time.time >= i.Value && !mb.destroyed) { mb.invokes.Remove(i); Send(mb, i.Key); }
 				}
 			Resume(0);
+			if (AnimationStep != null) AnimationStep();
 			Pass("LateUpdate");
 			Pass("OnGUI");
 			Resume(2);

@@ -155,36 +155,34 @@ public class GameClassesTests
 		Assert.Equal(260f, bd.projectile_plasmaBig0.GetComponent<ProjectileHit>().damage);
 	}
 
+	// The melee events' codes are seen where the actions take them: J32 (kicks) and J35 (MeleeB).
 	[Fact]
-	public void J21_FootstepsAreSpacedAndRaiseTheNoiseAndMeleeEventsSetTheirCodes()
+	public void J21_FootstepsOnlyFromSpeedOneCappedSpacedAndNeverLoweringTheNoise()
 	{
-		Host.Reset();
-		shooterRoot shrt = Root();
-		AudioSource audio = Go("audio_effect", false).AddComponent<AudioSource>();
-		Set(shrt, "myAudio_effect", audio);
-		shrt.audioClips = new[] { new AudioClip() };
-		Set(shrt, "mySBPC", Go("SBPC", false).AddComponent<SBPC>());
-		ActionEvent events = Go("Model", true).AddComponent<ActionEvent>();
+		shooterRoot p = Play.Stage();
+		AudioSource audio = p.myAudio_effect;
+		Func<int> steps = () => audio.played.Count(c => c == p.audioClips[0]);
+		Func<bool> step = () => { int n = steps(); for (int i = 0; i < 64 && steps() == n; i++) Host.RunFrames(1); return steps() > n; };
+		// The walk clip starts on a step while the player is still below speed 1: no sound.
+		Play.Do("stick L 0 1");
+		Play.Do("seconds 0.3");
+		Assert.Equal(0, steps());
+		// A tumble ends into the walk clip on a step at speed 3: 0.8, capped at 0.75, and the tumble's noise stays.
+		Assert.True(step());
+		Play.Do("key E down");
 		Host.RunFrames(1);
-		Set(shrt, "moveSpeed", (ObscuredFloat)0.9f);
-		events.WalkSound();
-		Assert.Empty(audio.played);
-		Set(shrt, "moveSpeed", (ObscuredFloat)2f);
-		events.WalkSound();
-		events.WalkSound();
-		Assert.Single(audio.played);
-		Assert.Equal(0.7f, audio.oneShotVolume, 4);
-		Assert.Equal(3f, (float)(ObscuredFloat)Get(shrt, "wannaNoiseRange"));
-		Set(shrt, "wannaNoiseRange", (ObscuredFloat)7f);
-		Set(shrt, "moveSpeed", (ObscuredFloat)4f);
-		Host.RunSeconds(0.1f);
-		events.WalkSound();
-		Assert.Equal(2, audio.played.Count);
-		Assert.Equal(0.75f, audio.oneShotVolume);
-		Assert.Equal(7f, (float)(ObscuredFloat)Get(shrt, "wannaNoiseRange"));
-		int[] codes = new Action[] { events.MeleeA, events.MeleeB, events.MeleeC, events.DashAttack, events.DashAttackShort }
-			.Select(a => { a(); return (int)(ObscuredInt)Get(shrt, "MeleeEvent"); }).ToArray();
-		Assert.Equal(new[] { 1, 2, 3, 10, 11 }, codes);
+		Play.Do("key E up");
+		Assert.True(step());
+		Assert.True(p.isTumbling == false && p.moveSpeed == 3f && audio.oneShotVolume == 0.75f);
+		Assert.True(p.wannaNoiseRange > 4.5f);
+		// Locking on right on a step restarts the clip in shoot mode, whose step comes within 0.1 s: not played.
+		Assert.True(step());
+		int played = steps();
+		Play.Do("key Return down");
+		Host.RunFrames(1);
+		Play.Do("key Return up");
+		Assert.True(p.isShootMode && steps() == played);
+		Assert.True(step());
 	}
 
 	// The player's three aim points and the head pivot, whose parent sits at (0,1,0).

@@ -221,22 +221,12 @@ public class StageEffectsJobsTests
 		p.StartCoroutine(p.SoundFade(1f, 4f));
 		Host.RunSeconds(0.3f);
 		Assert.Equal(1f, AudioListener.volume);
-		// Footsteps (the model's animation event): a step at speed 1 or more, raising the noise range, at most every 0.1 s.
-		ActionEvent steps = p.mySBPC.gameObject.AddComponent<ActionEvent>();
-		Host.RunFrames(1);
-		p.myAudio_effect.played.Clear();
-		p.moveSpeed = 2f;
-		p.wannaNoiseRange = 0f;
-		steps.WalkSound();
-		steps.WalkSound();
-		Assert.Equal(new[] { p.audioClips[0] }, p.myAudio_effect.played);
-		Assert.True(p.wannaNoiseRange >= 3f);
-		Host.RunSeconds(0.11f);
-		p.moveSpeed = 0.5f;
-		steps.WalkSound();
-		Assert.Single(p.myAudio_effect.played);
-		p.WalkSound();
-		Assert.Equal(2, p.myAudio_effect.played.Count(c => c == p.audioClips[0]));
+		// Footsteps: walking, the model's walk clip steps at 0.5 + speed/10 and raises the noise range to 1.5 times the speed.
+		Play.Do("stick L 0 1");
+		for (int i = 0; i < 128 && !p.myAudio_effect.played.Contains(p.audioClips[0]); i++) Host.RunFrames(1);
+		Assert.True(p.moveSpeed >= 1f && p.myAudio_effect.played.Last() == p.audioClips[0]);
+		Near(0.5f + p.moveSpeed / 10f, p.myAudio_effect.oneShotVolume);
+		Near(1.5f * p.moveSpeed, p.wannaNoiseRange);
 	}
 
 	// What the PvP scene holds: the scoreboard, two bots (the friend and PvPBotA, with their guns) and the random floor.

@@ -59,12 +59,11 @@ public class StageJobsTests
 		return beast;
 	}
 
-	// The model's animation events (ActionEvent), as the character's animations send them.
-	static ActionEvent Events(shooterRoot p)
+	// Runs until the model's clip raises a melee event and returns its MeleeEvent code, before the action takes it.
+	static int MeleeEvent(shooterRoot p)
 	{
-		ActionEvent e = p.mySBPC.gameObject.AddComponent<ActionEvent>();
-		Host.RunFrames(1);
-		return e;
+		Frames(() => N(p, "MeleeEvent") > 0f);
+		return (int)N(p, "MeleeEvent");
 	}
 
 	[Fact]
@@ -104,23 +103,25 @@ public class StageJobsTests
 		Play.Do("seconds 1");
 
 		Mob mob = MakeMob(p, p.transform.position + p.moveDirection * 2.5f);
-		ActionEvent events = Events(p);
 		Play.Do("seconds 0.2");
 		Assert.Same(mob.transform, p.DashTarget);
 		Key("Space");
 		Assert.Equal("DashAttack", p.playingActionName);
 		Play.Do("seconds 0.12");
 		Assert.True(B(p, "isImmortal"));
-		Play.Do("seconds 0.2");
-		events.DashAttack();
+		Assert.Equal(10, MeleeEvent(p));
 		Host.RunFrames(1);
-		Assert.Equal(5000f - (N(p, "meleeDamage") * 5f + 1000f), mob.hitPoint, 3);
+		float hp = 5000f - (N(p, "meleeDamage") * 5f + 1000f);
+		Assert.Equal(hp, mob.hitPoint, 3);
 		Assert.True(N(p, "KickCool") < 1f);
 		Play.Do("seconds 1");
 		Assert.Equal(1f, N(p, "KickCool"));
 
 		Key("Q");
 		Assert.Equal("DashAttackShort", p.playingActionName);
+		Assert.Equal(11, MeleeEvent(p));
+		Host.RunFrames(1);
+		Assert.Equal(hp - (N(p, "meleeDamage") * 4f + 500f), mob.hitPoint, 3);
 	}
 
 	[Fact]
@@ -220,7 +221,6 @@ public class StageJobsTests
 	public void J35_MeleeStepsFrontBehindAndUnmeleeable()
 	{
 		shooterRoot p = Play.Stage();
-		ActionEvent events = Events(p);
 		Play.Do("stick L 0 1");
 		Play.Do("seconds 1");
 		Play.Do("stick L 0 0");
@@ -241,7 +241,8 @@ public class StageJobsTests
 			Assert.Equal("MeleeB", p.playingActionName);
 			Assert.Equal(step < 4 ? step : 1, (sbyte)Get(p, "meleeBState"));
 			Assert.True(B(p, "isImmortal"));
-			events.MeleeA();
+			// The step's clip raises MeleeA, MeleeB or MeleeC, and the swing lands on it.
+			Assert.Equal(step < 4 ? step : 1, MeleeEvent(p));
 			Host.RunFrames(1);
 			hp -= hits[step - 1];
 			Assert.Equal(hp, mob.hitPoint, 2);

@@ -81,6 +81,7 @@ static class Program
 				player.SubMenuChangePreview(JAStruckMng.I.GetStagePreview(n));
 				break;
 			case "show": Show(); break;
+			case "mob": PlaceMob(F(w[1]), F(w[2]), F(w[3])); break;
 			default: System.Console.WriteLine("unknown command"); break;
 		}
 	}
@@ -105,6 +106,20 @@ static class Program
 		System.Console.WriteLine("no handler for " + name);
 	}
 
+	// A soldier as a level places one: its body (a ShootableObject with a kinematic rigidbody and a collider) dx, dz from the player, facing it.
+	static void PlaceMob(float dx, float dz, float hitPoints)
+	{
+		GameObject go = new GameObject("Mob");
+		go.tag = "ShootableObject";
+		go.transform.position = player.transform.position + new Vector3(dx, 0f, dz);
+		go.transform.rotation = Quaternion.LookRotation(-new Vector3(dx, 0f, dz));
+		Mob mob = go.AddComponent<Mob>();
+		mob.hitPointMax = mob.hitPoint = hitPoints;
+		go.AddComponent<Rigidbody>().isKinematic = true;
+		go.AddComponent<CapsuleCollider>().center = Vector3.up;
+		go.AddComponent<ShootableObject>().myShotMaster = go.transform;
+	}
+
 	static void Show()
 	{
 		System.Console.WriteLine("scene " + Application.loadedLevelName + "  time " + Time.time.ToString("0.0") + "  black " + cover.alpha.ToString("0.00"));
@@ -114,6 +129,10 @@ static class Program
 		foreach (UILabel l in ui.gameObject.GetComponentsInChildren<UILabel>())
 			if (l.alpha > 0f && !string.IsNullOrEmpty(l.text)) System.Console.WriteLine("  " + l.name + ": " + l.text.Replace("\r", "").Replace("\n", " / "));
 		System.Console.WriteLine("hp " + hp.text + "  level " + level.text + "  bullets " + bullets.text + "  grenades " + grenades.text + "  at " + player.transform.position);
+		foreach (Mob mob in GameObject.FindGameObjectsWithTag("ShootableObject").Select(g => g.GetComponent<Mob>()).Where(m => m != null))
+			System.Console.WriteLine("  mob at " + mob.transform.position + ": hp " + mob.hitPoint);
+		AudioSource effects = player.transform.Find("audio_effect").GetComponent<AudioSource>();
+		if (effects.played.Count > 0) System.Console.WriteLine("  last sound " + effects.played.Last().name + ", last one-shot volume " + effects.oneShotVolume);
 	}
 
 	// The object at path under parent: the last name is a new object with the given components, the names before it are found or made.

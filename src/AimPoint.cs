@@ -191,7 +191,7 @@ public class AimPoint : MonoBehaviour {
 	/// A hand copies the other hand only after its own follow delay, and only when the other hand
 	/// is locked or latching.
 	/// </summary>
-	bool MustFollowOtherHand () {
+	internal bool MustFollowOtherHand () {
 		if (Time.time<timeToAllowFollow) {
 			return false;
 		}

@@ -22,7 +22,8 @@ public class Mob : MonoBehaviour {
 	public enum AttackType {
 		melee,
 		meleeF,
-		dash
+		dash,
+		gun
 	}
 
 	public MobType myMobType;

@@ -280,8 +280,9 @@ public class MenuJobsTests
 		p.Speed = 20;
 		p.SetParameters();
 		Assert.Equal(new[] { 100f, 0.8f, 1300f, 3f, 73f, 1.1f }, new[] { (float)p.RealDamage, (float)p.RealAccuracy, (float)p.hitPointMax, (float)p.addHP, Get<float>(p, "meleeDamage"), (float)p.RealSpeed }.Select(v => (float)System.Math.Round(v, 4)));
-		Gun gun = p.mySBPC.GetComponentInChildren<Gun>();
-		Assert.True(gun.myShooterRoot == p && new[] { gun.damageMin, gun.damageRandom, gun.shootAccuracy }.Select(v => System.Math.Round(v, 4)).SequenceEqual(new[] { 120, 36, 0.76 }));
+		// Kali's two guns take the player's damage and accuracy.
+		foreach (Gun gun in new[] { p.mySBPC.myGun_L, p.mySBPC.myGun_R })
+			Assert.True(gun.myShooterRoot == p && new[] { gun.damageMin, gun.damageRandom, gun.shootAccuracy, gun.baseShootDelay * 3f, gun.fineDistance, gun.noiseRange }.Select(v => System.Math.Round(v, 4)).SequenceEqual(new[] { 100, 0, 0.8, 1, 12, 10 }));
 		// Karma: +50, then +10 more for each offence within 10 s up to 200, back to 50 after a longer gap; kept within 0–9999.
 		int[] seen = Enumerable.Range(0, 18).Select(i => { p.GetKarmaPoint(0); Host.RunSeconds(0.5f); return Get<int>(p, "karmaPoint"); }).ToArray();
 		Assert.Equal(new[] { 50, 110, 180 }, seen.Take(3));

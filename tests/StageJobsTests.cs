@@ -19,7 +19,7 @@ public class StageJobsTests
 	static void Key(string key) { Play.Do("key " + key + " down"); Host.RunFrames(1); Play.Do("key " + key + " up"); Host.RunFrames(1); }
 
 	// A mob of the stage: the Mob, its ShootableObject body with a kinematic rigidbody and a collider, facing the player.
-	static Mob MakeMob(shooterRoot p, Vector3 at, Mob.MobType type = Mob.MobType.soldier)
+	internal static Mob MakeMob(shooterRoot p, Vector3 at, Mob.MobType type = Mob.MobType.soldier)
 	{
 		GameObject go = new GameObject("Mob");
 		go.tag = "ShootableObject";
@@ -129,6 +129,7 @@ public class StageJobsTests
 		shooterRoot p = Play.Stage();
 		Mob mob = MakeMob(p, Ahead(p, 2.5f));
 		ShootableObject so = mob.GetComponent<ShootableObject>();
+		int bullets = p.bulletsCount;
 		Play.Do("click " + At(mob.transform.position + Vector3.up));
 		AimPoint hand = p.apL.lockedTarget == so ? p.apL : p.apR, other = hand == p.apL ? p.apR : p.apL;
 		Assert.Same(so, hand.lockedTarget);
@@ -136,6 +137,14 @@ public class StageJobsTests
 		Assert.True(p.isShootMode && B(p, "isShootModeHead") && B(p, "isShootModeLeft") && B(p, "isShootModeRight"));
 		Assert.Equal(125f, p.ShootRing.GetComponent<simpleRotate>().rotateSpeedZ);
 		Assert.True(p.ShootRing.enabled && !p.AimRing.enabled);
+		// Both guns fire at once, a bullet each (the other hand at its latch), then at most once a third of a second; each hit takes the
+		// gun's damage off the mob.
+		Assert.Equal(bullets - 2, (int)p.bulletsCount);
+		Play.Do("seconds 1");
+		Assert.True(p.bulletsCount < bullets - 4);
+		Assert.Equal((int)p.bulletsCount + "/" + (int)p.maxBullet, ((StringLabel)Get(p, "myBulletsStringLabel")).text);
+		float shots = (5000f - mob.hitPoint) / N(p, "RealDamage");
+		Assert.True(shots >= 1f && shots == (int)shots, "hit points " + mob.hitPoint);
 
 		Input.SetMousePosition(Camera.main.WorldToScreenPoint(Ahead(p, 2.5f) + Vector3.right * 3f));
 		Input.SetMouseButton(0, true);
@@ -146,6 +155,9 @@ public class StageJobsTests
 
 		Key("X");
 		Assert.True(p.apL.lockedTarget == null && p.apR.lockedTarget == null && !p.isShootMode);
+		bullets = p.bulletsCount;
+		Play.Do("seconds 0.5");
+		Assert.Equal(bullets, (int)p.bulletsCount);
 		Key("Return");
 		Assert.Same(so, p.apL.lockedTarget ?? p.apR.lockedTarget);
 
@@ -162,6 +174,19 @@ public class StageJobsTests
 		Host.RunFrames(1);
 		Assert.Same(p.audioClips[12], p.myAudio_effect.played[p.myAudio_effect.played.Count - 1]);
 		Assert.True(p.apL.isLatching && p.apR.isLatching && p.apL.lockedTarget == null);
+	}
+
+	[Fact]
+	public void J33_AGunWithNoBulletsLeftDoesNotFire()
+	{
+		shooterRoot p = Play.Stage();
+		Mob mob = MakeMob(p, Ahead(p, 2.5f));
+		p.bulletsCount = 1;
+		Play.Do("click " + At(mob.transform.position + Vector3.up));
+		float hitPoint = mob.hitPoint;
+		Play.Do("seconds 1");
+		Assert.True(p.bulletsCount == 0 && mob.hitPoint == hitPoint);
+		Assert.Equal("0/" + (int)p.maxBullet, ((StringLabel)Get(p, "myBulletsStringLabel")).text);
 	}
 
 	[Fact]

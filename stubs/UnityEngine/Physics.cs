@@ -38,6 +38,8 @@ namespace UnityEngine
 			return hitInfo.collider != null;
 		}
 		public static bool Raycast(Ray ray, float maxDistance, int layerMask) { RaycastHit hit; return Raycast(ray, out hit, maxDistance, layerMask); }
+		// Without a mask: every layer but Ignore Raycast (2), as Unity's DefaultRaycastLayers.
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, ~(1 << 2)); }
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
 		{

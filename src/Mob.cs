@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// An enemy: its kind, hit points, gun, sight and spawn settings. StartHit takes the hit points
-/// down; at zero the mob drops its item and is removed.
+/// down; at zero the mob counts as one of the player's kills, drops its item and is removed.
 /// </summary>
 public class Mob : MonoBehaviour {
 
@@ -61,6 +61,7 @@ public class Mob : MonoBehaviour {
 	}
 
 	void Die () {
+		theOne.oneThis.oneShooterRoot.kills++;
 		if (myItemCode != theOne.GOCode.none) {
 			GameObject item = (GameObject)Instantiate(theOne.oneThis.gos[(int)myItemCode], transform.position + Vector3.up * 2f, Quaternion.identity);
 			item.SetActive(true);

@@ -401,7 +401,20 @@ public class OnlineJobsTests
 		Assert.Equal(0, kills.runs + keys.runs + gates.runs + lever.runs + delay.runs);
 		Host.RunSeconds(2.3f);
 		Assert.Equal(11, delay.runs);
-		p.kills = 3;
+		// Three weak mobs of the stage, each locked in turn (Return) and shot dead.
+		for (int i = 0; i < 3; i++)
+		{
+			Mob mob = StageJobsTests.MakeMob(p, p.transform.position + new Vector3(1.5f * i - 1.5f, 0f, 2f));
+			mob.hitPointMax = mob.hitPoint = 50f;
+		}
+		for (int i = 0; i < 3; i++)
+		{
+			Do("key Return down");
+			Host.RunFrames(1);
+			Do("key Return up");
+			Host.RunSeconds(1f);
+		}
+		Assert.True(p.kills == 3 && UnityEngine.Object.FindObjectOfType<Mob>() == null);
 		Host.RunSeconds(2.5f);
 		Assert.Equal(11, kills.runs);
 		p.GetItem(7);

@@ -239,8 +239,9 @@ public class StageEffectsJobsTests
 		Assert.Equal(2, p.myAudio_effect.played.Count(c => c == p.audioClips[0]));
 	}
 
-	// What the PvP scene holds: the scoreboard, two bots (the friend and PvPBotA, with their guns) and the random floor.
-	static Gun PvPScene()
+	// What the PvP scene holds: the scoreboard, two bots (the friend and PvPBotA, 8 ahead and aiming at the player, each with its aim point and a
+	// gun in hand) and the random floor.
+	static Gun PvPScene(shooterRoot p)
 	{
 		PvPScore score = new GameObject("PvPScore").AddComponent<PvPScore>();
 		score.labels = Enumerable.Range(0, 4).Select(i => new GameObject("Label" + i).AddComponent<UILabel>()).ToArray();
@@ -252,9 +253,17 @@ public class StageEffectsJobsTests
 			bot.transform.parent = bots;
 			bot.isFriend = name == "PvPBotFriend";
 			bot.myNickName = "Nick" + name.Substring(6);
-			gun = bot.gameObject.AddComponent<Gun>();
+			new GameObject("AimPoint").AddComponent<AimPointOfMob>().transform.parent = bot.transform;
+			gun = new GameObject("Gun").AddComponent<Gun>();
+			gun.transform.parent = bot.transform;
+			gun.transform.localPosition = Vector3.up * 1.2f;
 			gun.myPvPBot = bot;
+			gun.damageMin = 5000f;
+			gun.baseShootDelay = 0.5f;
+			gun.shootAccuracy = 1f;
 		}
+		gun.myPvPBot.transform.position = new Vector3(0f, 0f, 8f);
+		gun.myPvPBot.myTarget = p.transform;
 		bots.gameObject.AddComponent<PvPBotsManager>();
 		new GameObject("RandomStage").AddComponent<RandomStage>();
 		Host.RunFrames(1);
@@ -270,25 +279,21 @@ public class StageEffectsJobsTests
 		p.PvPStart(new[] { "A", "B" }, new[] { 3, 4 });
 		Host.RunSeconds(6f);
 		Assert.True(Application.loadedLevelName == "PvP" && p.pvpNames[1] == "B" && p.pvpLevels[1] == 4);
-		Gun gunA = PvPScene();
+		Gun gunA = PvPScene(p);
 		for (int death = 1; death <= 2; death++)
 		{
-			// The bot's gun marks itself as the killer as its shot lands.
-			p.killMeGun = gunA;
-			Assert.True(p.StartHit(gunA.transform.position, 0, 0f, 1e6f));
-			Host.RunFrames(1);
+			// PvPBotA's gun shoots the player dead (after three immortal seconds once revived); its shot marks it as the killer.
+			for (int i = 0; i < 640 && !p.isDead; i++) Host.RunFrames(1);
 			Assert.True(p.isDead && PvPScore.oneThis.scores[0] == 3 - death && PvPScore.oneThis.kills[2] == death);
 			Assert.True(PvPScore.oneThis.labels[0].text == (3 - death) + " / 0" && PvPScore.oneThis.labels[2].text == "0 / " + death);
 			Assert.StartsWith("[FF0000]NickA[-] killed [00FF00]", Message());
 			Assert.EndsWith(death == 1 ? "\n" : "\n[FF0000]NickA[-]: double kill", Message().Replace("\r", ""));
 			Host.RunSeconds(3.1f);
 			Assert.False(p.isDead);
-			Assert.True(p.hitPoint > 0f && Vector3.Distance(p.transform.position, gunA.transform.position) > 10f);
-			Host.RunSeconds(3.5f);
+			Assert.True(p.hitPoint > 0f && Vector3.Distance(p.transform.position, gunA.myPvPBot.transform.position) > 10f);
 		}
 		// The last life: the lose message, then back to the title.
-		p.killMeGun = gunA;
-		p.StartHit(gunA.transform.position, 0, 0f, 1e6f);
+		for (int i = 0; i < 640 && !p.isDead; i++) Host.RunFrames(1);
 		Host.RunSeconds(2.5f);
 		Assert.Equal("You lose.", Message());
 		Host.RunSeconds(8f);

@@ -80,6 +80,18 @@ static class Program
 				player.SetMission(n);
 				player.SubMenuChangePreview(JAStruckMng.I.GetStagePreview(n));
 				break;
+			// A mob as a stage places it: its body is the ShootableObject (a kinematic rigidbody and a collider).
+			case "mob":
+				GameObject mob = new GameObject("Mob");
+				mob.tag = "ShootableObject";
+				mob.transform.position = new Vector3(F(w[1]), 0f, F(w[2]));
+				mob.AddComponent<Mob>();
+				mob.AddComponent<Rigidbody>().isKinematic = true;
+				mob.AddComponent<CapsuleCollider>().center = Vector3.up;
+				mob.AddComponent<ShootableObject>().myShotMaster = mob.transform;
+				Vector3 on = Camera.main.WorldToScreenPoint(mob.transform.position + Vector3.up);
+				System.Console.WriteLine("mob on screen at " + on.x.ToString("0") + " " + on.y.ToString("0"));
+				break;
 			case "show": Show(); break;
 			default: System.Console.WriteLine("unknown command"); break;
 		}
@@ -114,6 +126,8 @@ static class Program
 		foreach (UILabel l in ui.gameObject.GetComponentsInChildren<UILabel>())
 			if (l.alpha > 0f && !string.IsNullOrEmpty(l.text)) System.Console.WriteLine("  " + l.name + ": " + l.text.Replace("\r", "").Replace("\n", " / "));
 		System.Console.WriteLine("hp " + hp.text + "  level " + level.text + "  bullets " + bullets.text + "  grenades " + grenades.text + "  at " + player.transform.position);
+		IEnumerable<Mob> mobs = GameObject.FindGameObjectsWithTag("ShootableObject").Select(g => g.GetComponent<Mob>()).Where(m => m != null);
+		System.Console.WriteLine("mobs " + string.Join(" ", mobs.Select(m => m.hitPoint.ToString("0"))) + "  kills " + typeof(shooterRoot).GetField("kills", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(player));
 	}
 
 	// The object at path under parent: the last name is a new object with the given components, the names before it are found or made.

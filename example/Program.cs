@@ -106,7 +106,7 @@ static class Program
 		System.Console.WriteLine("no handler for " + name);
 	}
 
-	// A soldier as a level places one: its body (a ShootableObject with a kinematic rigidbody and a collider) dx, dz from the player, facing it.
+	// A soldier as a level places one: its body (a ShootableObject with a kinematic rigidbody and a collider) dx, dz from the player, facing it; where it is on the screen, for click.
 	static void PlaceMob(float dx, float dz, float hitPoints)
 	{
 		GameObject go = new GameObject("Mob");
@@ -118,6 +118,8 @@ static class Program
 		go.AddComponent<Rigidbody>().isKinematic = true;
 		go.AddComponent<CapsuleCollider>().center = Vector3.up;
 		go.AddComponent<ShootableObject>().myShotMaster = go.transform;
+		Vector3 on = Camera.main.WorldToScreenPoint(go.transform.position + Vector3.up);
+		System.Console.WriteLine("mob on screen at " + on.x.ToString("0") + " " + on.y.ToString("0"));
 	}
 
 	static void Show()
@@ -129,6 +131,7 @@ static class Program
 		foreach (UILabel l in ui.gameObject.GetComponentsInChildren<UILabel>())
 			if (l.alpha > 0f && !string.IsNullOrEmpty(l.text)) System.Console.WriteLine("  " + l.name + ": " + l.text.Replace("\r", "").Replace("\n", " / "));
 		System.Console.WriteLine("hp " + hp.text + "  level " + level.text + "  bullets " + bullets.text + "  grenades " + grenades.text + "  at " + player.transform.position);
+		System.Console.WriteLine("kills " + typeof(shooterRoot).GetField("kills", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(player));
 		foreach (Mob mob in GameObject.FindGameObjectsWithTag("ShootableObject").Select(g => g.GetComponent<Mob>()).Where(m => m != null))
 			System.Console.WriteLine("  mob at " + mob.transform.position + ": hp " + mob.hitPoint);
 		AudioSource effects = player.transform.Find("audio_effect").GetComponent<AudioSource>();

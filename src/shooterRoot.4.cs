@@ -60,6 +60,7 @@ public partial class shooterRoot : MonoBehaviour
         this.Speed = Mathf.Min((int)this.Speed, 50);
         this.SaveIndex = ObscuredPrefs.GetInt("SaveIndex");
         this.LanguageCode = ObscuredPrefs.GetInt("Language");
+        this.useVibration = ObscuredPrefs.GetBool("UseVibration", true);
         this.GraphicOption = ObscuredPrefs.GetInt("GraphicOption");
         this.TextureSize = ObscuredPrefs.GetInt("TextureSize");
         this.OnlineService = ObscuredPrefs.GetInt("OnlineService");

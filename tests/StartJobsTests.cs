@@ -112,6 +112,8 @@ public class StartJobsTests
 		RandomStage.stageLevel = 10;
 		p.Continue = 9;
 		p.OnlineService = 0;
+		Do("press ButtonSet_option");
+		Do("press Button_UseVibration");
 		p.PlayerPrefsSave(false);
 		string saved = File.ReadAllText(Host.PrefsPath);
 		// A second boot on the same device: the prefs file is kept, the system language has changed.
@@ -121,7 +123,7 @@ public class StartJobsTests
 		Host.RunSeconds(12f);
 		p = Program.player;
 		Assert.Equal("TitleSceneNemo_03", Application.loadedLevelName);
-		Assert.True(p.Continue == 9 && p.LanguageCode == 2 && RandomStage.stageLevel == 10 && !p.GoogleLoggedIn);
+		Assert.True(p.Continue == 9 && p.LanguageCode == 2 && RandomStage.stageLevel == 10 && !p.GoogleLoggedIn && !p.useVibration);
 	}
 
 	[Fact]

@@ -355,6 +355,15 @@ static class Program
 			difficulty.checkMark = Go(difficulty.transform, "CheckMark");
 			return;
 		}
+		// An Abyss room: the room and its exit door, with the door's wing, collider and light.
+		if (new[] { "RandomDungeon", "RandomElimination", "Shelter", "BossRoom" }.Contains(name))
+		{
+			Transform door = Go(null, "Exit/door").transform;
+			Go(door, "wing", typeof(Animation));
+			Go(door, "collider");
+			Go(door, "light", typeof(Light));
+			Go(null, "RandomStage", typeof(RandomStage));
+		}
 		if (name == "Stage1-3")
 		{
 			Transform stage = new GameObject(name).transform;

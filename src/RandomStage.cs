@@ -11,8 +11,18 @@ public class RandomStage : MonoBehaviour {
 	public static GameObject exitDoor;
 	public Vector3 size = new Vector3(40f, 0f, 40f);
 
+	// An Abyss room plays at its own level, set before the bosses in it take their strength.
 	void Awake () {
 		oneThis = this;
+		if (theOne.oneThis.oneShooterRoot.GameMode == shooterRoot.ENUMgameMode.Abyss) {
+			theOne.oneThis.oneShooterRoot.SetStageLevelDungeon(stageLevel);
+		}
+	}
+
+	// The exit door is this room's (none when it has no Exit), never one left from the previous room.
+	void Start () {
+		GameObject exit = GameObject.Find("Exit");
+		exitDoor = exit != null ? exit.transform.Find("door").gameObject : null;
 	}
 
 	/// <summary>

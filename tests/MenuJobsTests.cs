@@ -421,7 +421,7 @@ public class MenuJobsTests
 		p.DungeonStart();
 		Assert.False(p.AskAbyssStart.activeSelf);
 		Host.RunSeconds(8f);
-		Assert.True(Application.loadedLevelName == "RandomDungeon" && p.GameMode == shooterRoot.ENUMgameMode.Abyss && (int)p.AbyssLevel == 51 && RandomStage.stageLevel == 51);
+		Assert.True(Application.loadedLevelName == "RandomDungeon" && p.GameMode == shooterRoot.ENUMgameMode.Abyss && (int)p.AbyssLevel == 51 && RandomStage.stageLevel == 51 && p.NowStageLevel == 51);
 		p.AbyssLevel = 53;
 		p.GetAbyssScore(250);
 		Assert.Equal("Score: 30250", p.myScoreLabel.text);
@@ -464,16 +464,11 @@ public class MenuJobsTests
 		Play.Do("press Yes");
 		Host.RunSeconds(8f);
 		Assert.True(Application.loadedLevelName == "Shelter" && (int)p.AbyssLevel == 55 && Events("Abyss_Start_Best") == 1);
-		// The room as the Abyss stage holds it: its mobs manager and the exit door with its wings, collider and light.
+		// The room's mobs manager, as the Abyss stage holds it; its exit door has a wing, a collider and a light.
 		new GameObject("Mobs").AddComponent<MobsManager>();
-		Transform door = new GameObject("door").transform;
-		door.parent = new GameObject("Exit").transform;
-		Animation wing = new GameObject("wing").AddComponent<Animation>();
-		wing.transform.parent = door;
-		new GameObject("collider").transform.parent = door;
-		Light light = new GameObject("light").AddComponent<Light>();
-		light.transform.parent = door;
-		RandomStage.exitDoor = door.gameObject;
+		Transform door = RandomStage.exitDoor.transform;
+		Animation wing = door.GetComponentInChildren<Animation>();
+		Light light = door.Find("light").GetComponent<Light>();
 		p.mustHaveKeysCount = 2;
 		p.StartAutoPlay("randomExit");
 		Host.RunSeconds(0.3f);
@@ -497,6 +492,6 @@ public class MenuJobsTests
 		Host.RunFrames(2);
 		Assert.Equal(score + 60000, SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard("AbyssLeaderboard").best.score);
 		Host.RunSeconds(8f);
-		Assert.True(Events("Start_Abyss") == 2 && p.isOnStage);
+		Assert.True(Events("Start_Abyss") == 2 && p.isOnStage && door == null && RandomStage.exitDoor != null && RandomStage.exitDoor == GameObject.Find("Exit/door"));
 	}
 }

@@ -17,4 +17,9 @@ public class BossApache : MonoBehaviour {
 	void Awake() {
 		oneThis = this;
 	}
+
+	// The boss takes its strength from the stage level.
+	void Start() {
+		BossAllParameter.BossApacheSet(theOne.oneThis.oneShooterRoot.NowStageLevel);
+	}
 }

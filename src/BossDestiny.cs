@@ -24,4 +24,9 @@ public class BossDestiny : MonoBehaviour {
 		oneCenter = transform;
 		phaseNumber = 1;
 	}
+
+	// The boss takes its strength from the stage level.
+	void Start() {
+		BossAllParameter.BossDestinySet(this, theOne.oneThis.oneShooterRoot.NowStageLevel);
+	}
 }

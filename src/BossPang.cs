@@ -10,4 +10,9 @@ public class BossPang : MonoBehaviour {
 	public float hitPointMax;
 	public float evasionRate;
 	public int BossExperiencePoint;
+
+	// The boss takes its strength from the stage level.
+	void Start() {
+		BossAllParameter.BossPangSet(this, theOne.oneThis.oneShooterRoot.NowStageLevel);
+	}
 }

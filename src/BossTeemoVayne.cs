@@ -17,4 +17,9 @@ public class BossTeemoVayne : MonoBehaviour {
 	void Awake() {
 		oneThis = this;
 	}
+
+	// The boss takes its strength from the stage level.
+	void Start() {
+		BossAllParameter.BossTeemoVayneSet(theOne.oneThis.oneShooterRoot.NowStageLevel);
+	}
 }

@@ -422,6 +422,14 @@ public class MenuJobsTests
 		Assert.False(p.AskAbyssStart.activeSelf);
 		Host.RunSeconds(8f);
 		Assert.True(Application.loadedLevelName == "RandomDungeon" && p.GameMode == shooterRoot.ENUMgameMode.Abyss && (int)p.AbyssLevel == 51 && RandomStage.stageLevel == 51 && p.NowStageLevel == 51);
+		// Bosses placed in the room take their strength from its level as they start (51 counts as 40 in the Abyss).
+		BossTeemoVayne teemo = new GameObject("BossTeemoVayne").AddComponent<BossTeemoVayne>();
+		teemo.myGun = teemo.gameObject.AddComponent<Gun>();
+		BossApache apache = new GameObject("BossApache").AddComponent<BossApache>();
+		BossPang pang = new GameObject("BossPang").AddComponent<BossPang>();
+		BossDestiny destiny = new GameObject("BossDestiny").AddComponent<BossDestiny>();
+		Host.RunFrames(1);
+		Assert.Equal(new[] { 36000f, 24000f, 2100f, 1400f }, new[] { teemo.hitPointMax, apache.hitPointMax, pang.hitPointMax, destiny.finalSlashDamage });
 		p.AbyssLevel = 53;
 		p.GetAbyssScore(250);
 		Assert.Equal("Score: 30250", p.myScoreLabel.text);

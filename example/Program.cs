@@ -353,6 +353,10 @@ static class Program
 			Go(null, "JAPrefabMng", typeof(JAPrefabMng));
 			ButtonDifficulty difficulty = Add<ButtonDifficulty>(null, "ButtonDifficulty");
 			difficulty.checkMark = Go(difficulty.transform, "CheckMark");
+			// The opening, with its weapon lock-on display (a Label_weaponA..D under each weapon).
+			OpeningNemo opening = Add<OpeningNemo>(null, "OpeningNemo");
+			opening.m_pRockOnRoot_Src = Add<RockOnRoot>(opening.transform, "RockOnRoot");
+			opening.m_pRockOnRoot_Src.m_pRockOn_Src = "ABCD".Select(c => Go(opening.m_pRockOnRoot_Src.transform, "RockOn" + c + "/Label_weapon" + c, typeof(TweenAlpha)).transform.parent.gameObject).ToArray();
 			return;
 		}
 		// An Abyss room: the room and its exit door, with the door's wing, collider and light.

@@ -250,7 +250,7 @@ public class StartJobsTests
 		shooterRoot p = Play.Title();
 		Transform group = p.panel_TitleMenuA.wigets[1].transform.Find("Group");
 		Func<string, UILabel> label = n => group.Find(n).GetComponent<UILabel>();
-		p.SetOpeningNemoB();
+		// The title's opening has filled the status labels.
 		Assert.Equal(new[] { "1", "Level      Class", "62\r\n61\r\n3510\r\n100.00%" }, new[] { label("Label_level").text, label("Label_levelClass").text, label("Label_Stat").text });
 		label("Label_Stat").text = "";
 		p.DispParameters();

@@ -186,6 +186,9 @@ static class Program
 		root.oneShooterRoot = player;
 		root.effects = Enumerable.Repeat(blank, 8).ToArray();
 		root.gos = Enumerable.Repeat(blank, 23).ToArray();
+		// The item templates that mobs, gates and bosses drop.
+		foreach (theOne.GOCode code in new[] { theOne.GOCode.randomKeyA, theOne.GOCode.itemCaseC, theOne.GOCode.itemCaseD, theOne.GOCode.HealthKit })
+			root.gos[(int)code] = Prefab("Items/" + code);
 		root.effect_simpleHit_original = root.effect_explosionSmall_original = blank;
 		root.audioClips = Clips(5);
 		player.theSBPCs = new[] { Prefab("Kali") };

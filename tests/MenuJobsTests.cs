@@ -338,6 +338,18 @@ public class MenuJobsTests
 		Assert.False(p.panel__Play.wigets[10].activeSelf);
 		p.ConsumeBullet();
 		Assert.Equal("309/310", p.panel__Play.wigets[7].GetComponent<StringLabel>().text);
+		// A mob the level placed with a key is killed: the key drops above where it stood, and the player walks onto it.
+		Mob mob = new GameObject("Mob").AddComponent<Mob>();
+		mob.myItemCode = theOne.GOCode.randomKeyA;
+		mob.transform.position = p.transform.position + Vector3.forward * 2.5f;
+		mob.StartHit(mob.hitPoint, Mob.AttackType.melee, p.transform.position);
+		Host.RunFrames(1);
+		GameObject key = GameObject.Find("randomKeyA(Clone)");
+		Assert.True(mob == null && key != null && p.haveKeysCount == 0);
+		Play.Do("stick L 0 1");
+		Host.RunSeconds(2f);
+		Play.Do("stick L 0 0");
+		Assert.True(key == null && p.haveKeysCount == 1);
 		// Random drops: −1 and −2 roll Random.value against their table (−2 never gives a heart).
 		string[] table = { "icon_Bullet", "icon_Grenade", "Item_Heart_03", "Icon_Magazine", "Icon_Cross" };
 		for (int s = 0; s < 200; s++)

@@ -314,7 +314,7 @@ public class StageEffectsJobsTests
 		Assert.Equal("TitleSceneNemo_01", Application.loadedLevelName);
 	}
 
-	// The stage's "Mobs" with its gate manager and gates; the item prefabs the gates drop, by code.
+	// The stage's "Mobs" with its gate manager and gates.
 	static MobSpawnGate[] Gates(params theOne.GOCode[] codes)
 	{
 		Transform mobs = new GameObject("Mobs").transform;
@@ -326,11 +326,6 @@ public class StageEffectsJobsTests
 			gates[i].transform.position = new Vector3(i * 3f, 0f, 5f);
 		}
 		mobs.gameObject.AddComponent<MobSpawnGateManager>();
-		foreach (theOne.GOCode code in new[] { theOne.GOCode.randomKeyA, theOne.GOCode.itemCaseC, theOne.GOCode.itemCaseD })
-		{
-			theOne.oneThis.gos[(int)code] = new GameObject(code.ToString());
-			theOne.oneThis.gos[(int)code].SetActive(false);
-		}
 		return gates;
 	}
 
@@ -349,18 +344,18 @@ public class StageEffectsJobsTests
 		Assert.True(p.playingActionName == "CloseSpawnGate" && p.closingSpawnGate == gates[0] && p.MobSpawnQueue == 0);
 		Assert.InRange(gates[0].transform.localScale.x, 0.7f, 0.8f);
 		Host.RunSeconds(2.5f);
-		// The gate is gone, the manager holds the rest, experience 100 + 10 a stage level, and its item drops above the player.
+		// The gate is gone, the manager holds the rest, experience 100 + 10 a stage level, and its item (a random drop) drops on the player, who takes it.
 		Assert.True(gates[0] == null && MobSpawnGateManager.oneThis.myMobSpawnGates.Length == 4);
 		Assert.Equal(exp + 100 + 10 * p.NowStageLevel, (int)p.experiencePoint);
-		GameObject item = GameObject.Find("itemCaseC(Clone)");
-		Near(p.transform.position + Vector3.up * 2f, item.transform.position);
+		string icon = theOne.oneThis.oneUIRoot.transform.GetChild(0).Find("GameUI/Panel_ItemMessage/Center/Sprite_icon").GetComponent<UISprite>().spriteName;
+		Assert.True(GameObject.Find("itemCaseC(Clone)") == null && new[] { "icon_Bullet", "icon_Grenade", "Item_Heart_03", "Icon_Magazine", "Icon_Cross" }.Contains(icon));
 		Assert.NotNull(GameObject.Find("HolyFireStrike"));
 		Host.RunSeconds(1.2f);
 		Assert.True(p.playingActionName == "" && p.MobSpawnQueue == 1);
 		// A key gate also hides the key sign; the JH close is a plain coroutine that drops nothing.
 		p.StartCloseSpawnGate(gates[1]);
 		Host.RunSeconds(7f);
-		Assert.True(gates[1] == null && !keySign.activeSelf && GameObject.Find("randomKeyA(Clone)") != null);
+		Assert.True(gates[1] == null && !keySign.activeSelf && GameObject.Find("randomKeyA(Clone)") == null && p.haveKeysCount == 1);
 		p.StartCloseSpawnGateJH(gates[2]);
 		Host.RunSeconds(1.5f);
 		Assert.True(p.playingActionName == "" && gates[2].transform.localScale.x < 1f);

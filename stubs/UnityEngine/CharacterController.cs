@@ -20,25 +20,34 @@ namespace UnityEngine
 		public float radius = 0.5f, height = 2f;
 		public bool isGrounded { get; private set; }
 		public Vector3 velocity { get; private set; }
+		List<Collider> inTriggers = new List<Collider>();
 
 		internal override Bounds WorldBounds() { return Box(center, new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f)); }
 
 		// Moves in steps of at most the radius; after each step every solid collider it overlaps pushes it out
-		// the shortest way. Pushed up is Below (grounded), down is Above, anything else Sides.
+		// the shortest way. Pushed up is Below (grounded), down is Above, anything else Sides. A trigger it
+		// overlaps on the way, and was not in before, gets OnTriggerEnter(this) and this object OnTriggerEnter(trigger).
 		public CollisionFlags Move(Vector3 motion)
 		{
 			Vector3 start = transform.position;
 			CollisionFlags flags = CollisionFlags.None;
 			List<ControllerColliderHit> hits = new List<ControllerColliderHit>();
+			List<Collider> met = new List<Collider>(), inside = new List<Collider>();
 			int steps = Mathf.Max(1, Mathf.CeilToInt(motion.magnitude / radius));
 			for (int s = 0; s < steps; s++)
 			{
 				transform.position += motion / steps;
 				foreach (Collider c in Physics.Colliders(~0))
 				{
-					if (c.gameObject == gameObject || c.isTrigger) continue;
+					if (c.gameObject == gameObject) continue;
 					Vector3 push = Push(WorldBounds(), c);
 					if (push == Vector3.zero) continue;
+					if (c.isTrigger)
+					{
+						if (!met.Contains(c)) met.Add(c);
+						if (s == steps - 1) inside.Add(c);
+						continue;
+					}
 					transform.position += push;
 					Vector3 normal = push.normalized;
 					flags |= normal.y > 0.7f ? CollisionFlags.Below : normal.y < -0.7f ? CollisionFlags.Above : CollisionFlags.Sides;
@@ -50,6 +59,12 @@ namespace UnityEngine
 			velocity = Time.deltaTime > 0f ? (transform.position - start) / Time.deltaTime : Vector3.zero;
 			foreach (ControllerColliderHit h in hits)
 				SendMessage("OnControllerColliderHit", h, SendMessageOptions.DontRequireReceiver);
+			foreach (Collider t in met.FindAll(t => !inTriggers.Contains(t)))
+			{
+				t.SendMessage("OnTriggerEnter", this, SendMessageOptions.DontRequireReceiver);
+				SendMessage("OnTriggerEnter", t, SendMessageOptions.DontRequireReceiver);
+			}
+			inTriggers = inside;
 			return flags;
 		}
 

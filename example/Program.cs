@@ -66,6 +66,14 @@ static class Program
 				break;
 			case "touch":
 				Vector2 at = new Vector2(F(w[1]), F(w[2]));
+				// A held finger: down, move and up each take a frame, and the finger stays held between them.
+				if (w.Length > 3)
+				{
+					Input.SetTouches(new Touch { position = at, phase = w[3] == "down" ? TouchPhase.Began : w[3] == "move" ? TouchPhase.Moved : TouchPhase.Ended });
+					Host.RunFrames(1);
+					Input.SetTouches(w[3] == "up" ? new Touch[0] : new[] { new Touch { position = at, phase = TouchPhase.Stationary } });
+					break;
+				}
 				Input.SetTouches(new Touch { position = at, phase = TouchPhase.Began });
 				Host.RunFrames(1);
 				Input.SetTouches(new Touch { position = at, phase = TouchPhase.Ended });

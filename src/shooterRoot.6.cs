@@ -40,6 +40,30 @@ public partial class shooterRoot : MonoBehaviour
 
         joyLposition = new Vector2(InControl.InputManager.ActiveDevice.LeftStickX, InControl.InputManager.ActiveDevice.LeftStickY);
         joyRposition = InControl.InputManager.ActiveDevice.RightStick;
+        // A finger that lands in zone 1 is the analog pad while it is held: its offset from where
+        // it landed, over joyLSize of the screen width, up to length 1.
+        for (int i = 0; i < Input.touchCount; i++)
+        {
+            Touch touch = Input.GetTouch(i);
+
+            if (touch.phase == TouchPhase.Began && WhatZoneInTouchScreen(touch.position) == 1)
+            {
+                joyLFingerId = touch.fingerId;
+                joyLTouchedPoint = touch.position;
+            }
+
+            if (touch.fingerId == joyLFingerId)
+            {
+                if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
+                {
+                    joyLFingerId = -1;
+                }
+                else
+                {
+                    joyLposition = Vector2.ClampMagnitude((touch.position - joyLTouchedPoint) / (Screen.width * joyLSize), 1f);
+                }
+            }
+        }
         InputByKeyboard();
 
         Vector2 cacheShootScreenPointL = Vector2.zero;

@@ -181,6 +181,8 @@ public partial class shooterRoot : MonoBehaviour {
 	internal bool isJoyStickPadding = false;
 	float joyRPushedTime = 0;
 	Vector2 padingScreenPoint = Vector2.zero;
+	int joyLFingerId = -1; // Analog pad fingerId.
+	Vector2 joyLTouchedPoint = Vector2.zero; // Where the pad finger landed.
 	#endregion ANALOG_PART
 
 	#region GRAVITY_PART

@@ -6,22 +6,22 @@ using UnityEngine;
 // The game as the start runs it: boot from the first scene, reach the title, start a stage.
 static class Play
 {
-	public static shooterRoot Title()
+	public static shooterRoot Title(params string[] args)
 	{
 		// A fresh process: the game's own statics start from their defaults, as the clock does.
 		MobsManager.timeToPeace = 0f;
 		RandomStage.stageLevel = 0;
 		BossDestiny.phaseNumber = 0;
 		BossRoom.setName = null;
-		Program.Boot();
+		Program.Boot(args);
 		Host.RunSeconds(12);
 		return Program.player;
 	}
 
-	// Stage N of the stage list, started from the title's menus as a player would.
-	public static shooterRoot Stage(int n = 0)
+	// Stage N of the stage list, started from the title's menus as a player would (args: the start's, e.g. "--platform", "Android").
+	public static shooterRoot Stage(int n = 0, params string[] args)
 	{
-		Title();
+		Title(args);
 		Do("press ButtonSet_mission");
 		Host.RunSeconds(3);
 		Do("stage " + n);

@@ -87,6 +87,30 @@ public class StageJobsTests
 	}
 
 	[Fact]
+	public void J31_OnAPhoneAFingerLandingBottomLeftIsThePadWhileHeld()
+	{
+		shooterRoot p = Play.Stage(0, "--platform", "Android");
+		// The pad's size is 0.14 of the 1280 screen width; the finger's offset counts from where it landed, up to length 1.
+		Play.Do("touch 150 150 down");
+		Play.Do("touch 239.6 150 move");
+		Assert.Equal(new Vector2(0.5f, 0f), p.joyLposition);
+		Play.Do("touch 150 600 move");
+		Assert.Equal(new Vector2(0f, 1f), p.joyLposition);
+		Play.Do("seconds 1");
+		Assert.True(p.transform.position.z > 0.7f && Mathf.Abs(p.transform.position.x) < 0.01f, "at " + p.transform.position);
+		Play.Do("touch 150 600 up");
+		Assert.Equal(Vector2.zero, p.joyLposition);
+		// A finger that lands elsewhere is no pad; with no finger on the pad the stick moves the player.
+		Play.Do("touch 900 400 down");
+		Play.Do("touch 1000 400 move");
+		Assert.Equal(Vector2.zero, p.joyLposition);
+		Play.Do("touch 1000 400 up");
+		Play.Do("stick L 1 0");
+		Host.RunFrames(1);
+		Assert.Equal(new Vector2(1f, 0f), p.joyLposition);
+	}
+
+	[Fact]
 	public void J32_TumbleDashKickAndGauges()
 	{
 		shooterRoot p = Play.Stage();

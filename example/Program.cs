@@ -66,6 +66,14 @@ static class Program
 				break;
 			case "touch":
 				Vector2 at = new Vector2(F(w[1]), F(w[2]));
+				// A held finger: down, move and up each take a frame, and the finger stays held between them.
+				if (w.Length > 3)
+				{
+					Input.SetTouches(new Touch { position = at, phase = w[3] == "down" ? TouchPhase.Began : w[3] == "move" ? TouchPhase.Moved : TouchPhase.Ended });
+					Host.RunFrames(1);
+					Input.SetTouches(w[3] == "up" ? new Touch[0] : new[] { new Touch { position = at, phase = TouchPhase.Stationary } });
+					break;
+				}
 				Input.SetTouches(new Touch { position = at, phase = TouchPhase.Began });
 				Host.RunFrames(1);
 				Input.SetTouches(new Touch { position = at, phase = TouchPhase.Ended });
@@ -208,6 +216,9 @@ static class Program
 		root.oneShooterRoot = player;
 		root.effects = Enumerable.Repeat(blank, 8).ToArray();
 		root.gos = Enumerable.Repeat(blank, 23).ToArray();
+		// The item templates that mobs, gates and bosses drop.
+		foreach (theOne.GOCode code in new[] { theOne.GOCode.randomKeyA, theOne.GOCode.itemCaseC, theOne.GOCode.itemCaseD, theOne.GOCode.HealthKit })
+			root.gos[(int)code] = Prefab("Items/" + code);
 		root.effect_simpleHit_original = root.effect_explosionSmall_original = blank;
 		root.audioClips = Clips(5);
 		player.theSBPCs = new[] { Prefab("Kali") };
@@ -375,7 +386,20 @@ static class Program
 			Go(null, "JAPrefabMng", typeof(JAPrefabMng));
 			ButtonDifficulty difficulty = Add<ButtonDifficulty>(null, "ButtonDifficulty");
 			difficulty.checkMark = Go(difficulty.transform, "CheckMark");
+			// The opening, with its weapon lock-on display (a Label_weaponA..D under each weapon).
+			OpeningNemo opening = Add<OpeningNemo>(null, "OpeningNemo");
+			opening.m_pRockOnRoot_Src = Add<RockOnRoot>(opening.transform, "RockOnRoot");
+			opening.m_pRockOnRoot_Src.m_pRockOn_Src = "ABCD".Select(c => Go(opening.m_pRockOnRoot_Src.transform, "RockOn" + c + "/Label_weapon" + c, typeof(TweenAlpha)).transform.parent.gameObject).ToArray();
 			return;
+		}
+		// An Abyss room: the room and its exit door, with the door's wing, collider and light.
+		if (new[] { "RandomDungeon", "RandomElimination", "Shelter", "BossRoom" }.Contains(name))
+		{
+			Transform door = Go(null, "Exit/door").transform;
+			Go(door, "wing", typeof(Animation));
+			Go(door, "collider");
+			Go(door, "light", typeof(Light));
+			Go(null, "RandomStage", typeof(RandomStage));
 		}
 		if (name == "Stage1-3")
 		{

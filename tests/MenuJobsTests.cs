@@ -339,6 +339,18 @@ public class MenuJobsTests
 		Assert.False(p.panel__Play.wigets[10].activeSelf);
 		p.ConsumeBullet();
 		Assert.Equal("309/310", p.panel__Play.wigets[7].GetComponent<StringLabel>().text);
+		// A mob the level placed with a key is killed: the key drops above where it stood, and the player walks onto it.
+		Mob mob = new GameObject("Mob").AddComponent<Mob>();
+		mob.myItemCode = theOne.GOCode.randomKeyA;
+		mob.transform.position = p.transform.position + Vector3.forward * 2.5f;
+		mob.StartHit(mob.hitPoint, Mob.AttackType.melee, p.transform.position);
+		Host.RunFrames(1);
+		GameObject key = GameObject.Find("randomKeyA(Clone)");
+		Assert.True(mob == null && key != null && p.haveKeysCount == 0);
+		Play.Do("stick L 0 1");
+		Host.RunSeconds(2f);
+		Play.Do("stick L 0 0");
+		Assert.True(key == null && p.haveKeysCount == 1);
 		// Random drops: −1 and −2 roll Random.value against their table (−2 never gives a heart).
 		string[] table = { "icon_Bullet", "icon_Grenade", "Item_Heart_03", "Icon_Magazine", "Icon_Cross" };
 		for (int s = 0; s < 200; s++)
@@ -422,7 +434,15 @@ public class MenuJobsTests
 		p.DungeonStart();
 		Assert.False(p.AskAbyssStart.activeSelf);
 		Host.RunSeconds(8f);
-		Assert.True(Application.loadedLevelName == "RandomDungeon" && p.GameMode == shooterRoot.ENUMgameMode.Abyss && (int)p.AbyssLevel == 51 && RandomStage.stageLevel == 51);
+		Assert.True(Application.loadedLevelName == "RandomDungeon" && p.GameMode == shooterRoot.ENUMgameMode.Abyss && (int)p.AbyssLevel == 51 && RandomStage.stageLevel == 51 && p.NowStageLevel == 51);
+		// Bosses placed in the room take their strength from its level as they start (51 counts as 40 in the Abyss).
+		BossTeemoVayne teemo = new GameObject("BossTeemoVayne").AddComponent<BossTeemoVayne>();
+		teemo.myGun = teemo.gameObject.AddComponent<Gun>();
+		BossApache apache = new GameObject("BossApache").AddComponent<BossApache>();
+		BossPang pang = new GameObject("BossPang").AddComponent<BossPang>();
+		BossDestiny destiny = new GameObject("BossDestiny").AddComponent<BossDestiny>();
+		Host.RunFrames(1);
+		Assert.Equal(new[] { 36000f, 24000f, 2100f, 1400f }, new[] { teemo.hitPointMax, apache.hitPointMax, pang.hitPointMax, destiny.finalSlashDamage });
 		p.AbyssLevel = 53;
 		p.GetAbyssScore(250);
 		Assert.Equal("Score: 30250", p.myScoreLabel.text);
@@ -465,16 +485,11 @@ public class MenuJobsTests
 		Play.Do("press Yes");
 		Host.RunSeconds(8f);
 		Assert.True(Application.loadedLevelName == "Shelter" && (int)p.AbyssLevel == 55 && Events("Abyss_Start_Best") == 1);
-		// The room as the Abyss stage holds it: its mobs manager and the exit door with its wings, collider and light.
+		// The room's mobs manager, as the Abyss stage holds it; its exit door has a wing, a collider and a light.
 		new GameObject("Mobs").AddComponent<MobsManager>();
-		Transform door = new GameObject("door").transform;
-		door.parent = new GameObject("Exit").transform;
-		Animation wing = new GameObject("wing").AddComponent<Animation>();
-		wing.transform.parent = door;
-		new GameObject("collider").transform.parent = door;
-		Light light = new GameObject("light").AddComponent<Light>();
-		light.transform.parent = door;
-		RandomStage.exitDoor = door.gameObject;
+		Transform door = RandomStage.exitDoor.transform;
+		Animation wing = door.GetComponentInChildren<Animation>();
+		Light light = door.Find("light").GetComponent<Light>();
 		p.mustHaveKeysCount = 2;
 		p.StartAutoPlay("randomExit");
 		Host.RunSeconds(0.3f);
@@ -498,6 +513,6 @@ public class MenuJobsTests
 		Host.RunFrames(2);
 		Assert.Equal(score + 60000, SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard("AbyssLeaderboard").best.score);
 		Host.RunSeconds(8f);
-		Assert.True(Events("Start_Abyss") == 2 && p.isOnStage);
+		Assert.True(Events("Start_Abyss") == 2 && p.isOnStage && door == null && RandomStage.exitDoor != null && RandomStage.exitDoor == GameObject.Find("Exit/door"));
 	}
 }

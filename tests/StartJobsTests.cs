@@ -112,6 +112,8 @@ public class StartJobsTests
 		RandomStage.stageLevel = 10;
 		p.Continue = 9;
 		p.OnlineService = 0;
+		Do("press ButtonSet_option");
+		Do("press Button_UseVibration");
 		p.PlayerPrefsSave(false);
 		string saved = File.ReadAllText(Host.PrefsPath);
 		// A second boot on the same device: the prefs file is kept, the system language has changed.
@@ -121,7 +123,7 @@ public class StartJobsTests
 		Host.RunSeconds(12f);
 		p = Program.player;
 		Assert.Equal("TitleSceneNemo_03", Application.loadedLevelName);
-		Assert.True(p.Continue == 9 && p.LanguageCode == 2 && RandomStage.stageLevel == 10 && !p.GoogleLoggedIn);
+		Assert.True(p.Continue == 9 && p.LanguageCode == 2 && RandomStage.stageLevel == 10 && !p.GoogleLoggedIn && !p.useVibration);
 	}
 
 	[Fact]
@@ -248,7 +250,7 @@ public class StartJobsTests
 		shooterRoot p = Play.Title();
 		Transform group = p.panel_TitleMenuA.wigets[1].transform.Find("Group");
 		Func<string, UILabel> label = n => group.Find(n).GetComponent<UILabel>();
-		p.SetOpeningNemoB();
+		// The title's opening has filled the status labels.
 		Assert.Equal(new[] { "1", "Level      Class", "62\r\n61\r\n3510\r\n100.00%" }, new[] { label("Label_level").text, label("Label_levelClass").text, label("Label_Stat").text });
 		label("Label_Stat").text = "";
 		p.DispParameters();

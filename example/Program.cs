@@ -89,7 +89,7 @@ static class Program
 				player.SubMenuChangePreview(JAStruckMng.I.GetStagePreview(n));
 				break;
 			case "show": Show(); break;
-			case "mob": PlaceMob(F(w[1]), F(w[2]), F(w[3])); break;
+			case "mob": PlaceMob(F(w[1]), F(w[2]), F(w[3]), w.Length > 4 ? (theOne.GOCode)System.Enum.Parse(typeof(theOne.GOCode), w[4]) : theOne.GOCode.none); break;
 			default: System.Console.WriteLine("unknown command"); break;
 		}
 	}
@@ -114,8 +114,8 @@ static class Program
 		System.Console.WriteLine("no handler for " + name);
 	}
 
-	// A soldier as a level places one: its body (a ShootableObject with a kinematic rigidbody and a collider) dx, dz from the player, facing it; where it is on the screen, for click.
-	static void PlaceMob(float dx, float dz, float hitPoints)
+	// A soldier as a level places one: its body (a ShootableObject with a kinematic rigidbody and a collider) dx, dz from the player, facing it, with the item it drops; where it is on the screen, for click.
+	static void PlaceMob(float dx, float dz, float hitPoints, theOne.GOCode item)
 	{
 		GameObject go = new GameObject("Mob");
 		go.tag = "ShootableObject";
@@ -123,6 +123,7 @@ static class Program
 		go.transform.rotation = Quaternion.LookRotation(-new Vector3(dx, 0f, dz));
 		Mob mob = go.AddComponent<Mob>();
 		mob.hitPointMax = mob.hitPoint = hitPoints;
+		mob.myItemCode = item;
 		go.AddComponent<Rigidbody>().isKinematic = true;
 		go.AddComponent<CapsuleCollider>().center = Vector3.up;
 		go.AddComponent<ShootableObject>().myShotMaster = go.transform;

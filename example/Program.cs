@@ -70,6 +70,14 @@ static class Program
 				break;
 			case "touch":
 				Vector2 at = new Vector2(F(w[1]), F(w[2]));
+				// A held finger: down, move and up each take a frame, and the finger stays held between them.
+				if (w.Length > 3)
+				{
+					Input.SetTouches(new Touch { position = at, phase = w[3] == "down" ? TouchPhase.Began : w[3] == "move" ? TouchPhase.Moved : TouchPhase.Ended });
+					Host.RunFrames(1);
+					Input.SetTouches(w[3] == "up" ? new Touch[0] : new[] { new Touch { position = at, phase = TouchPhase.Stationary } });
+					break;
+				}
 				Input.SetTouches(new Touch { position = at, phase = TouchPhase.Began });
 				Host.RunFrames(1);
 				Input.SetTouches(new Touch { position = at, phase = TouchPhase.Ended });
@@ -86,6 +94,7 @@ static class Program
 				player.SubMenuChangePreview(JAStruckMng.I.GetStagePreview(n));
 				break;
 			case "show": Show(); break;
+			case "mob": PlaceMob(F(w[1]), F(w[2]), F(w[3]), w.Length > 4 ? (theOne.GOCode)System.Enum.Parse(typeof(theOne.GOCode), w[4]) : theOne.GOCode.none); break;
 			default: System.Console.WriteLine("unknown command"); break;
 		}
 	}
@@ -110,6 +119,23 @@ static class Program
 		System.Console.WriteLine("no handler for " + name);
 	}
 
+	// A soldier as a level places one: its body (a ShootableObject with a kinematic rigidbody and a collider) dx, dz from the player, facing it, with the item it drops; where it is on the screen, for click.
+	static void PlaceMob(float dx, float dz, float hitPoints, theOne.GOCode item)
+	{
+		GameObject go = new GameObject("Mob");
+		go.tag = "ShootableObject";
+		go.transform.position = player.transform.position + new Vector3(dx, 0f, dz);
+		go.transform.rotation = Quaternion.LookRotation(-new Vector3(dx, 0f, dz));
+		Mob mob = go.AddComponent<Mob>();
+		mob.hitPointMax = mob.hitPoint = hitPoints;
+		mob.myItemCode = item;
+		go.AddComponent<Rigidbody>().isKinematic = true;
+		go.AddComponent<CapsuleCollider>().center = Vector3.up;
+		go.AddComponent<ShootableObject>().myShotMaster = go.transform;
+		Vector3 on = Camera.main.WorldToScreenPoint(go.transform.position + Vector3.up);
+		System.Console.WriteLine("mob on screen at " + on.x.ToString("0") + " " + on.y.ToString("0"));
+	}
+
 	static void Show()
 	{
 		System.Console.WriteLine("scene " + Application.loadedLevelName + "  time " + Time.time.ToString("0.0") + "  black " + cover.alpha.ToString("0.00"));
@@ -119,6 +145,11 @@ static class Program
 		foreach (UILabel l in ui.gameObject.GetComponentsInChildren<UILabel>())
 			if (l.alpha > 0f && !string.IsNullOrEmpty(l.text)) System.Console.WriteLine("  " + l.name + ": " + l.text.Replace("\r", "").Replace("\n", " / "));
 		System.Console.WriteLine("hp " + hp.text + "  level " + level.text + "  bullets " + bullets.text + "  grenades " + grenades.text + "  at " + player.transform.position);
+		System.Console.WriteLine("kills " + typeof(shooterRoot).GetField("kills", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(player));
+		foreach (Mob mob in GameObject.FindGameObjectsWithTag("ShootableObject").Select(g => g.GetComponent<Mob>()).Where(m => m != null))
+			System.Console.WriteLine("  mob at " + mob.transform.position + ": hp " + mob.hitPoint);
+		AudioSource effects = player.transform.Find("audio_effect").GetComponent<AudioSource>();
+		if (effects.played.Count > 0) System.Console.WriteLine("  last sound " + effects.played.Last().name + ", last one-shot volume " + effects.oneShotVolume);
 	}
 
 	// The object at path under parent: the last name is a new object with the given components, the names before it are found or made.
@@ -194,6 +225,9 @@ static class Program
 		root.oneShooterRoot = player;
 		root.effects = Enumerable.Repeat(blank, 8).ToArray();
 		root.gos = Enumerable.Repeat(blank, 23).ToArray();
+		// The item templates that mobs, gates and bosses drop.
+		foreach (theOne.GOCode code in new[] { theOne.GOCode.randomKeyA, theOne.GOCode.itemCaseC, theOne.GOCode.itemCaseD, theOne.GOCode.HealthKit })
+			root.gos[(int)code] = Prefab("Items/" + code);
 		root.effect_simpleHit_original = root.effect_explosionSmall_original = blank;
 		root.audioClips = Clips(5);
 		player.theSBPCs = new[] { Prefab("Kali") };
@@ -368,7 +402,20 @@ static class Program
 			Go(null, "JAPrefabMng", typeof(JAPrefabMng));
 			ButtonDifficulty difficulty = Add<ButtonDifficulty>(null, "ButtonDifficulty");
 			difficulty.checkMark = Go(difficulty.transform, "CheckMark");
+			// The opening, with its weapon lock-on display (a Label_weaponA..D under each weapon).
+			OpeningNemo opening = Add<OpeningNemo>(null, "OpeningNemo");
+			opening.m_pRockOnRoot_Src = Add<RockOnRoot>(opening.transform, "RockOnRoot");
+			opening.m_pRockOnRoot_Src.m_pRockOn_Src = "ABCD".Select(c => Go(opening.m_pRockOnRoot_Src.transform, "RockOn" + c + "/Label_weapon" + c, typeof(TweenAlpha)).transform.parent.gameObject).ToArray();
 			return;
+		}
+		// An Abyss room: the room and its exit door, with the door's wing, collider and light.
+		if (new[] { "RandomDungeon", "RandomElimination", "Shelter", "BossRoom" }.Contains(name))
+		{
+			Transform door = Go(null, "Exit/door").transform;
+			Go(door, "wing", typeof(Animation));
+			Go(door, "collider");
+			Go(door, "light", typeof(Light));
+			Go(null, "RandomStage", typeof(RandomStage));
 		}
 		if (name == "Stage1-3")
 		{

@@ -221,26 +221,17 @@ public class StageEffectsJobsTests
 		p.StartCoroutine(p.SoundFade(1f, 4f));
 		Host.RunSeconds(0.3f);
 		Assert.Equal(1f, AudioListener.volume);
-		// Footsteps (the model's animation event): a step at speed 1 or more, raising the noise range, at most every 0.1 s.
-		ActionEvent steps = p.mySBPC.gameObject.AddComponent<ActionEvent>();
-		Host.RunFrames(1);
-		p.myAudio_effect.played.Clear();
-		p.moveSpeed = 2f;
-		p.wannaNoiseRange = 0f;
-		steps.WalkSound();
-		steps.WalkSound();
-		Assert.Equal(new[] { p.audioClips[0] }, p.myAudio_effect.played);
-		Assert.True(p.wannaNoiseRange >= 3f);
-		Host.RunSeconds(0.11f);
-		p.moveSpeed = 0.5f;
-		steps.WalkSound();
-		Assert.Single(p.myAudio_effect.played);
-		p.WalkSound();
-		Assert.Equal(2, p.myAudio_effect.played.Count(c => c == p.audioClips[0]));
+		// Footsteps: walking, the model's walk clip steps at 0.5 + speed/10 and raises the noise range to 1.5 times the speed.
+		Play.Do("stick L 0 1");
+		for (int i = 0; i < 128 && !p.myAudio_effect.played.Contains(p.audioClips[0]); i++) Host.RunFrames(1);
+		Assert.True(p.moveSpeed >= 1f && p.myAudio_effect.played.Last() == p.audioClips[0]);
+		Near(0.5f + p.moveSpeed / 10f, p.myAudio_effect.oneShotVolume);
+		Near(1.5f * p.moveSpeed, p.wannaNoiseRange);
 	}
 
-	// What the PvP scene holds: the scoreboard, two bots (the friend and PvPBotA, with their guns) and the random floor.
-	static Gun PvPScene()
+	// What the PvP scene holds: the scoreboard, two bots (the friend and PvPBotA, 8 ahead and aiming at the player, each with its aim point and a
+	// gun in hand) and the random floor.
+	static Gun PvPScene(shooterRoot p)
 	{
 		PvPScore score = new GameObject("PvPScore").AddComponent<PvPScore>();
 		score.labels = Enumerable.Range(0, 4).Select(i => new GameObject("Label" + i).AddComponent<UILabel>()).ToArray();
@@ -252,9 +243,17 @@ public class StageEffectsJobsTests
 			bot.transform.parent = bots;
 			bot.isFriend = name == "PvPBotFriend";
 			bot.myNickName = "Nick" + name.Substring(6);
-			gun = bot.gameObject.AddComponent<Gun>();
+			new GameObject("AimPoint").AddComponent<AimPointOfMob>().transform.parent = bot.transform;
+			gun = new GameObject("Gun").AddComponent<Gun>();
+			gun.transform.parent = bot.transform;
+			gun.transform.localPosition = Vector3.up * 1.2f;
 			gun.myPvPBot = bot;
+			gun.damageMin = 5000f;
+			gun.baseShootDelay = 0.5f;
+			gun.shootAccuracy = 1f;
 		}
+		gun.myPvPBot.transform.position = new Vector3(0f, 0f, 8f);
+		gun.myPvPBot.myTarget = p.transform;
 		bots.gameObject.AddComponent<PvPBotsManager>();
 		new GameObject("RandomStage").AddComponent<RandomStage>();
 		Host.RunFrames(1);
@@ -270,25 +269,21 @@ public class StageEffectsJobsTests
 		p.PvPStart(new[] { "A", "B" }, new[] { 3, 4 });
 		Host.RunSeconds(6f);
 		Assert.True(Application.loadedLevelName == "PvP" && p.pvpNames[1] == "B" && p.pvpLevels[1] == 4);
-		Gun gunA = PvPScene();
+		Gun gunA = PvPScene(p);
 		for (int death = 1; death <= 2; death++)
 		{
-			// The bot's gun marks itself as the killer as its shot lands.
-			p.killMeGun = gunA;
-			Assert.True(p.StartHit(gunA.transform.position, 0, 0f, 1e6f));
-			Host.RunFrames(1);
+			// PvPBotA's gun shoots the player dead (after three immortal seconds once revived); its shot marks it as the killer.
+			for (int i = 0; i < 640 && !p.isDead; i++) Host.RunFrames(1);
 			Assert.True(p.isDead && PvPScore.oneThis.scores[0] == 3 - death && PvPScore.oneThis.kills[2] == death);
 			Assert.True(PvPScore.oneThis.labels[0].text == (3 - death) + " / 0" && PvPScore.oneThis.labels[2].text == "0 / " + death);
 			Assert.StartsWith("[FF0000]NickA[-] killed [00FF00]", Message());
 			Assert.EndsWith(death == 1 ? "\n" : "\n[FF0000]NickA[-]: double kill", Message().Replace("\r", ""));
 			Host.RunSeconds(3.1f);
 			Assert.False(p.isDead);
-			Assert.True(p.hitPoint > 0f && Vector3.Distance(p.transform.position, gunA.transform.position) > 10f);
-			Host.RunSeconds(3.5f);
+			Assert.True(p.hitPoint > 0f && Vector3.Distance(p.transform.position, gunA.myPvPBot.transform.position) > 10f);
 		}
 		// The last life: the lose message, then back to the title.
-		p.killMeGun = gunA;
-		p.StartHit(gunA.transform.position, 0, 0f, 1e6f);
+		for (int i = 0; i < 640 && !p.isDead; i++) Host.RunFrames(1);
 		Host.RunSeconds(2.5f);
 		Assert.Equal("You lose.", Message());
 		Host.RunSeconds(8f);
@@ -314,7 +309,7 @@ public class StageEffectsJobsTests
 		Assert.Equal("TitleSceneNemo_01", Application.loadedLevelName);
 	}
 
-	// The stage's "Mobs" with its gate manager and gates; the item prefabs the gates drop, by code.
+	// The stage's "Mobs" with its gate manager and gates.
 	static MobSpawnGate[] Gates(params theOne.GOCode[] codes)
 	{
 		Transform mobs = new GameObject("Mobs").transform;
@@ -326,11 +321,6 @@ public class StageEffectsJobsTests
 			gates[i].transform.position = new Vector3(i * 3f, 0f, 5f);
 		}
 		mobs.gameObject.AddComponent<MobSpawnGateManager>();
-		foreach (theOne.GOCode code in new[] { theOne.GOCode.randomKeyA, theOne.GOCode.itemCaseC, theOne.GOCode.itemCaseD })
-		{
-			theOne.oneThis.gos[(int)code] = new GameObject(code.ToString());
-			theOne.oneThis.gos[(int)code].SetActive(false);
-		}
 		return gates;
 	}
 
@@ -349,18 +339,18 @@ public class StageEffectsJobsTests
 		Assert.True(p.playingActionName == "CloseSpawnGate" && p.closingSpawnGate == gates[0] && p.MobSpawnQueue == 0);
 		Assert.InRange(gates[0].transform.localScale.x, 0.7f, 0.8f);
 		Host.RunSeconds(2.5f);
-		// The gate is gone, the manager holds the rest, experience 100 + 10 a stage level, and its item drops above the player.
+		// The gate is gone, the manager holds the rest, experience 100 + 10 a stage level, and its item (a random drop) drops on the player, who takes it.
 		Assert.True(gates[0] == null && MobSpawnGateManager.oneThis.myMobSpawnGates.Length == 4);
 		Assert.Equal(exp + 100 + 10 * p.NowStageLevel, (int)p.experiencePoint);
-		GameObject item = GameObject.Find("itemCaseC(Clone)");
-		Near(p.transform.position + Vector3.up * 2f, item.transform.position);
+		string icon = theOne.oneThis.oneUIRoot.transform.GetChild(0).Find("GameUI/Panel_ItemMessage/Center/Sprite_icon").GetComponent<UISprite>().spriteName;
+		Assert.True(GameObject.Find("itemCaseC(Clone)") == null && new[] { "icon_Bullet", "icon_Grenade", "Item_Heart_03", "Icon_Magazine", "Icon_Cross" }.Contains(icon));
 		Assert.NotNull(GameObject.Find("HolyFireStrike"));
 		Host.RunSeconds(1.2f);
 		Assert.True(p.playingActionName == "" && p.MobSpawnQueue == 1);
 		// A key gate also hides the key sign; the JH close is a plain coroutine that drops nothing.
 		p.StartCloseSpawnGate(gates[1]);
 		Host.RunSeconds(7f);
-		Assert.True(gates[1] == null && !keySign.activeSelf && GameObject.Find("randomKeyA(Clone)") != null);
+		Assert.True(gates[1] == null && !keySign.activeSelf && GameObject.Find("randomKeyA(Clone)") == null && p.haveKeysCount == 1);
 		p.StartCloseSpawnGateJH(gates[2]);
 		Host.RunSeconds(1.5f);
 		Assert.True(p.playingActionName == "" && gates[2].transform.localScale.x < 1f);

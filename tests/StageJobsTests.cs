@@ -19,7 +19,7 @@ public class StageJobsTests
 	static void Key(string key) { Play.Do("key " + key + " down"); Host.RunFrames(1); Play.Do("key " + key + " up"); Host.RunFrames(1); }
 
 	// A mob of the stage: the Mob, its ShootableObject body with a kinematic rigidbody and a collider, facing the player.
-	static Mob MakeMob(shooterRoot p, Vector3 at, Mob.MobType type = Mob.MobType.soldier)
+	internal static Mob MakeMob(shooterRoot p, Vector3 at, Mob.MobType type = Mob.MobType.soldier)
 	{
 		GameObject go = new GameObject("Mob");
 		go.tag = "ShootableObject";
@@ -59,12 +59,11 @@ public class StageJobsTests
 		return beast;
 	}
 
-	// The model's animation events (ActionEvent), as the character's animations send them.
-	static ActionEvent Events(shooterRoot p)
+	// Runs until the model's clip raises a melee event and returns its MeleeEvent code, before the action takes it.
+	static int MeleeEvent(shooterRoot p)
 	{
-		ActionEvent e = p.mySBPC.gameObject.AddComponent<ActionEvent>();
-		Host.RunFrames(1);
-		return e;
+		Frames(() => N(p, "MeleeEvent") > 0f);
+		return (int)N(p, "MeleeEvent");
 	}
 
 	[Fact]
@@ -120,6 +119,30 @@ public class StageJobsTests
 	}
 
 	[Fact]
+	public void J31_OnAPhoneAFingerLandingBottomLeftIsThePadWhileHeld()
+	{
+		shooterRoot p = Play.Stage(0, "--platform", "Android");
+		// The pad's size is 0.14 of the 1280 screen width; the finger's offset counts from where it landed, up to length 1.
+		Play.Do("touch 150 150 down");
+		Play.Do("touch 239.6 150 move");
+		Assert.Equal(new Vector2(0.5f, 0f), p.joyLposition);
+		Play.Do("touch 150 600 move");
+		Assert.Equal(new Vector2(0f, 1f), p.joyLposition);
+		Play.Do("seconds 1");
+		Assert.True(p.transform.position.z > 0.7f && Mathf.Abs(p.transform.position.x) < 0.01f, "at " + p.transform.position);
+		Play.Do("touch 150 600 up");
+		Assert.Equal(Vector2.zero, p.joyLposition);
+		// A finger that lands elsewhere is no pad; with no finger on the pad the stick moves the player.
+		Play.Do("touch 900 400 down");
+		Play.Do("touch 1000 400 move");
+		Assert.Equal(Vector2.zero, p.joyLposition);
+		Play.Do("touch 1000 400 up");
+		Play.Do("stick L 1 0");
+		Host.RunFrames(1);
+		Assert.Equal(new Vector2(1f, 0f), p.joyLposition);
+	}
+
+	[Fact]
 	public void J32_TumbleDashKickAndGauges()
 	{
 		shooterRoot p = Play.Stage();
@@ -137,23 +160,25 @@ public class StageJobsTests
 		Play.Do("seconds 1");
 
 		Mob mob = MakeMob(p, p.transform.position + p.moveDirection * 2.5f);
-		ActionEvent events = Events(p);
 		Play.Do("seconds 0.2");
 		Assert.Same(mob.transform, p.DashTarget);
 		Key("Space");
 		Assert.Equal("DashAttack", p.playingActionName);
 		Play.Do("seconds 0.12");
 		Assert.True(B(p, "isImmortal"));
-		Play.Do("seconds 0.2");
-		events.DashAttack();
+		Assert.Equal(10, MeleeEvent(p));
 		Host.RunFrames(1);
-		Assert.Equal(5000f - (N(p, "meleeDamage") * 5f + 1000f), mob.hitPoint, 3);
+		float hp = 5000f - (N(p, "meleeDamage") * 5f + 1000f);
+		Assert.Equal(hp, mob.hitPoint, 3);
 		Assert.True(N(p, "KickCool") < 1f);
 		Play.Do("seconds 1");
 		Assert.Equal(1f, N(p, "KickCool"));
 
 		Key("Q");
 		Assert.Equal("DashAttackShort", p.playingActionName);
+		Assert.Equal(11, MeleeEvent(p));
+		Host.RunFrames(1);
+		Assert.Equal(hp - (N(p, "meleeDamage") * 4f + 500f), mob.hitPoint, 3);
 	}
 
 	[Fact]
@@ -162,6 +187,7 @@ public class StageJobsTests
 		shooterRoot p = Play.Stage();
 		Mob mob = MakeMob(p, Ahead(p, 2.5f));
 		ShootableObject so = mob.GetComponent<ShootableObject>();
+		int bullets = p.bulletsCount;
 		Play.Do("click " + At(mob.transform.position + Vector3.up));
 		AimPoint hand = p.apL.lockedTarget == so ? p.apL : p.apR, other = hand == p.apL ? p.apR : p.apL;
 		Assert.Same(so, hand.lockedTarget);
@@ -169,6 +195,14 @@ public class StageJobsTests
 		Assert.True(p.isShootMode && B(p, "isShootModeHead") && B(p, "isShootModeLeft") && B(p, "isShootModeRight"));
 		Assert.Equal(125f, p.ShootRing.GetComponent<simpleRotate>().rotateSpeedZ);
 		Assert.True(p.ShootRing.enabled && !p.AimRing.enabled);
+		// Both guns fire at once, a bullet each (the other hand at its latch), then at most once a third of a second; each hit takes the
+		// gun's damage off the mob.
+		Assert.Equal(bullets - 2, (int)p.bulletsCount);
+		Play.Do("seconds 1");
+		Assert.True(p.bulletsCount < bullets - 4);
+		Assert.Equal((int)p.bulletsCount + "/" + (int)p.maxBullet, ((StringLabel)Get(p, "myBulletsStringLabel")).text);
+		float shots = (5000f - mob.hitPoint) / N(p, "RealDamage");
+		Assert.True(shots >= 1f && shots == (int)shots, "hit points " + mob.hitPoint);
 
 		Input.SetMousePosition(Camera.main.WorldToScreenPoint(Ahead(p, 2.5f) + Vector3.right * 3f));
 		Input.SetMouseButton(0, true);
@@ -179,6 +213,9 @@ public class StageJobsTests
 
 		Key("X");
 		Assert.True(p.apL.lockedTarget == null && p.apR.lockedTarget == null && !p.isShootMode);
+		bullets = p.bulletsCount;
+		Play.Do("seconds 0.5");
+		Assert.Equal(bullets, (int)p.bulletsCount);
 		Key("Return");
 		Assert.Same(so, p.apL.lockedTarget ?? p.apR.lockedTarget);
 
@@ -195,6 +232,19 @@ public class StageJobsTests
 		Host.RunFrames(1);
 		Assert.Same(p.audioClips[12], p.myAudio_effect.played[p.myAudio_effect.played.Count - 1]);
 		Assert.True(p.apL.isLatching && p.apR.isLatching && p.apL.lockedTarget == null);
+	}
+
+	[Fact]
+	public void J33_AGunWithNoBulletsLeftDoesNotFire()
+	{
+		shooterRoot p = Play.Stage();
+		Mob mob = MakeMob(p, Ahead(p, 2.5f));
+		p.bulletsCount = 1;
+		Play.Do("click " + At(mob.transform.position + Vector3.up));
+		float hitPoint = mob.hitPoint;
+		Play.Do("seconds 1");
+		Assert.True(p.bulletsCount == 0 && mob.hitPoint == hitPoint);
+		Assert.Equal("0/" + (int)p.maxBullet, ((StringLabel)Get(p, "myBulletsStringLabel")).text);
 	}
 
 	[Fact]
@@ -253,7 +303,6 @@ public class StageJobsTests
 	public void J35_MeleeStepsFrontBehindAndUnmeleeable()
 	{
 		shooterRoot p = Play.Stage();
-		ActionEvent events = Events(p);
 		Play.Do("stick L 0 1");
 		Play.Do("seconds 1");
 		Play.Do("stick L 0 0");
@@ -274,7 +323,8 @@ public class StageJobsTests
 			Assert.Equal("MeleeB", p.playingActionName);
 			Assert.Equal(step < 4 ? step : 1, (sbyte)Get(p, "meleeBState"));
 			Assert.True(B(p, "isImmortal"));
-			events.MeleeA();
+			// The step's clip raises MeleeA, MeleeB or MeleeC, and the swing lands on it.
+			Assert.Equal(step < 4 ? step : 1, MeleeEvent(p));
 			Host.RunFrames(1);
 			hp -= hits[step - 1];
 			Assert.Equal(hp, mob.hitPoint, 2);

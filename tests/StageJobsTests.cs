@@ -272,13 +272,13 @@ public class StageJobsTests
 		Play.Do("seconds 0.5");
 		Assert.Equal(1f, N(p, "fragCool"));
 
-		// The top-right touch zone aims; released there it cancels. Without grenades V does nothing.
-		Input.SetTouches(new Touch { position = new Vector2(1270f, 710f), phase = TouchPhase.Began });
-		Host.RunFrames(1);
+		// The top-right touch zone aims, the ring following the finger; released back there it cancels. Without grenades V does nothing.
+		Play.Do("touch 1270 710 down");
 		Assert.True(B(p, "isFragMode"));
-		Input.SetTouches(new Touch { position = new Vector2(1270f, 710f), phase = TouchPhase.Ended });
-		Host.RunFrames(1);
-		Input.SetTouches();
+		aim = Ahead(p, 2f);
+		Play.Do("touch " + At(aim) + " move");
+		Assert.True((p.fragRing.transform.position - aim).magnitude < 0.01f);
+		Play.Do("touch 1270 710 up");
 		Host.RunFrames(1);
 		Assert.True(!B(p, "isFragMode") && p.grenadesCount == count - 1 && p.playingActionName == "");
 		p.grenadesCount = 0;

@@ -385,6 +385,12 @@ static class Program
 		ui.gameObject.SetActive(true);
 	}
 
+	// The level's script on the Abyss room's exit (not in src): walking into it asks the player to leave the room.
+	class ExitTrigger : MonoBehaviour
+	{
+		void OnTriggerEnter(Collider other) { player.StartAutoPlay("randomExit"); }
+	}
+
 	// A loaded scene: only what the code then looks up or calls.
 	static void LoadScene(string name)
 	{
@@ -408,14 +414,18 @@ static class Program
 			opening.m_pRockOnRoot_Src.m_pRockOn_Src = "ABCD".Select(c => Go(opening.m_pRockOnRoot_Src.transform, "RockOn" + c + "/Label_weapon" + c, typeof(TweenAlpha)).transform.parent.gameObject).ToArray();
 			return;
 		}
-		// An Abyss room: the room and its exit door, with the door's wing, collider and light.
+		// An Abyss room: the room, its mobs' manager and its exit door ahead of the player, with the door's wing, collider and light, and the level's trigger at it.
 		if (new[] { "RandomDungeon", "RandomElimination", "Shelter", "BossRoom" }.Contains(name))
 		{
 			Transform door = Go(null, "Exit/door").transform;
+			Add<BoxCollider>(door.parent, "trigger").isTrigger = true;
+			door.parent.Find("trigger").gameObject.AddComponent<ExitTrigger>();
+			door.parent.position = Vector3.forward * 4f;
 			Go(door, "wing", typeof(Animation));
 			Go(door, "collider");
 			Go(door, "light", typeof(Light));
 			Go(null, "RandomStage", typeof(RandomStage));
+			Go(null, "Mobs", typeof(MobsManager));
 		}
 		if (name == "Stage1-3")
 		{

@@ -36,6 +36,15 @@ public class MenuJobsTests
 		return p.panel__Public.wigets[2].transform.Find("Label_talk").GetComponent<UILabel>();
 	}
 
+	// Walks ahead until the room's exit trigger starts the player's autoplay.
+	static void WalkIntoTheExit(shooterRoot p)
+	{
+		Play.Do("stick L 0 1");
+		for (int i = 0; i < 640 && !p.isAutoPlaying; i++) Host.RunFrames(1);
+		Play.Do("stick L 0 0");
+		Assert.True(p.isAutoPlaying);
+	}
+
 	// What a stage's end script does: the clear menu, then leaving the stage.
 	static IEnumerator StageEnd(shooterRoot p)
 	{
@@ -481,13 +490,12 @@ public class MenuJobsTests
 		Play.Do("press Yes");
 		Host.RunSeconds(8f);
 		Assert.True(Application.loadedLevelName == "Shelter" && (int)p.AbyssLevel == 55 && Events("Abyss_Start_Best") == 1);
-		// The room's mobs manager, as the Abyss stage holds it; its exit door has a wing, a collider and a light.
-		new GameObject("Mobs").AddComponent<MobsManager>();
+		// The room's exit door has a wing, a collider and a light; the level asks for two keys.
 		Transform door = RandomStage.exitDoor.transform;
 		Animation wing = door.GetComponentInChildren<Animation>();
 		Light light = door.Find("light").GetComponent<Light>();
 		p.mustHaveKeysCount = 2;
-		p.StartAutoPlay("randomExit");
+		WalkIntoTheExit(p);
 		Host.RunSeconds(0.3f);
 		Assert.True(light.color == Color.red && light.intensity > 0f);
 		Host.RunSeconds(1f);
@@ -497,7 +505,9 @@ public class MenuJobsTests
 		Host.RunSeconds(2f);
 		Assert.True((int)p.AbyssLevel == 55 && !wing.isPlaying);
 		p.haveKeysCount = 2;
-		p.StartAutoPlay("randomExit");
+		Play.Do("stick L 0 -1");
+		Host.RunSeconds(1f);
+		WalkIntoTheExit(p);
 		Host.RunSeconds(1f);
 		Assert.Equal("All keys found. Going down.", Talk(p).text);
 		Tap("Space");

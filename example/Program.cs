@@ -94,7 +94,7 @@ static class Program
 				player.SubMenuChangePreview(JAStruckMng.I.GetStagePreview(n));
 				break;
 			case "show": Show(); break;
-			case "mob": PlaceMob(F(w[1]), F(w[2]), F(w[3]), w.Length > 4 ? (theOne.GOCode)System.Enum.Parse(typeof(theOne.GOCode), w[4]) : theOne.GOCode.none); break;
+			case "mob": PlaceMob(player.transform.position + new Vector3(F(w[1]), 0f, F(w[2])), F(w[3]), w.Length > 4 ? (theOne.GOCode)System.Enum.Parse(typeof(theOne.GOCode), w[4]) : theOne.GOCode.none); break;
 			default: System.Console.WriteLine("unknown command"); break;
 		}
 	}
@@ -119,13 +119,13 @@ static class Program
 		System.Console.WriteLine("no handler for " + name);
 	}
 
-	// A soldier as a level places one: its body (a ShootableObject with a kinematic rigidbody and a collider) dx, dz from the player, facing it, with the item it drops; where it is on the screen, for click.
-	static void PlaceMob(float dx, float dz, float hitPoints, theOne.GOCode item)
+	// A soldier as a level places one: its body (a ShootableObject with a kinematic rigidbody and a collider) at a point, facing the player, with the item it drops; where it is on the screen, for click.
+	internal static Mob PlaceMob(Vector3 at, float hitPoints, theOne.GOCode item)
 	{
 		GameObject go = new GameObject("Mob");
 		go.tag = "ShootableObject";
-		go.transform.position = player.transform.position + new Vector3(dx, 0f, dz);
-		go.transform.rotation = Quaternion.LookRotation(-new Vector3(dx, 0f, dz));
+		go.transform.position = at;
+		go.transform.rotation = Quaternion.LookRotation(player.transform.position - at);
 		Mob mob = go.AddComponent<Mob>();
 		mob.hitPointMax = mob.hitPoint = hitPoints;
 		mob.myItemCode = item;
@@ -134,6 +134,7 @@ static class Program
 		go.AddComponent<ShootableObject>().myShotMaster = go.transform;
 		Vector3 on = Camera.main.WorldToScreenPoint(go.transform.position + Vector3.up);
 		System.Console.WriteLine("mob on screen at " + on.x.ToString("0") + " " + on.y.ToString("0"));
+		return mob;
 	}
 
 	static void Show()

@@ -404,7 +404,7 @@ public class OnlineJobsTests
 		// Three weak mobs of the stage, each locked in turn (Return) and shot dead.
 		for (int i = 0; i < 3; i++)
 		{
-			Mob mob = StageJobsTests.MakeMob(p, p.transform.position + new Vector3(1.5f * i - 1.5f, 0f, 2f));
+			Mob mob = StageJobsTests.MakeMob(p.transform.position + new Vector3(1.5f * i - 1.5f, 0f, 2f));
 			mob.hitPointMax = mob.hitPoint = 50f;
 		}
 		for (int i = 0; i < 3; i++)

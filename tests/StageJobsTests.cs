@@ -18,19 +18,11 @@ public class StageJobsTests
 	static void Frames(Func<bool> until) { for (int i = 0; i < 128 && !until(); i++) Host.RunFrames(1); }
 	static void Key(string key) { Play.Do("key " + key + " down"); Host.RunFrames(1); Play.Do("key " + key + " up"); Host.RunFrames(1); }
 
-	// A mob of the stage: the Mob, its ShootableObject body with a kinematic rigidbody and a collider, facing the player.
-	internal static Mob MakeMob(shooterRoot p, Vector3 at, Mob.MobType type = Mob.MobType.soldier)
+	// A mob of the stage of 5000 hit points, placed as the start's mob command places it, facing the player.
+	internal static Mob MakeMob(Vector3 at, Mob.MobType type = Mob.MobType.soldier)
 	{
-		GameObject go = new GameObject("Mob");
-		go.tag = "ShootableObject";
-		go.transform.position = at;
-		go.transform.rotation = Quaternion.LookRotation(p.transform.position - at);
-		Mob mob = go.AddComponent<Mob>();
+		Mob mob = Program.PlaceMob(at, 5000f, theOne.GOCode.none);
 		mob.myMobType = type;
-		mob.hitPointMax = mob.hitPoint = 5000f;
-		go.AddComponent<Rigidbody>().isKinematic = true;
-		go.AddComponent<CapsuleCollider>().center = Vector3.up;
-		go.AddComponent<ShootableObject>().myShotMaster = go.transform;
 		return mob;
 	}
 
@@ -159,7 +151,7 @@ public class StageJobsTests
 		Assert.Equal("Tumble", p.playingActionName);
 		Play.Do("seconds 1");
 
-		Mob mob = MakeMob(p, p.transform.position + p.moveDirection * 2.5f);
+		Mob mob = MakeMob(p.transform.position + p.moveDirection * 2.5f);
 		Play.Do("seconds 0.2");
 		Assert.Same(mob.transform, p.DashTarget);
 		Key("Space");
@@ -185,7 +177,7 @@ public class StageJobsTests
 	public void J33_ClickLatchReturnAndDrop()
 	{
 		shooterRoot p = Play.Stage();
-		Mob mob = MakeMob(p, Ahead(p, 2.5f));
+		Mob mob = MakeMob(Ahead(p, 2.5f));
 		ShootableObject so = mob.GetComponent<ShootableObject>();
 		int bullets = p.bulletsCount;
 		Play.Do("click " + At(mob.transform.position + Vector3.up));
@@ -238,7 +230,7 @@ public class StageJobsTests
 	public void J33_AGunWithNoBulletsLeftDoesNotFire()
 	{
 		shooterRoot p = Play.Stage();
-		Mob mob = MakeMob(p, Ahead(p, 2.5f));
+		Mob mob = MakeMob(Ahead(p, 2.5f));
 		p.bulletsCount = 1;
 		Play.Do("click " + At(mob.transform.position + Vector3.up));
 		float hitPoint = mob.hitPoint;
@@ -306,7 +298,7 @@ public class StageJobsTests
 		Play.Do("stick L 0 1");
 		Play.Do("seconds 1");
 		Play.Do("stick L 0 0");
-		Mob mob = MakeMob(p, p.transform.position + Vector3.forward * 3f);
+		Mob mob = MakeMob(p.transform.position + Vector3.forward * 3f);
 		float d = N(p, "meleeDamage"), hp = mob.hitPoint;
 		// Front hits: melee damage plus a tenth of the mob's hit points, the third step twice the melee damage.
 		float[] hits = { d + 500f, d + 500f, 2f * d + 500f, 5000f + d };
@@ -332,7 +324,7 @@ public class StageJobsTests
 		}
 		Assert.True(mob == null);
 
-		Mob turret = MakeMob(p, p.transform.position + Vector3.forward * 1.4f, Mob.MobType.turret);
+		Mob turret = MakeMob(p.transform.position + Vector3.forward * 1.4f, Mob.MobType.turret);
 		Play.Do("stick L 0 1");
 		Play.Do("seconds 0.5");
 		Assert.True(p.playingActionName == "" && turret.hitPoint == 5000f);

@@ -119,7 +119,7 @@ static class Program
 		System.Console.WriteLine("no handler for " + name);
 	}
 
-	// A soldier as a level places one: its body (a ShootableObject with a kinematic rigidbody and a collider) at a point, facing the player, with the item it drops; where it is on the screen, for click.
+	// A soldier as a level places one: its body (a ShootableObject with a kinematic rigidbody and a character's capsule) at a point, facing the player, with the item it drops; where it is on the screen, for click.
 	internal static Mob PlaceMob(Vector3 at, float hitPoints, theOne.GOCode item)
 	{
 		GameObject go = new GameObject("Mob");
@@ -130,7 +130,9 @@ static class Program
 		mob.hitPointMax = mob.hitPoint = hitPoints;
 		mob.myItemCode = item;
 		go.AddComponent<Rigidbody>().isKinematic = true;
-		go.AddComponent<CapsuleCollider>().center = Vector3.up;
+		CapsuleCollider body = go.AddComponent<CapsuleCollider>();
+		body.center = Vector3.up;
+		body.radius = 0.3f;
 		go.AddComponent<ShootableObject>().myShotMaster = go.transform;
 		Vector3 on = Camera.main.WorldToScreenPoint(go.transform.position + Vector3.up);
 		System.Console.WriteLine("mob on screen at " + on.x.ToString("0") + " " + on.y.ToString("0"));
@@ -145,6 +147,8 @@ static class Program
 		System.Console.WriteLine("panels " + string.Join(" ", shown.Select(g => g.name)));
 		foreach (UILabel l in ui.gameObject.GetComponentsInChildren<UILabel>())
 			if (l.alpha > 0f && !string.IsNullOrEmpty(l.text)) System.Console.WriteLine("  " + l.name + ": " + l.text.Replace("\r", "").Replace("\n", " / "));
+		foreach (UISprite hint in ui.gameObject.GetComponentsInChildren<UISprite>().Where(h => h.name.StartsWith("Hint_") && h.alpha > 0f))
+			System.Console.WriteLine("  " + hint.name + " shown");
 		System.Console.WriteLine("hp " + hp.text + "  level " + level.text + "  bullets " + bullets.text + "  grenades " + grenades.text + "  at " + player.transform.position);
 		System.Console.WriteLine("kills " + typeof(shooterRoot).GetField("kills", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(player));
 		foreach (Mob mob in GameObject.FindGameObjectsWithTag("ShootableObject").Select(g => g.GetComponent<Mob>()).Where(m => m != null))
@@ -205,6 +209,7 @@ static class Program
 		Go(p.transform, "ShootPivot/[forward]");
 		p.transform.Find("ShootPivot").localPosition = Vector3.up * 1.3f;
 		foreach (string n in new[] { "audio_effect", "audio_BGM" }) Go(p.transform, n, typeof(AudioSource));
+		p.transform.Find("audio_BGM").GetComponent<AudioSource>().loop = true;
 		Go(p.transform, "ring_noiseRange", typeof(MeshRenderer));
 		foreach (string n in new[] { "ring_moveDirection", "ring_shootDirection", "ring_greenRange", "effect_blast" }) Go(p.transform, n);
 		foreach (string n in new[] { "effect_debuffFlame", "effect_debuffBurning", "effect_debuffBleeding", "effect_debuffParalize" }) Go(p.transform, n, typeof(ParticleSystem));
@@ -336,7 +341,7 @@ static class Program
 			Go(clear.transform, n, typeof(UILabel));
 		foreach (string n in new[] { "Description", "Preview_Label", "Preview_StageNum" }) Go(preview.transform, n, typeof(UILabel));
 		System.Type[] hint = { typeof(UISprite), typeof(TweenAlpha) };
-		jtj.wigets = new[] { Go(J, "Hint_left", hint), Go(J, "Hint_right", hint), Go(J, "Hint_top", hint), Go(J, "Hint_bottom", hint), Off(clear), Off(preview) };
+		jtj.wigets = new[] { Go(J, "Hint_bottom", hint), Go(J, "Hint_left", hint), Go(J, "Hint_right", hint), Go(J, "Hint_top", hint), Off(clear), Off(preview) };
 		// The edge hints are hidden until the scouter flashes one.
 		foreach (GameObject h in jtj.wigets.Take(4)) { h.GetComponent<UISprite>().alpha = 0f; h.GetComponent<TweenAlpha>().enabled = false; }
 
@@ -415,16 +420,18 @@ static class Program
 			opening.m_pRockOnRoot_Src.m_pRockOn_Src = "ABCD".Select(c => Go(opening.m_pRockOnRoot_Src.transform, "RockOn" + c + "/Label_weapon" + c, typeof(TweenAlpha)).transform.parent.gameObject).ToArray();
 			return;
 		}
-		// An Abyss room: the room, its mobs' manager and its exit door ahead of the player, with the door's wing, collider and light, and the level's trigger at it.
+		// An Abyss room: the room, its mobs' manager and its exit door ahead of the player, with the door's wing, light and collider (a wall across the way just past the level's trigger at the door).
 		if (new[] { "RandomDungeon", "RandomElimination", "Shelter", "BossRoom" }.Contains(name))
 		{
 			Transform door = Go(null, "Exit/door").transform;
 			Add<BoxCollider>(door.parent, "trigger").isTrigger = true;
 			door.parent.Find("trigger").gameObject.AddComponent<ExitTrigger>();
-			door.parent.position = Vector3.forward * 4f;
 			Go(door, "wing", typeof(Animation));
-			Go(door, "collider");
+			BoxCollider wall = Add<BoxCollider>(door, "collider");
+			wall.center = new Vector3(0f, 1f, 0.7f);
+			wall.size = new Vector3(10f, 2f, 0.2f);
 			Go(door, "light", typeof(Light));
+			door.parent.position = Vector3.forward * 4f;
 			Go(null, "RandomStage", typeof(RandomStage));
 			Go(null, "Mobs", typeof(MobsManager));
 		}

@@ -349,12 +349,10 @@ public class MenuJobsTests
 		Assert.False(p.panel__Play.wigets[10].activeSelf);
 		p.ConsumeBullet();
 		Assert.Equal("309/310", p.panel__Play.wigets[7].GetComponent<StringLabel>().text);
-		// A mob the level placed with a key is killed: the key drops above where it stood, and the player walks onto it.
-		Mob mob = new GameObject("Mob").AddComponent<Mob>();
-		mob.myItemCode = theOne.GOCode.randomKeyA;
-		mob.transform.position = p.transform.position + Vector3.forward * 2.5f;
-		mob.StartHit(mob.hitPoint, Mob.AttackType.melee, p.transform.position);
-		Host.RunFrames(1);
+		// A mob the level placed with a key is shot down: the key drops above where it stood, and the player walks onto it.
+		Mob mob = Program.PlaceMob(p.transform.position + Vector3.forward * 2.5f, 1f, theOne.GOCode.randomKeyA);
+		Play.Do("click " + StageJobsTests.At(mob.transform.position + Vector3.up));
+		Host.RunSeconds(1f);
 		GameObject key = GameObject.Find("randomKeyA(Clone)");
 		Assert.True(mob == null && key != null && p.haveKeysCount == 0);
 		Play.Do("stick L 0 1");
@@ -504,9 +502,19 @@ public class MenuJobsTests
 		Assert.Equal("It is locked. Find the keys.", Talk(p).text);
 		Host.RunSeconds(2f);
 		Assert.True((int)p.AbyssLevel == 55 && !wing.isPlaying);
-		p.haveKeysCount = 2;
+		// The locked door stands across the way.
+		Play.Do("stick L 0 1");
+		Host.RunSeconds(2f);
+		Assert.True(p.transform.position.z < 4.4f, "at " + p.transform.position);
 		Play.Do("stick L 0 -1");
-		Host.RunSeconds(1f);
+		Host.RunSeconds(2f);
+		// Two mobs the level placed with keys are shot down, and the player picks the keys up on the way to the door.
+		foreach (float x in new[] { -0.5f, 0.5f })
+		{
+			Mob mob = Program.PlaceMob(p.transform.position + new Vector3(x, 0f, 1f), 1f, theOne.GOCode.randomKeyA);
+			Play.Do("click " + StageJobsTests.At(mob.transform.position + Vector3.up));
+			Host.RunSeconds(1f);
+		}
 		WalkIntoTheExit(p);
 		Host.RunSeconds(1f);
 		Assert.Equal("All keys found. Going down.", Talk(p).text);

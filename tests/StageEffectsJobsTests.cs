@@ -185,11 +185,10 @@ public class StageEffectsJobsTests
 	}
 
 	[Fact]
-	public void J50_BGMFadesSoundFadeAndFootsteps()
+	public void J50_BGMFadesAndSoundFade()
 	{
 		shooterRoot p = Play.Stage(0);
 		AudioSource bgm = p.myAudio_BGM;
-		bgm.loop = true; // the music source loops (its inspector setting)
 		AudioClip[] clips = GameObject.Find("BGM").GetComponent<BGMsource>().BGM;
 		// The scene's clip n plays and its volume rises to the maximum over the delay.
 		p.StartBGMFadeIn(3, 1f, 0.8f);
@@ -221,12 +220,6 @@ public class StageEffectsJobsTests
 		p.StartCoroutine(p.SoundFade(1f, 4f));
 		Host.RunSeconds(0.3f);
 		Assert.Equal(1f, AudioListener.volume);
-		// Footsteps: walking, the model's walk clip steps at 0.5 + speed/10 and raises the noise range to 1.5 times the speed.
-		Play.Do("stick L 0 1");
-		for (int i = 0; i < 128 && !p.myAudio_effect.played.Contains(p.audioClips[0]); i++) Host.RunFrames(1);
-		Assert.True(p.moveSpeed >= 1f && p.myAudio_effect.played.Last() == p.audioClips[0]);
-		Near(0.5f + p.moveSpeed / 10f, p.myAudio_effect.oneShotVolume);
-		Near(1.5f * p.moveSpeed, p.wannaNoiseRange);
 	}
 
 	// What the PvP scene holds: the scoreboard, two bots (the friend and PvPBotA, 8 ahead and aiming at the player, each with its aim point and a

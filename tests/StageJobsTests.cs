@@ -27,7 +27,7 @@ public class StageJobsTests
 	}
 
 	// A point of the world on the screen, as the start's click and touch commands take it.
-	static string At(Vector3 world)
+	internal static string At(Vector3 world)
 	{
 		Vector3 s = Camera.main.WorldToScreenPoint(world);
 		return s.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + s.y.ToString(System.Globalization.CultureInfo.InvariantCulture);
@@ -302,15 +302,15 @@ public class StageJobsTests
 		float d = N(p, "meleeDamage"), hp = mob.hitPoint;
 		// Front hits: melee damage plus a tenth of the mob's hit points, the third step twice the melee damage.
 		float[] hits = { d + 500f, d + 500f, 2f * d + 500f, 5000f + d };
-		// A fresh combo starts within 1.2, the next steps within 1.6; from behind after a combo, within 0.8.
-		float[] range = { 1.1f, 1.4f, 1.4f, 0.7f };
+		// A fresh combo starts within 1.2, the next steps within 1.6; from behind after a combo, within 0.8, which the player reaches by walking into the soldier's back.
+		Vector3[] range = { Vector3.forward * 1.1f, Vector3.forward * 1.4f, Vector3.forward * 1.4f, new Vector3(0.3f, 0f, 2f) };
 		for (int step = 1; step <= 4; step++)
 		{
-			// The mob stands in reach; the fourth time it has turned its back.
-			mob.transform.position = p.transform.position + Vector3.forward * range[step - 1];
+			// The mob stands in reach; the fourth time it has turned its back, a walk ahead and a little aside.
+			mob.transform.position = p.transform.position + range[step - 1];
 			mob.transform.rotation = Quaternion.LookRotation(step < 4 ? -Vector3.forward : Vector3.forward);
 			Play.Do("stick L 0 1");
-			Host.RunFrames(1);
+			Frames(() => p.playingActionName != "");
 			Play.Do("stick L 0 0");
 			Assert.Equal("MeleeB", p.playingActionName);
 			Assert.Equal(step < 4 ? step : 1, (sbyte)Get(p, "meleeBState"));

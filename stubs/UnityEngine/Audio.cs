@@ -29,7 +29,7 @@ namespace UnityEngine
 
 		public void Play() { played.Add(clip); startClock = Time.time; playing = true; }
 		public void Stop() { playing = false; startTime = 0f; }
-		public void PlayOneShot(AudioClip clip) { played.Add(clip); }
+		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { played.Add(clip); oneShotVolume = volumeScale; }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 	}

@@ -240,6 +240,80 @@ public class StageJobsTests
 	}
 
 	[Fact]
+	public void J33_GunBlindShootingAimLockAndTheBossAzazelHit()
+	{
+		shooterRoot p = Play.Stage();
+		Gun gunL = p.mySBPC.myGun_L, gunR = p.mySBPC.myGun_R;
+		InControl.InputControl trigger = InControl.InputManager.ActiveDevice.RightTrigger;
+
+		// Blind shooting: the right stick aims at nothing and holds no fire by itself; with the gamepad's right trigger held as well
+		// (no command of the start holds it: it is set on the InControl stand-in's device) both guns fire, a bullet a shot, and stop
+		// once it is released.
+		int bullets = p.bulletsCount;
+		Play.Do("stick R 0.5 0.5");
+		Play.Do("seconds 0.5");
+		Assert.True(p.apR.isPading && p.apL.lockedTarget == null && p.apR.lockedTarget == null);
+		Assert.Equal(bullets, (int)p.bulletsCount);
+		trigger.SetValue(1f);
+		Play.Do("seconds 1");
+		Assert.True(p.bulletsCount <= bullets - 6, "bullets " + p.bulletsCount);
+		trigger.SetValue(0f);
+		Host.RunFrames(4);
+		bullets = p.bulletsCount;
+		Play.Do("seconds 1");
+		Assert.Equal(bullets, (int)p.bulletsCount);
+		Play.Do("stick R 0 0");
+		Host.RunFrames(1);
+
+		// The aim lock builds while a gun stays on its target, up to aimLockingTimeMax, and drops to 0 as soon as it is off it.
+		Mob mob = MakeMob(Ahead(p, 2.5f));
+		Play.Do("click " + At(mob.transform.position + Vector3.up));
+		Play.Do("seconds 0.5");
+		Gun locked = p.apL.lockedTarget != null ? gunL : gunR;
+		Assert.True(locked.aimLockingTime > 0.4f && locked.aimLockingTime < locked.aimLockingTimeMax, "lock " + locked.aimLockingTime);
+		Play.Do("seconds 1.5");
+		Assert.True(gunL.aimLockingTime == gunL.aimLockingTimeMax && gunR.aimLockingTime == gunR.aimLockingTimeMax);
+		Key("X");
+		Assert.True(gunL.aimLockingTime == 0f && gunR.aimLockingTime == 0f);
+
+		// The Azazel boss as its level holds it (a shootable body and the prefabs whose damage its Start rewrites), started as its
+		// level starts it: each shot that hits takes the gun's damage off its hit points, and its HP bar shows them.
+		GameObject boss = new GameObject("BossAzazel");
+		boss.tag = "ShootableObject";
+		BossAzazel bb = boss.AddComponent<BossAzazel>();
+		GameObject[] prefabs = new GameObject[5];
+		for (int i = 0; i < 5; i++)
+		{
+			prefabs[i] = new GameObject(new[] { "laser", "realProjectile", "pop", "bounce", "stone" }[i]);
+			prefabs[i].SetActive(false);
+		}
+		prefabs[1].transform.parent = prefabs[0].transform;
+		prefabs[1].AddComponent<ProjectileHit_BossAzazel>();
+		prefabs[2].AddComponent<ProjectilePop>().pop0 = prefabs[3];
+		prefabs[3].AddComponent<ProjectileHitBounce>();
+		prefabs[4].AddComponent<BossAzazelStone>();
+		bb.laserTrailExplosion0 = prefabs[0];
+		bb.projectile0 = prefabs[2];
+		bb.stone0 = prefabs[4];
+		boss.AddComponent<Rigidbody>().isKinematic = true;
+		boss.AddComponent<CapsuleCollider>().center = Vector3.up;
+		boss.AddComponent<ShootableObject>().myShotMaster = boss.transform;
+		new GameObject("BossAzazelCameraPivot").transform.parent = boss.transform;
+		new GameObject("BetweenPosition").AddComponent<BetweenPosition>();
+		boss.transform.position = mob.transform.position + Vector3.right * 3f;
+		p.StartAutoPlay("BossAzazelStart");
+		Play.Do("seconds 3");
+		Assert.True(!p.isAutoPlaying && bb.hitPoint == bb.hitPointMax);
+		Play.Do("click " + At(boss.transform.position + Vector3.up));
+		Assert.Same(boss.GetComponent<ShootableObject>(), p.apL.lockedTarget ?? p.apR.lockedTarget);
+		Play.Do("seconds 2");
+		float shots = (bb.hitPointMax - bb.hitPoint) / N(p, "RealDamage");
+		Assert.True(shots >= 1f && shots == (int)shots, "hit points " + bb.hitPoint);
+		UILabel hpLabel = GameObject.Find("UISet_Boss(Clone)").transform.Find("Top/Label_hitPoint").GetComponent<UILabel>();
+		Assert.Equal((int)bb.hitPoint + "/" + (int)bb.hitPointMax, hpLabel.text);
+	}
+
+	[Fact]
 	public void J34_GrenadeAimThrowCancelAndClaymore()
 	{
 		shooterRoot p = Play.Stage();

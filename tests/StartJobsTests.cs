@@ -134,9 +134,9 @@ public class StartJobsTests
 		Assert.Equal("OK", main.strings()[57]);
 		p.LanguageCode = 0;
 		Assert.Equal("확인", main.strings()[57]);
-		// No Japanese column: the array is row-aligned and empty; an unknown language falls back to English.
+		// The Japanese column: the array is row-aligned, an empty row stays null; an unknown language falls back to English.
 		p.LanguageCode = 2;
-		Assert.True(main.strings().Length == main.Ostrings2.Length && main.strings()[57] == null && main.Ostrings1[0] == null);
+		Assert.True(main.strings().Length == main.Ostrings2.Length && main.strings()[54] == "オフ" && main.Ostrings1[0] == null);
 		p.LanguageCode = 9;
 		Assert.Equal("OK", main.strings()[57]);
 		Tuple<StringStore_Google[], string> failed = Failing((url, password) => {

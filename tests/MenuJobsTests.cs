@@ -237,6 +237,38 @@ public class MenuJobsTests
 	}
 
 	[Fact]
+	public void J41_EachLanguageShowsItsOptionReadoutsAndTheAbyssPauseItsStageInfo()
+	{
+		shooterRoot p = Play.Title();
+		Play.Do("press ButtonSet_option");
+		Host.RunFrames(1);
+		UIOptionPanel o = p.OptionMenuObject.GetComponent<UIOptionPanel>();
+		// From English, six presses go through Japanese, Russian, both Chinese and Korean back to English, each with its own texts.
+		string[] shown = new string[6];
+		for (int i = 0; i < 6; i++)
+		{
+			Play.Do("press Button_Language");
+			Host.RunFrames(1);
+			UILabel[] readouts = { o.Texture, o.Vibration, o.UseGoogle, o.OnlineSave };
+			Assert.DoesNotContain(readouts, l => string.IsNullOrEmpty(l.text));
+			shown[i] = string.Join("|", readouts.Select(l => l.text));
+		}
+		Assert.Equal(6, shown.Distinct().Count());
+		Play.Do("press Button_Language");
+		Play.Do("press Button_Language");
+		Host.RunFrames(1);
+		Assert.Equal(new[] { "Russian", "Размер текстур: средний", "Вкл.", "Google: вход выполнен", "Вкл." }, new[] { o.Language.text, o.Texture.text, o.Vibration.text, o.UseGoogle.text, o.OnlineSave.text });
+		Play.Do("press Button_OK");
+		Play.Do("press ButtonSet_abyss");
+		Host.RunSeconds(8f);
+		NGUIPanel pause = Get<NGUIPanel>(p, "panel_PauseMenu");
+		Tap("Escape");
+		Host.RunSeconds(1f);
+		Assert.True(pause.gameObject.activeSelf && Time.timeScale < 0.001f);
+		Assert.Equal("Бездна, уровень 1", Label(pause, 0));
+	}
+
+	[Fact]
 	public void J42_ExperienceLevelsUpAtTheLevelCostWithTheEffectsAndOneReward()
 	{
 		shooterRoot p = Play.Stage(0);

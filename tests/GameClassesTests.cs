@@ -114,6 +114,18 @@ public class GameClassesTests
 		return go;
 	}
 
+	// The Azazel boss on go, with the prefabs whose damage its Start rewrites, as its level holds them.
+	internal static BossAzazel Azazel(GameObject go)
+	{
+		BossAzazel bb = go.AddComponent<BossAzazel>();
+		bb.laserTrailExplosion0 = Go("laser", false);
+		Prefab<ProjectileHit_BossAzazel>("realProjectile").transform.parent = bb.laserTrailExplosion0.transform;
+		bb.projectile0 = Prefab<ProjectilePop>();
+		bb.projectile0.GetComponent<ProjectilePop>().pop0 = Prefab<ProjectileHitBounce>();
+		bb.stone0 = Prefab<BossAzazelStone>();
+		return bb;
+	}
+
 	[Fact]
 	public void J20_BossStrengthFollowsTheLevelAndReachesThePrefabs()
 	{
@@ -123,12 +135,7 @@ public class GameClassesTests
 		Set(shrt, "HardMode", true);
 		Set(shrt, "NowStageLevel", 50);
 		GameObject go = Go("Azazel", false);
-		BossAzazel bb = go.AddComponent<BossAzazel>();
-		bb.laserTrailExplosion0 = Go("laser", false);
-		Prefab<ProjectileHit_BossAzazel>("realProjectile").transform.parent = bb.laserTrailExplosion0.transform;
-		bb.projectile0 = Prefab<ProjectilePop>();
-		bb.projectile0.GetComponent<ProjectilePop>().pop0 = Prefab<ProjectileHitBounce>();
-		bb.stone0 = Prefab<BossAzazelStone>();
+		BossAzazel bb = Azazel(go);
 		go.SetActive(true);
 		Host.RunFrames(1);
 		// Abyss level 50 counts as 40.

@@ -280,21 +280,7 @@ public class StageJobsTests
 		// level starts it: each shot that hits takes the gun's damage off its hit points, and its HP bar shows them.
 		GameObject boss = new GameObject("BossAzazel");
 		boss.tag = "ShootableObject";
-		BossAzazel bb = boss.AddComponent<BossAzazel>();
-		GameObject[] prefabs = new GameObject[5];
-		for (int i = 0; i < 5; i++)
-		{
-			prefabs[i] = new GameObject(new[] { "laser", "realProjectile", "pop", "bounce", "stone" }[i]);
-			prefabs[i].SetActive(false);
-		}
-		prefabs[1].transform.parent = prefabs[0].transform;
-		prefabs[1].AddComponent<ProjectileHit_BossAzazel>();
-		prefabs[2].AddComponent<ProjectilePop>().pop0 = prefabs[3];
-		prefabs[3].AddComponent<ProjectileHitBounce>();
-		prefabs[4].AddComponent<BossAzazelStone>();
-		bb.laserTrailExplosion0 = prefabs[0];
-		bb.projectile0 = prefabs[2];
-		bb.stone0 = prefabs[4];
+		BossAzazel bb = GameClassesTests.Azazel(boss);
 		boss.AddComponent<Rigidbody>().isKinematic = true;
 		boss.AddComponent<CapsuleCollider>().center = Vector3.up;
 		boss.AddComponent<ShootableObject>().myShotMaster = boss.transform;

@@ -310,8 +310,9 @@ public partial class shooterRoot : MonoBehaviour
             bool isVisible = false;
             
             Vector3 thisScreenPosition = Camera.main.WorldToViewportPoint(thisTransform.position);
-            // Viewport coordinates from 0 to 1 mean the point falls within the camera frame.
-            if (thisScreenPosition.x>=0 && thisScreenPosition.x<=1 && thisScreenPosition.y >= 0 && thisScreenPosition.y <= 1)
+            // Viewport coordinates from 0 to 1, in front of the camera (z above 0), mean the point falls
+            // within the camera frame.
+            if (thisScreenPosition.x>=0 && thisScreenPosition.x<=1 && thisScreenPosition.y >= 0 && thisScreenPosition.y <= 1 && thisScreenPosition.z > 0)
                 isVisible = true;
 
             if (thisTransform.GetComponent<ShootableObject>() == null)

@@ -786,13 +786,11 @@ public partial class shooterRoot : MonoBehaviour
 
 	public void StopChat()
 	{
-		// Stopping by name only affects Chat coroutines started by name; StartChat starts it from
-		// the enumerator.
-		StopCoroutine("Chat");
+		if (chat != null) StopCoroutine(chat);
 	}
 
 	public void StartChat(string text, float delay)
 	{
-		StartCoroutine(Chat(text, delay));
+		chat = StartCoroutine(Chat(text, delay));
 	}
 }

@@ -559,13 +559,13 @@ public partial class shooterRoot : MonoBehaviour
 
     internal void StopDelayAutoPlay()
     {
-        StopCoroutine("DelayRun");
+        if (delayRun != null) StopCoroutine(delayRun);
     }
 
     internal void WaitAndAutoPlay(ExternalAutoPlay thisExternalAutoPlay, float delay)
     {
-        StopCoroutine("DelayRun");
-        StartCoroutine(DelayRun(thisExternalAutoPlay, delay));
+        if (delayRun != null) StopCoroutine(delayRun);
+        delayRun = StartCoroutine(DelayRun(thisExternalAutoPlay, delay));
     }
 
     private IEnumerator DelayRun(ExternalAutoPlay thisExternalAutoPlay, float delay)
@@ -733,6 +733,11 @@ public partial class shooterRoot : MonoBehaviour
     {
         string code = autoPlayCodeB;
         autoPlayCodeB = string.Empty;
+        // A tutorial that another autoplay keeps from starting may run again later.
+        if (isAutoPlaying)
+        {
+            CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.DeleteKey(code);
+        }
         StartAutoPlay(code);
     }
 
@@ -1034,9 +1039,9 @@ public partial class shooterRoot : MonoBehaviour
     public IEnumerator AutoPlayRotateTo(Vector3 toDirection, float duration)
     {
         Quaternion fromRotation = myTransform.rotation;
-        toDirection.y = 0f;
+        toDirection.y = transform.position.y;
         // Here toDirection is a point to face, so the direction is measured from this object's
-        // position.
+        // position, level with it.
         Quaternion toRotation = Quaternion.LookRotation(toDirection - transform.position);
 
         for (float a = 0f; a < duration; a += Time.deltaTime)

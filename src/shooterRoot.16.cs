@@ -443,7 +443,7 @@ public partial class shooterRoot : MonoBehaviour
 			} else {
 				sb.Append("#SilverBullet Playing Stage ");
 			}
-			sb.Append(nowStageNumber + 1);
+			sb.Append(GameMode == ENUMgameMode.Abyss ? (int)AbyssLevel - (int)AbyssStart : nowStageNumber + 1);
 		}
 		switch(thisButton.gameObject.name)
 		{

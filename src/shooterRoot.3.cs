@@ -617,7 +617,7 @@ public partial class shooterRoot : MonoBehaviour
             this.SetLevel((int)this.theLevel);
             // Fill is experience divided by level × 500, capped at 1. For example, 750 experience
             // at level 3 gives 750 / 1500 = 0.5.
-            float tmpLvAmount = (int)this.experiencePoint / ((int)this.theLevel * 500f);
+            float tmpLvAmount = loadData.exp / ((int)this.theLevel * 500f);
             if (tmpLvAmount > 1f)
             {
                 tmpLvAmount = 1f;

@@ -11,10 +11,8 @@ public partial class shooterRoot : MonoBehaviour
     {
         this.maxBullet = ObscuredPrefs.GetInt("bulletsCount");
         this.grenadesCount = ObscuredPrefs.GetInt("grenadesCount");
-        this.grenadesCountStringLabel.SetText(this.grenadesCount.ToString(), 0);
         // Stored values below these floors, including 0 when a key is missing, are raised to 300
-        // bullets and 1 grenade. The grenade label is set before the floor is applied, so it can
-        // still show 0.
+        // bullets and 1 grenade.
         if (this.maxBullet < 300)
         {
             this.maxBullet = 300;
@@ -23,6 +21,7 @@ public partial class shooterRoot : MonoBehaviour
         {
             this.grenadesCount = 1;
         }
+        this.grenadesCountStringLabel.SetText(this.grenadesCount.ToString(), 0);
         this.experiencePoint = ObscuredPrefs.GetInt("experiencePoint");
         this.SetLevel(ObscuredPrefs.GetInt("playerLevel"));
         float ratio = (float)this.experiencePoint / ((float)this.theLevel * 500f);

@@ -224,7 +224,7 @@ public partial class shooterRoot : MonoBehaviour
 		}
 
 		// The stored index may pass StageLimit after the increment above, so it is capped here.
-		if (JAManager.I.m_nTitleBStageIndex > (int) this.StageLimit)
+		if (JAManager.I != null && JAManager.I.m_nTitleBStageIndex > (int) this.StageLimit)
 		{
 			JAManager.I.m_nTitleBStageIndex = (int)this.StageLimit;
 		}
@@ -269,7 +269,7 @@ public partial class shooterRoot : MonoBehaviour
         
 		StopGameCoroutines();
 		
-		if (JAManager.I.m_nTitleBStageIndex > (int) this.StageLimit)
+		if (JAManager.I != null && JAManager.I.m_nTitleBStageIndex > (int) this.StageLimit)
 		{
 			JAManager.I.m_nTitleBStageIndex = (int)this.StageLimit;
 		}

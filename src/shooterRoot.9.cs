@@ -163,10 +163,11 @@ public partial class shooterRoot : MonoBehaviour {
 		if(isDead){
 			return;
 		}
-		// A new duration replaces the remaining one, but each call starts another coroutine, so
-		// several can run and tick the same counter at once.
+		// A new duration replaces the remaining one, and the running paralysis ticks it down.
 		ParalyzeCounter = duration;
-		StartCoroutine(DebuffParalyze());
+		if(!isParalized){
+			StartCoroutine(DebuffParalyze());
+		}
 	}
 	private IEnumerator DebuffParalyze(){
 		isParalized = true;
@@ -443,7 +444,7 @@ public partial class shooterRoot : MonoBehaviour {
 			if(Vector3.Distance(myTransform.position, meleeBMob.position)<0.8f){
 				// For the opening hit, standing within 0.8 of a mob that faces roughly the same
 				// way turns into a short dash attack instead of the normal swing.
-				if(Quaternion.Angle(myTransform.rotation, mob.transform.rotation)>120){
+				if(Quaternion.Angle(myTransform.rotation, meleeBMob.rotation)>120){
 					MeleeShoot = false;
 					meleeBState = 0;
 					charaCon.Move(moveDirection*0.4f+Vector3.Cross(moveDirection, Vector3.up)*-0.1f);

@@ -642,6 +642,8 @@ public partial class shooterRoot : MonoBehaviour {
 	public Coroutine checkKeys;
 	public Coroutine checkSwitchs;
 	public Coroutine checkGates;
+	Coroutine delayRun;
+	Coroutine chat;
 	string autoPlayCodeB = string.Empty;
 	ExternalAutoPlay autoPlayCodeD;
 	bool key0MessageIsDone;

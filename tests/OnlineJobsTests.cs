@@ -363,6 +363,11 @@ public class OnlineJobsTests
 		Assert.Equal("Item_Button_01_Slice", auto.spriteName);
 		Host.RunSeconds(2.5f);
 		Assert.True(ev == null && !box.activeSelf && !p.isAutoPlaying && (bool)Get(p, "isInputable"));
+		// A chat stopped as it starts never opens the box.
+		p.StartChat("Hold on.", 1f);
+		p.StopChat();
+		Host.RunSeconds(0.5f);
+		Assert.False(box.activeSelf);
 
 		Scripted script;
 		Step(out script).Do();
@@ -391,16 +396,18 @@ public class OnlineJobsTests
 		gate.AddComponent<MobSpawnGate>();
 		SwitchManager switches = new GameObject("Switchs").AddComponent<SwitchManager>();
 		switches.EventSwitch = new bool[3];
-		Scripted kills, keys, gates, lever, delay;
+		Scripted kills, keys, gates, lever, replaced, delay;
 		p.checkKills = p.StartCoroutine(p.RepeatCheckKills(3, Step(out kills)));
 		p.checkKeys = p.StartCoroutine(p.RepeatCheckKeys(1, Step(out keys)));
 		p.StartCoroutine(p.RepeatCheckGates(0.5f, Step(out gates)));
 		p.StartCoroutine(p.RepeatCheckSwitch(2, Step(out lever)));
+		// A second delayed step replaces the one waiting.
+		p.WaitAndAutoPlay(Step(out replaced), 1.5f);
 		p.WaitAndAutoPlay(Step(out delay), 1.5f);
 		Host.RunSeconds(1.2f);
 		Assert.Equal(0, kills.runs + keys.runs + gates.runs + lever.runs + delay.runs);
 		Host.RunSeconds(2.3f);
-		Assert.Equal(11, delay.runs);
+		Assert.True(delay.runs == 11 && replaced.runs == 0);
 		// Three weak mobs of the stage, each locked in turn (Return) and shot dead.
 		for (int i = 0; i < 3; i++)
 		{

@@ -169,10 +169,9 @@ public class StageEffectsJobsTests
 		p.SetMyTransform(new Vector3(2f, 1f, 3f), 180f);
 		Assert.True(p.transform.position == new Vector3(2f, 1f, 3f));
 		Near(-Vector3.forward, p.transform.forward);
-		p.StartCoroutine(p.AutoPlayRotateTo(new Vector3(2f, 1f, 10f), 0.5f));
+		p.StartCoroutine(p.AutoPlayRotateTo(new Vector3(2f, 3f, 10f), 0.5f));
 		Host.RunSeconds(0.6f);
-		// (the point's height is flattened, not the direction's, so the player leans toward the floor under it)
-		Near(new Vector3(0f, -1f, 7f).normalized, p.transform.forward);
+		Near(Vector3.forward, p.transform.forward);
 		// The sweep takes an item within 15 units and leaves one farther off.
 		int hearts = p.DemonHeart;
 		GameObject near = Item(p.transform.position + Vector3.forward * 5f, 1);

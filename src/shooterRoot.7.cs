@@ -611,7 +611,7 @@ public partial class shooterRoot : MonoBehaviour
 	{
 		bool result = false;
 		Vector3 vector = Camera.main.WorldToViewportPoint(point);
-		if (vector.x > 0f - spacing && vector.x < 1f + spacing && vector.y > 0f - spacing && vector.y < 1f + spacing)
+		if (vector.x > 0f - spacing && vector.x < 1f + spacing && vector.y > 0f - spacing && vector.y < 1f + spacing && vector.z > 0f)
 		{
 			result = true;
 		}

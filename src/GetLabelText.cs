@@ -33,8 +33,10 @@ public class GetLabelText : MonoBehaviour {
 	}
 	
 	void SetLabel() {
-		// The list is null until the download finishes, and TextNumber must lie inside its length.
+		// The list is null until the download finishes, and the label keeps its text until a refresh
+		// finds it; TextNumber must lie inside its length.
 		string[] TextList = mainText.strings();
+		if(TextList == null) return;
 		GetComponent<UILabel>().text = TextList[TextNumber];
 	}
 }

@@ -29,9 +29,9 @@ public class Scouter : MonoBehaviour {
 		
 		yield return null;
 		
+		shrt = theOne.oneThis.oneShooterRoot;
+		
 		if (!isTester) {
-			
-			shrt = theOne.oneThis.oneShooterRoot;
 			
 			shrt.myScouter=this;
 			
@@ -41,9 +41,8 @@ public class Scouter : MonoBehaviour {
 	}
 	
 	void Update () {
-		// Tester instances pass this check with shrt still null, so the first shrt access below
-		// needs a shooterRoot to have been assigned.
-		if (!isTester && shrt==null) {
+		// Testers too wait here until Start has assigned shrt.
+		if (shrt==null) {
 			return;
 		}
 		
@@ -110,9 +109,12 @@ public class Scouter : MonoBehaviour {
 		
 		// mobile
 		if (scoutTouchFingerId != -1) {
-			// scoutTouchFingerId is passed to GetTouch as a touch index, so it must stay valid
-			// while the touch lasts.
-			Touch t = Input.GetTouch(scoutTouchFingerId);
+			// The touch is found by its finger id, as touch indexes shift when other fingers lift;
+			// a finger no longer among the touches counts as cancelled.
+			Touch t = new Touch { phase = TouchPhase.Canceled };
+			for (int i = 0; i < Input.touchCount; i++) {
+				if (Input.GetTouch(i).fingerId == scoutTouchFingerId) t = Input.GetTouch(i);
+			}
 			
 			// Ending or cancelling the touch releases the finger and hides the marker.
 			if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) {

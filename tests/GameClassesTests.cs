@@ -297,9 +297,9 @@ public class GameClassesTests
 	}
 
 	// The start's scouter, registered and hidden, and the player's edge hints, hidden until the scouter flashes one.
-	static Scouter Scout(out shooterRoot shrt, out TweenAlpha[] hints)
+	static Scouter Scout(out shooterRoot shrt, out TweenAlpha[] hints, params string[] args)
 	{
-		shrt = Play.Stage();
+		shrt = Play.Stage(0, args);
 		hints = shrt.jtjPanel.wigets.Take(4).Select(w => w.GetComponent<TweenAlpha>()).ToArray();
 		Assert.All(hints, t => Assert.True(!t.enabled && t.GetComponent<UISprite>().alpha == 0f));
 		Scouter s = (Scouter)Get(shrt, "myScouter");
@@ -334,6 +334,14 @@ public class GameClassesTests
 		InControl.InputManager.ActiveDevice.RightStickX.SetValue(0f);
 		Host.RunFrames(1);
 		Assert.False(s.gameObject.activeSelf);
+		// A tester, as a test scene places one, follows the drag from its anchor at once, unactivated.
+		Scouter tester = new GameObject("Tester").AddComponent<Scouter>();
+		tester.isTester = true;
+		tester.myRect = shrt.transform;
+		Input.SetMouseButton(0, true);
+		Input.SetMousePosition(new Vector3(64f, 32f, 0f));
+		Host.RunFrames(3);
+		Near(new Vector3(-1f, 0f, -0.5f), tester.transform.position);
 	}
 
 	[Fact]
@@ -341,8 +349,7 @@ public class GameClassesTests
 	{
 		shooterRoot shrt;
 		TweenAlpha[] hints;
-		Scouter s = Scout(out shrt, out hints);
-		Set(shrt, "isMobilePlatform", true);
+		Scouter s = Scout(out shrt, out hints, "--platform", "Android");
 		s.Activate(new Vector2(640f, 360f), Vector3.zero);
 		s.scoutTouchFingerId = 0;
 		Input.SetTouches(new Touch { position = new Vector2(1280f, 1000f), phase = TouchPhase.Moved });
@@ -350,6 +357,27 @@ public class GameClassesTests
 		Near(new Vector3(-7f, 0f, -7f), s.transform.position);
 		Assert.True(hints[1].enabled && hints[0].enabled && !hints[2].enabled && !hints[3].enabled);
 		Input.SetTouches(new Touch { position = new Vector2(1280f, 1000f), phase = TouchPhase.Ended });
+		Host.RunFrames(1);
+		Assert.True(s.scoutTouchFingerId == -1 && !s.gameObject.activeSelf);
+		// Sneaking, finger 1 lands to scout while finger 0 holds the pad; then the pad's finger lifts first.
+		Play.Do("key C down");
+		Host.RunFrames(1);
+		Play.Do("key C up");
+		Host.RunSeconds(0.6f);
+		Touch pad = new Touch { fingerId = 0, position = new Vector2(100f, 100f), phase = TouchPhase.Began };
+		Input.SetTouches(pad);
+		Host.RunFrames(1);
+		pad.phase = TouchPhase.Stationary;
+		Input.SetTouches(pad, new Touch { fingerId = 1, position = new Vector2(640f, 360f), phase = TouchPhase.Began });
+		Host.RunFrames(1);
+		pad.phase = TouchPhase.Ended;
+		Input.SetTouches(pad, new Touch { fingerId = 1, position = new Vector2(640f, 360f), phase = TouchPhase.Stationary });
+		Host.RunFrames(1);
+		Assert.True(s.gameObject.activeSelf && s.scoutTouchFingerId == 1);
+		Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(1280f, 1000f), phase = TouchPhase.Moved });
+		Host.RunFrames(1);
+		Near(new Vector3(-7f, s.transform.position.y, -7f), s.transform.position);
+		Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(1280f, 1000f), phase = TouchPhase.Ended });
 		Host.RunFrames(1);
 		Assert.True(s.scoutTouchFingerId == -1 && !s.gameObject.activeSelf);
 	}

@@ -189,6 +189,17 @@ public class StartJobsTests
 		Assert.Equal("OK", label.text);
 		Host.RunSeconds(0.2f);
 		Assert.Equal("확인", label.text);
+		// A label that starts while its sheet is still downloading keeps its text and waits, without failing.
+		Program.Boot();
+		TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+		silent.Start();
+		GameObject.Find("TextDatas/MainText").GetComponent<StringStore_Google>().webServiceUrl = "http://" + silent.LocalEndpoint + "/";
+		go = new GameObject("Label_early");
+		go.AddComponent<UILabel>().text = "…";
+		go.AddComponent<GetLabelText>();
+		string log = Play.Log(() => Host.RunSeconds(1.5f));
+		silent.Stop();
+		Assert.True(!log.Contains("at GetLabelText") && go.GetComponent<UILabel>().text == "…");
 	}
 
 	[Fact]

@@ -115,6 +115,7 @@ public class DownloadObb : MonoBehaviour
 			exit = true;
 			RunOK = true;
 		}
+		www.Dispose();
 	}
 
 	private void LicenseRequestResult(AN_LicenseRequestResult result) {

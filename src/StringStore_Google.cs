@@ -53,9 +53,8 @@ public class StringStore_Google : MonoBehaviour {
 	}
 	
 	IEnumerator GetDataGoogle() {
-		// Parameters are appended without URL escaping, so ids or passwords with reserved
-		// characters change the query.
-		string connectionString = webServiceUrl + "?ssid=" + spreadsheetId + "&sheet=" + worksheetName + "&pass=" + password + "&action=GetData";
+		// Parameters are URL-escaped, so ids or passwords with reserved characters keep the query.
+		string connectionString = webServiceUrl + "?ssid=" + WWW.EscapeURL(spreadsheetId) + "&sheet=" + WWW.EscapeURL(worksheetName) + "&pass=" + WWW.EscapeURL(password) + "&action=GetData";
 		
 		Debug.Log("Connecting to webservice on " + webServiceUrl);
 		
@@ -67,9 +66,8 @@ public class StringStore_Google : MonoBehaviour {
 		
 		//We wait till the URL is fully loaded
 		while (!www.isDone) {
-			// Time runs on frame deltas, so with a paused timescale the limit can still count, but
-			// it depends on frame timing.
-			elapsedTime += Time.deltaTime;
+			// Unscaled frame time, so the limit still counts while the game is paused.
+			elapsedTime += Time.unscaledDeltaTime;
 			
 			if(elapsedTime >= maxWaitTime) ///we have been waiting too much
 			{
@@ -86,12 +84,14 @@ public class StringStore_Google : MonoBehaviour {
             currentStatus = "Connection error after" + elapsedTime.ToString() + "seconds: " + www.error;
             Debug.Log(currentStatus);
             // Stop the coroutine here
+            www.Dispose();
             updating = false;
             yield break;
         }
 		
 		//We store the result, and try to parse it
 		string response = www.text;
+		www.Dispose();
 		currentStatus = "Connection stablished, parsing data...";
 		
 		//If the response is this, the user has written the password wrong, and we show an error msg.

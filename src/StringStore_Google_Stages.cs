@@ -60,7 +60,7 @@ public class StringStore_Google_Stages : MonoBehaviour {
 	}
 	
 	IEnumerator GetDataGoogle() {
-		string connectionString = webServiceUrl + "?ssid=" + spreadsheetId + "&sheet=" + worksheetName + "&pass=" + password + "&action=GetData";
+		string connectionString = webServiceUrl + "?ssid=" + WWW.EscapeURL(spreadsheetId) + "&sheet=" + WWW.EscapeURL(worksheetName) + "&pass=" + WWW.EscapeURL(password) + "&action=GetData";
 		
 		Debug.Log("Connecting to webservice on " + webServiceUrl);
 		
@@ -72,7 +72,7 @@ public class StringStore_Google_Stages : MonoBehaviour {
 		
 		//We wait till the URL is fully loaded
 		while (!www.isDone) {
-			elapsedTime += Time.deltaTime;
+			elapsedTime += Time.unscaledDeltaTime;
 			
 			if(elapsedTime >= maxWaitTime) ///we have been waiting too much
 			{
@@ -89,12 +89,14 @@ public class StringStore_Google_Stages : MonoBehaviour {
             currentStatus = "Connection error after" + elapsedTime.ToString() + "seconds: " + www.error;
             Debug.Log(currentStatus);
             // Stop the coroutine here
+            www.Dispose();
             updating = false;
             yield break;
         }
 		
 		//We store the result, and try to parse it
 		string response = www.text;		
+		www.Dispose();
 		// The whole response is logged, which can be large.
 		Debug.Log(elapsedTime + " : " + response);
 		currentStatus = "Connection stablished, parsing data...";

@@ -73,6 +73,7 @@ public class UIOptionPanel : MonoBehaviour
 			AndroidJavaObject pm = jo.Call<AndroidJavaObject>("getPackageManager");  
 			AndroidJavaObject pi = pm.Call<AndroidJavaObject>("getPackageInfo", packageName, 0);  
 			int versionCode = pi.Get<int>("versionCode");
+			pi.Dispose(); pm.Dispose(); jo.Dispose();
 
 			Version.text = string.Format("Silver Bullet Android Build {0}", versionCode );
 		}

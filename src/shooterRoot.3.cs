@@ -689,10 +689,15 @@ public partial class shooterRoot : MonoBehaviour
     private void ActionAvailableGameSavesLoaded(GooglePlayResult res)
     {
         // Unsubscribes first, making this a one-shot handler for the LoadGoogle request. On
-        // success only the first listed save is loaded, by its title.
+        // success only the first listed save is loaded, by its title; an account with no save
+        // yet lists none, and nothing is loaded.
         GooglePlaySavedGamesManager.ActionAvailableGameSavesLoaded -= this.ActionAvailableGameSavesLoaded;
         if (res.isSuccess)
         {
+            if (SA_Singleton<GooglePlaySavedGamesManager>.instance.AvailableGameSaves.Count == 0)
+            {
+                return;
+            }
             GP_SnapshotMeta meta = SA_Singleton<GooglePlaySavedGamesManager>.instance.AvailableGameSaves[0];
             SA_Singleton<GooglePlaySavedGamesManager>.instance.LoadSpanshotByName(meta.Title);
         }

@@ -163,6 +163,9 @@ public class OnlineJobsTests
 		Play.Do("press Button_OnlineSave");
 		Host.RunFrames(2);
 		Assert.Equal(0, saves);
+		// An account with no save yet: the load finds nothing and fails nowhere.
+		string loaded = Play.Log(() => { p.LoadGoogle(); Host.RunFrames(2); });
+		Assert.DoesNotContain("Exception", loaded);
 
 		PutInCloud(CloudSave(p.SaveIndex - 1, 9));
 		p.LoadGoogle();

@@ -564,7 +564,7 @@ public partial class shooterRoot : MonoBehaviour
 
     internal void WaitAndAutoPlay(ExternalAutoPlay thisExternalAutoPlay, float delay)
     {
-        if (delayRun != null) StopCoroutine(delayRun);
+        StopDelayAutoPlay();
         delayRun = StartCoroutine(DelayRun(thisExternalAutoPlay, delay));
     }
 

@@ -39,7 +39,7 @@ public partial class shooterRoot : MonoBehaviour
 			{
 				if (!isSneakTesting)
 				{
-					if (!(sneakCool == 1f))
+					if (sneakCool != 1f)
 					{
 						return;
 					}
@@ -59,7 +59,7 @@ public partial class shooterRoot : MonoBehaviour
 			}
 			else
 			{
-				FragPosition = new Vector3((float)Screen.width * 0.5f - Input.mousePosition.x, (float)Screen.height * 0.5f - Input.mousePosition.y, 0f);
+				FragPosition = new Vector3(Screen.width * 0.5f - Input.mousePosition.x, Screen.height * 0.5f - Input.mousePosition.y, 0f);
 				ButtonV();
 			}
 		}
@@ -93,12 +93,12 @@ public partial class shooterRoot : MonoBehaviour
 		bool result = false;
 		if (isFragMode)
 		{
-			float num = InControl.InputManager.ActiveDevice.LeftStickX + InControl.InputManager.ActiveDevice.RightStickX + InControl.InputManager.ActiveDevice.DPadX;
-			float num2 = InControl.InputManager.ActiveDevice.LeftStickY + InControl.InputManager.ActiveDevice.RightStickY + InControl.InputManager.ActiveDevice.DPadY;
-			if (num != 0f || num2 != 0f)
+			float padX = InControl.InputManager.ActiveDevice.LeftStickX + InControl.InputManager.ActiveDevice.RightStickX + InControl.InputManager.ActiveDevice.DPadX;
+			float padY = InControl.InputManager.ActiveDevice.LeftStickY + InControl.InputManager.ActiveDevice.RightStickY + InControl.InputManager.ActiveDevice.DPadY;
+			if (padX != 0f || padY != 0f)
 			{
-				FragPosition.x += num * (float)Screen.height * Time.unscaledDeltaTime;
-				FragPosition.y += num2 * (float)Screen.height * Time.unscaledDeltaTime;
+				FragPosition.x += padX * Screen.height * Time.unscaledDeltaTime;
+				FragPosition.y += padY * Screen.height * Time.unscaledDeltaTime;
 			}
 			if (InControl.InputManager.ActiveDevice.Action4.WasReleased || InControl.InputManager.ActiveDevice.RightBumper.WasReleased)
 			{
@@ -230,7 +230,7 @@ public partial class shooterRoot : MonoBehaviour
 		{
 			fragPoint = Frag(false, Input.mousePosition + FragPosition);
 		}
-		else if ((int)WhatZoneInTouchScreen(Input.mousePosition) >= 3)
+		else if (WhatZoneInTouchScreen(Input.mousePosition) >= 3)
 		{
 			return;
 		}
@@ -242,9 +242,9 @@ public partial class shooterRoot : MonoBehaviour
 			}
 			if (isSneakMode && theHidable == null)
 			{
-				float axisRaw = InControl.InputManager.ActiveDevice.RightStickX;
-				float axisRaw2 = InControl.InputManager.ActiveDevice.RightStickY;
-				if (Input.GetMouseButtonDown(0) || axisRaw != 0f || axisRaw2 != 0f)
+				float rightStickX = InControl.InputManager.ActiveDevice.RightStickX;
+				float rightStickY = InControl.InputManager.ActiveDevice.RightStickY;
+				if (Input.GetMouseButtonDown(0) || rightStickX != 0f || rightStickY != 0f)
 				{
 					if (Time.time > timeTo_SwapCameraRootAnchor && myScouter.Activate(Input.mousePosition, followingCameraRoot.transform.position))
 					{
@@ -296,16 +296,11 @@ public partial class shooterRoot : MonoBehaviour
 		{
 			return;
 		}
-		float num = Vector3.Distance(Camera.main.transform.position, transform_ShootPivot.position);
-		Vector3 vector = Camera.main.WorldToScreenPoint(transform_ShootPivot.position);
-		Vector2 vector2 = new Vector2(vector.x, vector.y);
-		Ray ray = Camera.main.ScreenPointToRay(vector2);
-		bool flag = false;
-		if (Physics.Raycast(ray, num, layerMasks[8].value))
-		{
-			flag = true;
-		}
-		if (flag)
+		float cameraDistance = Vector3.Distance(Camera.main.transform.position, transform_ShootPivot.position);
+		Vector3 pivotScreenPosition = Camera.main.WorldToScreenPoint(transform_ShootPivot.position);
+		Vector2 pivotScreenPoint = new Vector2(pivotScreenPosition.x, pivotScreenPosition.y);
+		Ray pivotRay = Camera.main.ScreenPointToRay(pivotScreenPoint);
+		if (Physics.Raycast(pivotRay, cameraDistance, layerMasks[8].value))
 		{
 			if (!cameraPivotMustRotateUp)
 			{
@@ -318,15 +313,10 @@ public partial class shooterRoot : MonoBehaviour
 		{
 			cameraPivotMustRotateUp = false;
 		}
-		Vector3 vector3 = Camera.main.WorldToScreenPoint(base.transform.position);
-		Vector2 vector4 = new Vector2(vector3.x, vector3.y);
-		Ray ray2 = Camera.main.ScreenPointToRay(vector4);
-		bool flag2 = true;
-		if (Physics.Raycast(ray2, num, layerMasks[8].value))
-		{
-			flag2 = false;
-		}
-		if (flag2)
+		Vector3 playerScreenPosition = Camera.main.WorldToScreenPoint(base.transform.position);
+		Vector2 playerScreenPoint = new Vector2(playerScreenPosition.x, playerScreenPosition.y);
+		Ray playerRay = Camera.main.ScreenPointToRay(playerScreenPoint);
+		if (!Physics.Raycast(playerRay, cameraDistance, layerMasks[8].value))
 		{
 			if (!cameraPivotMustRotateDown)
 			{
@@ -343,8 +333,8 @@ public partial class shooterRoot : MonoBehaviour
 		{
 			if (cameraPivot.eulerAngles.x > 285f)
 			{
-				float num2 = (cameraPivotRotateSpeed = ((!(cameraPivotRotateSpeed > -30f)) ? (-30f) : (cameraPivotRotateSpeed - 20f * Time.deltaTime)));
-				cameraPivot.Rotate(Vector3.right, num2 * Time.deltaTime);
+				cameraPivotRotateSpeed = (cameraPivotRotateSpeed > -30f) ? (cameraPivotRotateSpeed - 20f * Time.deltaTime) : (-30f);
+				cameraPivot.Rotate(Vector3.right, cameraPivotRotateSpeed * Time.deltaTime);
 			}
 			else
 			{
@@ -355,27 +345,27 @@ public partial class shooterRoot : MonoBehaviour
 		{
 			return;
 		}
-		float num3 = 30f;
+		float maxRotateSpeed = 30f;
 		if (cameraPivot.eulerAngles.x < 300f)
 		{
-			num3 = 30f;
+			maxRotateSpeed = 30f;
 		}
 		else if (cameraPivot.eulerAngles.x < 305f)
 		{
-			num3 = 20f;
+			maxRotateSpeed = 20f;
 		}
 		else if (cameraPivot.eulerAngles.x < 310f)
 		{
-			num3 = 10f;
+			maxRotateSpeed = 10f;
 		}
 		else if (cameraPivot.eulerAngles.x < 315f)
 		{
-			num3 = 5f;
+			maxRotateSpeed = 5f;
 		}
 		if (cameraPivot.eulerAngles.x < 315f)
 		{
-			float num2 = (cameraPivotRotateSpeed = ((!(cameraPivotRotateSpeed < num3)) ? num3 : (cameraPivotRotateSpeed + 20f * Time.deltaTime)));
-			cameraPivot.Rotate(Vector3.right, num2 * Time.deltaTime);
+			cameraPivotRotateSpeed = (cameraPivotRotateSpeed < maxRotateSpeed) ? (cameraPivotRotateSpeed + 20f * Time.deltaTime) : maxRotateSpeed;
+			cameraPivot.Rotate(Vector3.right, cameraPivotRotateSpeed * Time.deltaTime);
 		}
 		else
 		{
@@ -385,8 +375,8 @@ public partial class shooterRoot : MonoBehaviour
 
 	private void CalculateTick()
 	{
-		float num = Time.deltaTime * 1000f;
-		debug_heapOfDeltaTimes += num;
+		float deltaMilliseconds = Time.deltaTime * 1000f;
+		debug_heapOfDeltaTimes += deltaMilliseconds;
 		debug_addCountOfDeltaTimes++;
 		if (debug_addCountOfDeltaTimes >= 10)
 		{
@@ -397,9 +387,9 @@ public partial class shooterRoot : MonoBehaviour
 		}
 	}
 
-	internal Vector3 SetDirection(Vector3 vector3, bool isXZ)
+	internal Vector3 SetDirection(Vector3 direction, bool isXZ)
 	{
-		return theOne.SetDirection(vector3, isXZ);
+		return theOne.SetDirection(direction, isXZ);
 	}
 
 	public Vector3 DirectionToPlayer(Vector3 position)
@@ -414,29 +404,29 @@ public partial class shooterRoot : MonoBehaviour
 
 	private Vector3 LinearPicking3(Vector2 originalScreenPoint)
 	{
-		Vector3 vector = Camera.main.WorldToScreenPoint(transform_ShootPivot.position);
-		Vector2 vector2 = new Vector2(vector.x, vector.y);
-		Vector2 vector3 = (originalScreenPoint - vector2).normalized * hei * 0.05f;
+		Vector3 pivotScreenPosition = Camera.main.WorldToScreenPoint(transform_ShootPivot.position);
+		Vector2 pivotScreenPoint = new Vector2(pivotScreenPosition.x, pivotScreenPosition.y);
+		Vector2 step = (originalScreenPoint - pivotScreenPoint).normalized * hei * 0.05f;
 		for (int i = 3; i < 100; i++)
 		{
-			Vector2 vector4 = vector2 + vector3 * i;
-			if (vector4.x < 0f)
+			Vector2 samplePoint = pivotScreenPoint + step * i;
+			if (samplePoint.x < 0f)
 			{
 				break;
 			}
-			if (vector4.y < 0f)
+			if (samplePoint.y < 0f)
 			{
 				break;
 			}
-			if (vector4.x > wi)
+			if (samplePoint.x > wi)
 			{
 				break;
 			}
-			if (vector4.y > hei)
+			if (samplePoint.y > hei)
 			{
 				break;
 			}
-			ShootableObject shootableObject = CheckShootableObject(vector4, false);
+			ShootableObject shootableObject = CheckShootableObject(samplePoint, false);
 			if (shootableObject != null && !IsBlocked(shootableObject))
 			{
 				return shootableObject.MyShotPoint();
@@ -444,24 +434,24 @@ public partial class shooterRoot : MonoBehaviour
 		}
 		for (int j = 3; j < 100; j++)
 		{
-			Vector2 vector5 = vector2 + vector3 * j;
-			if (vector5.x < 0f)
+			Vector2 samplePoint = pivotScreenPoint + step * j;
+			if (samplePoint.x < 0f)
 			{
 				break;
 			}
-			if (vector5.y < 0f)
+			if (samplePoint.y < 0f)
 			{
 				break;
 			}
-			if (vector5.x > wi)
+			if (samplePoint.x > wi)
 			{
 				break;
 			}
-			if (vector5.y > hei)
+			if (samplePoint.y > hei)
 			{
 				break;
 			}
-			Ray ray = Camera.main.ScreenPointToRay(vector5);
+			Ray ray = Camera.main.ScreenPointToRay(samplePoint);
 			if (Physics.Raycast(ray, out var hitInfo, 50f, layerMasks[1].value))
 			{
 				return hitInfo.point;
@@ -483,26 +473,26 @@ public partial class shooterRoot : MonoBehaviour
 
 	private Vector3 LinearPicking(Vector2 targetScreenPoint)
 	{
-		Vector3 vector = Camera.main.WorldToScreenPoint(rapvH.transform.parent.position);
-		Vector2 vector2 = new Vector2(vector.x, vector.y);
-		float num = Vector2.Distance(targetScreenPoint, vector2);
-		if (num < hei * 0.07f)
+		Vector3 aimPivotScreenPosition = Camera.main.WorldToScreenPoint(rapvH.transform.parent.position);
+		Vector2 aimPivotScreenPoint = new Vector2(aimPivotScreenPosition.x, aimPivotScreenPosition.y);
+		float targetDistance = Vector2.Distance(targetScreenPoint, aimPivotScreenPoint);
+		if (targetDistance < hei * 0.07f)
 		{
 			timeOf_startWallMode = Time.time;
 		}
-		float num2 = hei * 0.05f;
-		Vector2 vector3 = targetScreenPoint;
-		for (float num3 = 0f; num3 < num; num3 += num2)
+		float stepLength = hei * 0.05f;
+		Vector2 samplePoint = targetScreenPoint;
+		for (float travelled = 0f; travelled < targetDistance; travelled += stepLength)
 		{
-			vector3 = Vector2.MoveTowards(targetScreenPoint, vector2, num3);
-			ShootableObject shootableObject = CheckShootableObject(vector3, false);
+			samplePoint = Vector2.MoveTowards(targetScreenPoint, aimPivotScreenPoint, travelled);
+			ShootableObject shootableObject = CheckShootableObject(samplePoint, false);
 			if (shootableObject != null && !IsBlocked(shootableObject))
 			{
 				return shootableObject.MyShotPoint();
 			}
 		}
-		vector3 = vector2 + (targetScreenPoint - vector2).normalized * num2 * 3f;
-		Ray ray = Camera.main.ScreenPointToRay(vector3);
+		samplePoint = aimPivotScreenPoint + (targetScreenPoint - aimPivotScreenPoint).normalized * stepLength * 3f;
+		Ray ray = Camera.main.ScreenPointToRay(samplePoint);
 		if (Physics.Raycast(ray, out var hitInfo, 500f, layerMasks[11].value))
 		{
 			return hitInfo.point;
@@ -512,26 +502,26 @@ public partial class shooterRoot : MonoBehaviour
 
 	private Vector3 LinearPicking2(Vector2 targetScreenPoint)
 	{
-		Vector3 vector = Camera.main.WorldToScreenPoint(base.transform.position);
-		Vector2 vector2 = new Vector2(vector.x, vector.y);
-		float num = Vector2.Distance(targetScreenPoint, vector2);
-		if (num < hei * 0.07f)
+		Vector3 playerScreenPosition = Camera.main.WorldToScreenPoint(base.transform.position);
+		Vector2 playerScreenPoint = new Vector2(playerScreenPosition.x, playerScreenPosition.y);
+		float targetDistance = Vector2.Distance(targetScreenPoint, playerScreenPoint);
+		if (targetDistance < hei * 0.07f)
 		{
 			timeOf_startWallMode = Time.time;
 		}
-		float num2 = hei * 0.05f;
-		Vector2 vector3 = targetScreenPoint;
-		for (float num3 = 0f; num3 < num; num3 += num2)
+		float stepLength = hei * 0.05f;
+		Vector2 samplePoint = targetScreenPoint;
+		for (float travelled = 0f; travelled < targetDistance; travelled += stepLength)
 		{
-			vector3 = Vector2.MoveTowards(targetScreenPoint, vector2, num3);
-			ShootableObject shootableObject = CheckShootableObject(vector3, false);
+			samplePoint = Vector2.MoveTowards(targetScreenPoint, playerScreenPoint, travelled);
+			ShootableObject shootableObject = CheckShootableObject(samplePoint, false);
 			if (shootableObject != null && !IsBlocked(shootableObject))
 			{
 				return shootableObject.MyShotPoint();
 			}
 		}
-		vector3 = vector2 + (targetScreenPoint - vector2).normalized * num2 * 3f;
-		Ray ray = Camera.main.ScreenPointToRay(vector3);
+		samplePoint = playerScreenPoint + (targetScreenPoint - playerScreenPoint).normalized * stepLength * 3f;
+		Ray ray = Camera.main.ScreenPointToRay(samplePoint);
 		if (Physics.Raycast(ray, out var hitInfo, 500f, layerMasks[12].value))
 		{
 			return hitInfo.point + new Vector3(0f, 1.5f, 0f);
@@ -601,21 +591,16 @@ public partial class shooterRoot : MonoBehaviour
 			}
 			target.LockOnMe(-1);
 			isHoldShoot = true;
-			float val = DistanceToPlayer(target.MyShotPoint());
-			float num = mySBPC.GetComponentInChildren<Gun>().fineDistance;
-			holdShootDistanceFactor = Mathf.Max(val - num + 1f, 1f);
+			float targetDistance = DistanceToPlayer(target.MyShotPoint());
+			float fineDistance = mySBPC.GetComponentInChildren<Gun>().fineDistance;
+			holdShootDistanceFactor = Mathf.Max(targetDistance - fineDistance + 1f, 1f);
 		}
 	}
 
 	internal bool CheckInScreen(Vector3 point, float spacing)
 	{
-		bool result = false;
-		Vector3 vector = Camera.main.WorldToViewportPoint(point);
-		if (vector.x > 0f - spacing && vector.x < 1f + spacing && vector.y > 0f - spacing && vector.y < 1f + spacing && vector.z > 0f)
-		{
-			result = true;
-		}
-		return result;
+		Vector3 viewportPoint = Camera.main.WorldToViewportPoint(point);
+		return viewportPoint.x > 0f - spacing && viewportPoint.x < 1f + spacing && viewportPoint.y > 0f - spacing && viewportPoint.y < 1f + spacing && viewportPoint.z > 0f;
 	}
 
 	private IEnumerator HoldShoot(float duration)
@@ -646,30 +631,29 @@ public partial class shooterRoot : MonoBehaviour
 
 	private Vector3 GetRealMoveDirection(Vector2 screenPoint)
 	{
-		Vector3 vector = Camera.main.WorldToScreenPoint(base.transform.position);
-		Vector2 vector2 = new Vector2(vector.x, vector.y);
-		Vector2 vector3 = screenPoint * 10f + vector2;
-		Vector3 vector4 = Vector3.zero;
-		Vector3 zero = Vector3.zero;
-		Ray ray = Camera.main.ScreenPointToRay(vector2);
-		if (Physics.Raycast(ray, out var hitInfo, 50f, layerMasks[12].value))
+		Vector3 playerScreenPosition = Camera.main.WorldToScreenPoint(base.transform.position);
+		Vector2 playerScreenPoint = new Vector2(playerScreenPosition.x, playerScreenPosition.y);
+		Vector2 targetScreenPoint = screenPoint * 10f + playerScreenPoint;
+		Vector3 playerGroundPoint = Vector3.zero;
+		Vector3 targetGroundPoint = Vector3.zero;
+		Ray playerRay = Camera.main.ScreenPointToRay(playerScreenPoint);
+		if (Physics.Raycast(playerRay, out var hitInfo, 50f, layerMasks[12].value))
 		{
-			vector4 = hitInfo.point;
+			playerGroundPoint = hitInfo.point;
 		}
-		Ray ray2 = Camera.main.ScreenPointToRay(vector3);
-		if (Physics.Raycast(ray2, out var hitInfo2, 50f, layerMasks[12].value))
+		Ray targetRay = Camera.main.ScreenPointToRay(targetScreenPoint);
+		if (Physics.Raycast(targetRay, out var hitInfo2, 50f, layerMasks[12].value))
 		{
-			zero = hitInfo2.point;
+			targetGroundPoint = hitInfo2.point;
 		}
-		Vector3 result = zero - vector4;
-		return result.normalized;
+		return (targetGroundPoint - playerGroundPoint).normalized;
 	}
 
 	private void NewTouch(Touch _touch)
 	{
 		timesOfLastNewTouches[_touch.fingerId] = Time.time;
-		int num = WhatZoneInTouchScreen(_touch.position);
-		if (num == 6)
+		int zone = WhatZoneInTouchScreen(_touch.position);
+		if (zone == 6)
 		{
 			if (latchingFingerGrenade == -1 && !isShootDisabledC && grenadesCount > 0)
 			{
@@ -679,7 +663,7 @@ public partial class shooterRoot : MonoBehaviour
 			}
 			return;
 		}
-		if (num != 0 || isFragMode)
+		if (zone != 0 || isFragMode)
 		{
 			return;
 		}
@@ -696,7 +680,7 @@ public partial class shooterRoot : MonoBehaviour
 				SwapCameraRootAnchor(true);
 			}
 		}
-		else if (!(apL.lockedTarget != null && apR.lockedTarget != null) && (!(apL.lockedTarget != null) || !apR.isLatching) && (!(apR.lockedTarget != null) || !apL.isLatching) && (!apL.isLatching || !apR.isLatching))
+		else if (!(apL.lockedTarget != null && apR.lockedTarget != null) && (apL.lockedTarget == null || !apR.isLatching) && (apR.lockedTarget == null || !apL.isLatching) && (!apL.isLatching || !apR.isLatching))
 		{
 			if (apL.lockedTarget != null && !apR.isLatching)
 			{
@@ -803,23 +787,23 @@ public partial class shooterRoot : MonoBehaviour
 	{
 		int width = Screen.width;
 		int height = Screen.height;
-		Rect rect = new Rect(0f, 0f, (float)width * 0.25f, (float)width * 0.25f);
-		Rect rect2 = new Rect((float)width * 1f - (float)width * 0.2f, (float)height * 0f, (float)width * 0.2f, (float)width * 0.2f);
-		Rect rect3 = new Rect((float)width * 1f - (float)width * 0.04f - (float)width * 0.04f, (float)height * 1f - (float)width * 0.04f - (float)width * 0.04f, (float)width * 0.08f, (float)width * 0.08f);
-		Rect rect4 = new Rect((float)width * 0f + (float)width * 0.04f - (float)width * 0.04f, (float)height * 1f - (float)width * 0.04f - (float)width * 0.04f, (float)width * 0.08f, (float)width * 0.08f);
+		Rect bottomLeftRect = new Rect(0f, 0f, width * 0.25f, width * 0.25f);
+		Rect bottomRightRect = new Rect(width * 1f - width * 0.2f, height * 0f, width * 0.2f, width * 0.2f);
+		Rect topRightRect = new Rect(width * 1f - width * 0.04f - width * 0.04f, height * 1f - width * 0.04f - width * 0.04f, width * 0.08f, width * 0.08f);
+		Rect topLeftRect = new Rect(width * 0f + width * 0.04f - width * 0.04f, height * 1f - width * 0.04f - width * 0.04f, width * 0.08f, width * 0.08f);
 		if (pauseMenuState != -1 || gameOverMenuState != -1)
 		{
 			return 10;
 		}
-		if (rect3.Contains(_touchPosition))
+		if (topRightRect.Contains(_touchPosition))
 		{
 			return 6;
 		}
-		if (rect4.Contains(_touchPosition))
+		if (topLeftRect.Contains(_touchPosition))
 		{
 			return 7;
 		}
-		if (rect.Contains(_touchPosition))
+		if (bottomLeftRect.Contains(_touchPosition))
 		{
 			if (latchingFingerGrenade == -1)
 			{
@@ -827,7 +811,7 @@ public partial class shooterRoot : MonoBehaviour
 			}
 			return 0;
 		}
-		if (rect2.Contains(_touchPosition))
+		if (bottomRightRect.Contains(_touchPosition))
 		{
 			if (latchingFingerGrenade == -1)
 			{

@@ -233,7 +233,7 @@ public partial class shooterRoot : MonoBehaviour
         meleeMob = null;
 
         isWallMode = false;
-        Vector3 v1 = Vector3.zero;
+        Vector3 wallNormal = Vector3.zero;
         if (moveDirection_input != Vector3.zero)
         {
             if (cameraPivot.gameObject.activeSelf)
@@ -271,7 +271,7 @@ public partial class shooterRoot : MonoBehaviour
                     }
 
                     isWallMode = true;
-                    v1 = SetDirection(hit.normal, true);
+                    wallNormal = SetDirection(hit.normal, true);
                 }
             }
             else
@@ -281,14 +281,14 @@ public partial class shooterRoot : MonoBehaviour
                 Vector3 heightOffsetL = new Vector3(0, -0.3f, 0);
                 // This ray uses the previous frame's moveDirection tilted downward. Only a
                 // near-flat top (normal.y over 0.9) tagged CanClimb starts a short jump.
-                Ray ray2 = new Ray(transform_ShootPivot.position + heightOffsetR, moveDirection - Vector3.up);
-                Ray ray3 = new Ray(transform_ShootPivot.position + heightOffsetL, moveDirection);
-                RaycastHit hit2;
+                Ray climbRay = new Ray(transform_ShootPivot.position + heightOffsetR, moveDirection - Vector3.up);
+                Ray forwardRay = new Ray(transform_ShootPivot.position + heightOffsetL, moveDirection);
+                RaycastHit climbHit;
 
-                if (Physics.Raycast(ray2, out hit2, 1, layerMasks[13].value))
+                if (Physics.Raycast(climbRay, out climbHit, 1, layerMasks[13].value))
                 {
-                    if (hit2.normal.y > 0.9f &&
-                        hit2.collider.gameObject.tag == "CanClimb"
+                    if (climbHit.normal.y > 0.9f &&
+                        climbHit.collider.gameObject.tag == "CanClimb"
                     )
                     {
                         hitAbleLadder = true;
@@ -304,28 +304,28 @@ public partial class shooterRoot : MonoBehaviour
 
             if (!isDistorted)
             {
-                Collider[] cs = Physics.OverlapSphere(transform_ShootPivot.position, 1.8f, layerMasks[9].value);
+                Collider[] colliders = Physics.OverlapSphere(transform_ShootPivot.position, 1.8f, layerMasks[9].value);
 
                 // meleeMob is cleared at the end of every pass that does not break. After the loop
                 // it is set only for a mob whose flat direction is within 0.7 of the input
                 // direction, about 41 degrees between unit vectors.
-                for (int i = 0; i < cs.Length; i++)
+                for (int i = 0; i < colliders.Length; i++)
                 {
-                    if (cs[i].attachedRigidbody != null)
+                    if (colliders[i].attachedRigidbody != null)
                     {
-                        ShootableObject so = cs[i].attachedRigidbody.GetComponent<ShootableObject>();
-                        if (so != null)
+                        ShootableObject shootable = colliders[i].attachedRigidbody.GetComponent<ShootableObject>();
+                        if (shootable != null)
                         {
-                            if (so.myShotMaster != null)
+                            if (shootable.myShotMaster != null)
                             {
-                                meleeMob = so.myShotMaster.GetComponent<Mob>();
+                                meleeMob = shootable.myShotMaster.GetComponent<Mob>();
                                 if (meleeMob != null)
                                 {
-                                    Vector3 vv = meleeMob.transform.position - myTransform.position;
-                                    vv.y = 0;
-                                    vv.Normalize();
+                                    Vector3 toMob = meleeMob.transform.position - myTransform.position;
+                                    toMob.y = 0;
+                                    toMob.Normalize();
 
-                                    if (Vector3.Distance(vv, moveDirection_input) < 0.7f)
+                                    if (Vector3.Distance(toMob, moveDirection_input) < 0.7f)
                                     {
                                         break;
                                     }
@@ -429,28 +429,28 @@ public partial class shooterRoot : MonoBehaviour
                     moveDirection = SetDirection(meleeMob.transform.position - myTransform.position, true);
                 }
 
-                // Input more than 170 degrees from v1 moves along -v1. Any other input slides
-                // along the wall, toward whichever side direction is nearer the input.
+                // Input more than 170 degrees from wallNormal moves along -wallNormal. Any other
+                // input slides along the wall, toward whichever side direction is nearer the input.
                 if (isWallMode)
                 {
-                    Quaternion Q1 = Quaternion.LookRotation(moveDirection_input);
-                    Quaternion Q2 = Quaternion.LookRotation(v1);
+                    Quaternion inputRotation = Quaternion.LookRotation(moveDirection_input);
+                    Quaternion wallRotation = Quaternion.LookRotation(wallNormal);
 
-                    if (Quaternion.Angle(Q1, Q2) > 170f)
+                    if (Quaternion.Angle(inputRotation, wallRotation) > 170f)
                     {
-                        moveDirection = v1 * -1;
+                        moveDirection = wallNormal * -1;
                     }
                     else
                     {
-                        Vector3 sideDirection = Vector3.Cross(v1, Vector3.up).normalized;
+                        Vector3 sideDirection = Vector3.Cross(wallNormal, Vector3.up).normalized;
 
-                        Quaternion Q11 = Quaternion.LookRotation(sideDirection);
-                        Quaternion Q22 = Quaternion.LookRotation(-sideDirection);
+                        Quaternion sideRotation = Quaternion.LookRotation(sideDirection);
+                        Quaternion otherSideRotation = Quaternion.LookRotation(-sideDirection);
 
-                        float f1 = Quaternion.Angle(Q1, Q11);
-                        float f3 = Quaternion.Angle(Q1, Q22);
+                        float sideAngle = Quaternion.Angle(inputRotation, sideRotation);
+                        float otherSideAngle = Quaternion.Angle(inputRotation, otherSideRotation);
 
-                        if (f1 < f3)
+                        if (sideAngle < otherSideAngle)
                         {
                             moveDirection = sideDirection;
                         }
@@ -464,10 +464,10 @@ public partial class shooterRoot : MonoBehaviour
             }
         }
 
-        Quaternion q = Quaternion.LookRotation(moveDirection);
-        Quaternion q2 = Quaternion.identity;
-        q2.eulerAngles = new Vector3(270f, q.eulerAngles.y - 90f, 0f);
-        ring_moveDirection.rotation = Quaternion.Lerp(ring_moveDirection.rotation, q2, Time.deltaTime * 10f);
+        Quaternion moveRotation = Quaternion.LookRotation(moveDirection);
+        Quaternion moveRingRotation = Quaternion.identity;
+        moveRingRotation.eulerAngles = new Vector3(270f, moveRotation.eulerAngles.y - 90f, 0f);
+        ring_moveDirection.rotation = Quaternion.Lerp(ring_moveDirection.rotation, moveRingRotation, Time.deltaTime * 10f);
         LastMoveDirection = moveDirection;
 
 
@@ -652,10 +652,10 @@ public partial class shooterRoot : MonoBehaviour
         // at pivot height, with up to ±1 random jitter on x and z.
         if (DoLatching == 1)
         {
-            Vector3 avL = apL.latchingPosition - myTransform.position;
-            Vector3 avR = apR.latchingPosition - myTransform.position;
-            Vector3 cv = avR + avL;
-            cv = cv.normalized;
+            Vector3 toLatchL = apL.latchingPosition - myTransform.position;
+            Vector3 toLatchR = apR.latchingPosition - myTransform.position;
+            Vector3 latchDirection = toLatchR + toLatchL;
+            latchDirection = latchDirection.normalized;
 
             Vector3 move = Vector3.zero;
 
@@ -663,9 +663,9 @@ public partial class shooterRoot : MonoBehaviour
             {
                 // The move direction gets weight 3 minus its angle to the latch centre divided by
                 // 60. That is 3 when aligned, 1.5 at 90 degrees and 0 when opposite.
-                float angn = Vector3.Angle(moveDirection, cv) / 60f;
+                float angleFactor = Vector3.Angle(moveDirection, latchDirection) / 60f;
 
-                move = cv + moveDirection * (3f - angn);
+                move = latchDirection + moveDirection * (3f - angleFactor);
             }
             else
             {
@@ -673,13 +673,13 @@ public partial class shooterRoot : MonoBehaviour
             }
 
             move = move.normalized * 10f;
-            Vector3 p1 = myTransform.position + move;
-            p1.y = transform_ShootPivot.position.y;
+            Vector3 latchPoint = myTransform.position + move;
+            latchPoint.y = transform_ShootPivot.position.y;
 
             apL.isLatching = true;
-            apL.latchingPosition = p1 + new Vector3(Random.Range(-1f, 1f), 0, Random.Range(-1f, 1f));
+            apL.latchingPosition = latchPoint + new Vector3(Random.Range(-1f, 1f), 0, Random.Range(-1f, 1f));
             apR.isLatching = true;
-            apR.latchingPosition = p1 + new Vector3(Random.Range(-1f, 1f), 0, Random.Range(-1f, 1f));
+            apR.latchingPosition = latchPoint + new Vector3(Random.Range(-1f, 1f), 0, Random.Range(-1f, 1f));
 
             DoLatching = 2;
         }
@@ -789,47 +789,47 @@ public partial class shooterRoot : MonoBehaviour
 
 
 
-        Quaternion q3 = Quaternion.identity;
-        q3.eulerAngles = new Vector3(90f, rapvH.transform.rotation.eulerAngles.y - 90f, 0f);
-        ring_shootDirection.rotation = Quaternion.Lerp(ring_shootDirection.rotation, q3, Time.deltaTime * 10f);
+        Quaternion shootRingRotation = Quaternion.identity;
+        shootRingRotation.eulerAngles = new Vector3(90f, rapvH.transform.rotation.eulerAngles.y - 90f, 0f);
+        ring_shootDirection.rotation = Quaternion.Lerp(ring_shootDirection.rotation, shootRingRotation, Time.deltaTime * 10f);
 
-        // Each difference is head yaw minus a hand yaw. b1 is true when the head is on the
-        // positive side of the left hand, and b2 when it is on the negative side of the right
-        // hand. The ±180 checks undo the 0/360 wrap. Example: head 10 and left hand 350 give -340,
-        // which counts as positive.
-        float br1 = rapvH.transform.rotation.eulerAngles.y - rapvL.transform.rotation.eulerAngles.y;
-        float br2 = rapvH.transform.rotation.eulerAngles.y - rapvR.transform.rotation.eulerAngles.y;
+        // Each difference is head yaw minus a hand yaw. headInsideLeft is true when the head is on
+        // the positive side of the left hand, and headInsideRight when it is on the negative side
+        // of the right hand. The ±180 checks undo the 0/360 wrap. Example: head 10 and left hand
+        // 350 give -340, which counts as positive.
+        float leftYawGap = rapvH.transform.rotation.eulerAngles.y - rapvL.transform.rotation.eulerAngles.y;
+        float rightYawGap = rapvH.transform.rotation.eulerAngles.y - rapvR.transform.rotation.eulerAngles.y;
 
-        bool b1 = br1 < 0 ? false : true;
-        bool b2 = br2 < 0 ? true : false;
+        bool headInsideLeft = leftYawGap < 0 ? false : true;
+        bool headInsideRight = rightYawGap < 0 ? true : false;
 
-        if (br1 < -180)
+        if (leftYawGap < -180)
         {
-            b1 = true;
+            headInsideLeft = true;
         }
-        if (br2 < -180)
+        if (rightYawGap < -180)
         {
-            b2 = false;
+            headInsideRight = false;
         }
-        if (br1 >= 180)
+        if (leftYawGap >= 180)
         {
-            b1 = false;
+            headInsideLeft = false;
         }
-        if (br2 >= 180)
+        if (rightYawGap >= 180)
         {
-            b2 = true;
+            headInsideRight = true;
         }
 
-        br1 = Mathf.Abs(br1);
-        br2 = Mathf.Abs(br2);
+        leftYawGap = Mathf.Abs(leftYawGap);
+        rightYawGap = Mathf.Abs(rightYawGap);
 
         // The difference of two eulerAngles.y values stays within ±360, so after Mathf.Abs one
         // subtraction is enough and the cap of ten only bounds the loop. Example: 250 becomes 70.
         for (int i = 0; i < 10; i++)
         {
-            if (br1 > 180)
+            if (leftYawGap > 180)
             {
-                br1 -= 180;
+                leftYawGap -= 180;
             }
             else
             {
@@ -838,9 +838,9 @@ public partial class shooterRoot : MonoBehaviour
         }
         for (int i = 0; i < 10; i++)
         {
-            if (br2 > 180)
+            if (rightYawGap > 180)
             {
-                br2 -= 180;
+                rightYawGap -= 180;
             }
             else
             {
@@ -851,9 +851,9 @@ public partial class shooterRoot : MonoBehaviour
         // Both flags false means the head points past both hands. The hands swap at once if both
         // gaps exceed 70 degrees, otherwise only after this has lasted more than one second. Any
         // other frame resets the timer.
-        if (!b1 && !b2)
+        if (!headInsideLeft && !headInsideRight)
         {
-            if (br1 > 70f && br2 > 70f)
+            if (leftYawGap > 70f && rightYawGap > 70f)
             {
                 SwapHand();
             }
@@ -874,8 +874,6 @@ public partial class shooterRoot : MonoBehaviour
             reverseHandTimer = 0f;
         }
 
-        float vall = 0f;
-
         if (isFalling)
         {
 
@@ -891,29 +889,29 @@ public partial class shooterRoot : MonoBehaviour
         }
         else if (mySBPC != null)
         {
-            float vvv = mySBPC.NoiseRangeByMoveSpeed(moveSpeed);
-            if (wannaNoiseRange < vvv)
+            float moveNoiseRange = mySBPC.NoiseRangeByMoveSpeed(moveSpeed);
+            if (wannaNoiseRange < moveNoiseRange)
             {
-                wannaNoiseRange = vvv;
+                wannaNoiseRange = moveNoiseRange;
             }
         }
 
-        float ddd = 0;
+        float nextNoiseRange = 0;
 
         if (!isDistortedPerfectly)
         {
             // noiseRange closes 10 × deltaTime of the gap each frame, about a sixth at 60 fps.
             // With isDistortedPerfectly set it is forced to 0.
-            ddd = noiseRange + (wannaNoiseRange - noiseRange) * 10f * Time.deltaTime;
+            nextNoiseRange = noiseRange + (wannaNoiseRange - noiseRange) * 10f * Time.deltaTime;
         }
 
-        noiseRange = ddd;
+        noiseRange = nextNoiseRange;
 
-        Color col2 = ring_noiseRange.renderer.material.GetColor("_TintColor");
+        Color ringColor = ring_noiseRange.renderer.material.GetColor("_TintColor");
         // The ring's alpha falls from 0.1 and reaches 0 at a noise range of about 16.7. Its scale
         // is 2.1 times the range.
-        col2.a = 0.1f - noiseRange * 0.006f;
-        ring_noiseRange.renderer.material.SetColor("_TintColor", col2);
+        ringColor.a = 0.1f - noiseRange * 0.006f;
+        ring_noiseRange.renderer.material.SetColor("_TintColor", ringColor);
         ring_noiseRange.localScale = Vector3.one * noiseRange * 2.1f;
 
         // The wanted range shrinks by a factor of (1 - deltaTime) each frame, to about 37% after
@@ -936,24 +934,24 @@ public partial class shooterRoot : MonoBehaviour
             // The turn dead zone shrinks as the hands spread apart. It is 70 minus their angle, 5
             // once that angle passes 65 degrees, and at most 25 while moving. The body does not
             // turn inside it.
-            float ff = 70f;
+            float deadZone = 70f;
             float backAngle = Quaternion.Angle(rapvL.transform.rotation, rapvR.transform.rotation);
             if (backAngle > 65f)
             {
-                ff = 5f;
+                deadZone = 5f;
             }
             else
             {
-                ff = 70f - backAngle;
+                deadZone = 70f - backAngle;
             }
 
             float speedRate = 1000f;
 
             if (isMoving)
             {
-                if (ff > 25f)
+                if (deadZone > 25f)
                 {
-                    ff = 25f;
+                    deadZone = 25f;
                 }
 
                 speedRate = 300f;
@@ -961,9 +959,9 @@ public partial class shooterRoot : MonoBehaviour
 
             // Within 35 degrees of the aim the turn rate drops to 100 per second, overriding 300
             // while moving.
-            float fff = Mathf.Abs(rapvH.angle_relativeRoot);
+            float aimAngle = Mathf.Abs(rapvH.angle_relativeRoot);
 
-            if (fff < 35f)
+            if (aimAngle < 35f)
             {
                 speedRate = 100f;
             }
@@ -973,15 +971,15 @@ public partial class shooterRoot : MonoBehaviour
                 speedRate *= mySBPC.RotateSpeedMultiply();
             }
 
-            if (fff > ff)
+            if (aimAngle > deadZone)
             {
                 wannaRotateSpeed = speedRate;
                 speedRate *= Time.deltaTime;
                 // The step is clamped to the remaining angle, so one frame never turns past the
                 // aim.
-                if (speedRate > fff)
+                if (speedRate > aimAngle)
                 {
-                    speedRate = fff;
+                    speedRate = aimAngle;
                 }
 
                 if (rapvH.angle_relativeRoot < 0)
@@ -995,7 +993,7 @@ public partial class shooterRoot : MonoBehaviour
         }
         else
         {
-            Quaternion q4 = myTransform.rotation;
+            Quaternion wantedRotation = myTransform.rotation;
 
             float amt = 1f;
 
@@ -1011,98 +1009,98 @@ public partial class shooterRoot : MonoBehaviour
                 }
                 else if (isWallMode)
                 {
-                    q4 = Quaternion.LookRotation(v1);
+                    wantedRotation = Quaternion.LookRotation(wallNormal);
                     amt = 10f;
                 }
                 else if (isMoving)
                 {
-                    q4 = q;
+                    wantedRotation = moveRotation;
                     amt = 3f;
                 }
             }
 
-            myTransform.rotation = Quaternion.Lerp(myTransform.rotation, q4, amt * Time.deltaTime);
+            myTransform.rotation = Quaternion.Lerp(myTransform.rotation, wantedRotation, amt * Time.deltaTime);
         }
 
-        int ccc = codeNumberOfAnimator;
+        int animatorCode = codeNumberOfAnimator;
 
 
         // A code is derived here only when none was set (0). Priority runs melee stage, falling,
         // wall, sneak, shoot, then idle.
-        if (ccc == 0)
+        if (animatorCode == 0)
         {
 
             if (meleeBState != 0)
             {
                 if (meleeBState == 1)
                 {
-                    ccc = 141;
+                    animatorCode = 141;
                 }
                 else if (meleeBState == 2)
                 {
-                    ccc = 142;
+                    animatorCode = 142;
                 }
                 else if (meleeBState == 3)
                 {
-                    ccc = 143;
+                    animatorCode = 143;
                 }
             }
             else if (isFalling)
             {
-                ccc = 111;
+                animatorCode = 111;
             }
             else if (isWallMode)
             {
-                ccc = 202;
+                animatorCode = 202;
             }
             else if (isSneakMode)
             {
-                ccc = 203;
+                animatorCode = 203;
             }
             else if (isShootMode)
             {
-                ccc = 201;
+                animatorCode = 201;
             }
             else
             {
-                ccc = 200;
+                animatorCode = 200;
             }
         }
 
         if (mySBPC != null)
         {
-            mySBPC.myAnimator.SetInteger("codeNumber", ccc);
+            mySBPC.myAnimator.SetInteger("codeNumber", animatorCode);
         }
 
-        float f2 = 180f;
+        float movingAngle = 180f;
         Vector3 cDir = charaCon.velocity;
-        Quaternion q5 = Quaternion.LookRotation(-transform.forward);
+        Quaternion goingRotation = Quaternion.LookRotation(-transform.forward);
 
         if (cDir != Vector3.zero)
         {
-            q5 = Quaternion.LookRotation(cDir);
+            goingRotation = Quaternion.LookRotation(cDir);
         }
 
-        goingRotationOfCharaCon = q5;
+        goingRotationOfCharaCon = goingRotation;
 
         if (isMoving || isWallMode)
         {
-            // f2 is body yaw relative to travel heading, mapped into 0..360. Facing 90 while
+            // movingAngle is body yaw relative to travel heading, mapped into 0..360. Facing 90 while
             // moving toward 0 gives 270; facing 0 while moving toward 90 gives 90. With zero
             // velocity the heading points behind the body, giving 180.
-            f2 = myTransform.rotation.eulerAngles.y - goingRotationOfCharaCon.eulerAngles.y;
-            if (f2 < 0)
+            movingAngle = myTransform.rotation.eulerAngles.y - goingRotationOfCharaCon.eulerAngles.y;
+            if (movingAngle < 0)
             {
-                f2 *= -1f;
+                movingAngle *= -1f;
             }
             else
             {
-                f2 = 360f - f2;
+                movingAngle = 360f - movingAngle;
             }
         }
         else
         {
-            f2 = movingAngleToAnimator;
+            movingAngle = movingAngleToAnimator;
         }
 
         if (movingAngleToAnimator > 360)
@@ -1119,11 +1117,11 @@ public partial class shooterRoot : MonoBehaviour
         // takes the short way across 0/360.
         if (isWallMode || isSneakMode)
         {
-            movingAngleToAnimator = Mathf.MoveTowardsAngle(movingAngleToAnimator, f2, 400f * Time.deltaTime);
+            movingAngleToAnimator = Mathf.MoveTowardsAngle(movingAngleToAnimator, movingAngle, 400f * Time.deltaTime);
         }
         else
         {
-            movingAngleToAnimator = f2;
+            movingAngleToAnimator = movingAngle;
         }
 
         if (mySBPC != null)
@@ -1173,11 +1171,11 @@ public partial class shooterRoot : MonoBehaviour
         }
         else if (!isDead)
         {
-            Vector3 vvvv = moveDirection * moveSpeed;
-            vvvv += moveOtherForce;
-            vvvv -= Vector3.up * 10 * fallSpeed;
-            vvvv *= Time.deltaTime;
-            charaCon.Move(vvvv);
+            Vector3 motion = moveDirection * moveSpeed;
+            motion += moveOtherForce;
+            motion -= Vector3.up * 10 * fallSpeed;
+            motion *= Time.deltaTime;
+            charaCon.Move(motion);
         }
 
         if (!followingCameraRootIsOutControlled)

@@ -492,7 +492,7 @@ public partial class shooterRoot : MonoBehaviour {
 		// The camera root and the aim pivot's follower both track the new model's chest bone from
 		// here. RemoveMySBPC must undo this before the model is destroyed.
 		followingCameraRoot.theTarget = mySBPC.chestBoneTransform;
-		rapvH.transform.parent.GetComponent<SimpleFollow>().theTarget = (mySBPC.chestBoneTransform as Transform);
+		rapvH.transform.parent.GetComponent<SimpleFollow>().theTarget = mySBPC.chestBoneTransform;
 		// Called last, after the model, its shoot modes and the camera targets are all in place.
 		SetParameters();
 	}

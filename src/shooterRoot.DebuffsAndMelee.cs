@@ -34,14 +34,14 @@ public partial class shooterRoot : MonoBehaviour {
 	}
 	private IEnumerator DebuffFlame(){
 	// Damage grows with stage level: at level 10 it is 5 + 0.5*10 = 10 in a single hit.
-	debuffFlameDamage = 5+0.5f*(float)NowStageLevel;//5
+	debuffFlameDamage = 5+0.5f*NowStageLevel;//5
 	if(mySBPC!=null){
 		if(!isTumbling){
 			mySBPC.myAnimator.speed = 0.6f;
 		}
 	}
 	myTransform.FindChild("effect_debuffFlame").particleSystem.Play();
-	DamageHitPoint((float)debuffFlameDamage);
+	DamageHitPoint(debuffFlameDamage);
 	// If the hit left the player below 1 hit point, the hit reaction is started so death is
 	// handled.
 	if((float)hitPoint<1){
@@ -56,14 +56,14 @@ public partial class shooterRoot : MonoBehaviour {
 	}
 	
 	private IEnumerator DebuffFlame2(){
-	debuffFlameDamage = 2+0.2f*(float)NowStageLevel;
+	debuffFlameDamage = 2+0.2f*NowStageLevel;
 	if(mySBPC!=null){
 		if(!isTumbling){
 			mySBPC.myAnimator.speed = 0.6f;
 		}
 	}
 	myTransform.FindChild("effect_debuffFlame").particleSystem.Play();
-	DamageHitPoint((float)debuffFlameDamage);
+	DamageHitPoint(debuffFlameDamage);
 	if((float)hitPoint<1){
 		StartHit(Vector3.zero, 0, 0, 5f);
 	}
@@ -97,7 +97,7 @@ public partial class shooterRoot : MonoBehaviour {
 	}
 	private IEnumerator DebuffFlameDestiny(){
 		isDebuffed = true;
-		debuffFlameDestinyDamage = 5+0.5f*(float)NowStageLevel;//5
+		debuffFlameDestinyDamage = 5+0.5f*NowStageLevel;//5
 		if(mySBPC!=null){
 			if(!isTumbling){
 				mySBPC.myAnimator.speed = 0.6f;
@@ -128,7 +128,7 @@ public partial class shooterRoot : MonoBehaviour {
 	}
 	private IEnumerator DebuffBleeding(){
 		isDebuffed = true;
-		debuffBleedingDamage = 2+0.2f*(float)NowStageLevel;
+		debuffBleedingDamage = 2+0.2f*NowStageLevel;
 		// Each tick removes 0.2 s from the counter. Calling StartDebuffBleeding again resets the
 		// counter to 2 s, which is 10 ticks, extending a bleed already running.
 		while(BleedingCounter>0){
@@ -204,9 +204,9 @@ public partial class shooterRoot : MonoBehaviour {
 		}
 	}
 	private IEnumerator DebuffGolamFlame(){
-	debuffGolamFlameDamage = 5+0.5f*(float)NowStageLevel;//5
+	debuffGolamFlameDamage = 5+0.5f*NowStageLevel;//5
 	myTransform.FindChild("effect_debuffFlame").particleSystem.Play();
-	DamageHitPoint((float)debuffGolamFlameDamage);
+	DamageHitPoint(debuffGolamFlameDamage);
 	if((float)hitPoint<1){
 		StartHit(Vector3.zero, 0, 0, 5f);
 	}
@@ -814,12 +814,12 @@ public partial class shooterRoot : MonoBehaviour {
 		Collider[] cols = Physics.OverlapSphere(transform_ShootPivot.position, 3.0f, layerMasks[9].value);
 		for(int i = 0; i <cols.Length; i++) {
 			if(cols[i].attachedRigidbody != null){
-				ShootableObject shoo = cols[i].attachedRigidbody.GetComponent<ShootableObject>();
-				if(shoo != null){
-					if(shoo.myShotMaster	!=null){
+				ShootableObject shootable = cols[i].attachedRigidbody.GetComponent<ShootableObject>();
+				if(shootable != null){
+					if(shootable.myShotMaster	!=null){
 						Transform targetTransform = null;
-						Mob mob = shoo.myShotMaster.GetComponent< Mob >();
-						PvPBot pvpBot = shoo.myShotMaster.GetComponent< PvPBot >();
+						Mob mob = shootable.myShotMaster.GetComponent< Mob >();
+						PvPBot pvpBot = shootable.myShotMaster.GetComponent< PvPBot >();
 						if(mob != null){
 							// A mob is offered as a dash target only when isAbleMelee is false and
 							// it is not distorted; pvp bots skip both checks.

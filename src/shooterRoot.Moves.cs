@@ -1020,12 +1020,12 @@ public partial class shooterRoot : MonoBehaviour
     /// </summary>
     protected void SpawnItemCase2(theOne.GOCode myItemCode, Vector3 position, Quaternion rotation)
     {
-        GameObject gO_try = (one.gos[myItemCode.GetHashCode()]);
+        GameObject itemPrefab = one.gos[myItemCode.GetHashCode()];
         Vector3 myPos = new Vector3(0f, 2f, 0f) + position;
 
-        if (gO_try == null) return;
+        if (itemPrefab == null) return;
 
-        GameObject itemObject = (GameObject)Instantiate(gO_try, myPos, gO_try.transform.rotation);
+        GameObject itemObject = (GameObject)Instantiate(itemPrefab, myPos, itemPrefab.transform.rotation);
         itemObject.SetActive(true);
     }
 
@@ -1047,7 +1047,7 @@ public partial class shooterRoot : MonoBehaviour
             mySBPC.myAnimator.speed = 1.2f;
         }
 
-        for (float time2 = 0f; time2 < 0.4f; time2 += Time.deltaTime)
+        for (float turnTime = 0f; turnTime < 0.4f; turnTime += Time.deltaTime)
         {
             myTransform.rotation = Quaternion.Lerp(
             myTransform.rotation,

@@ -52,13 +52,13 @@ public partial class shooterRoot : MonoBehaviour
                 // The second ray starts 0.1 units past the first hit so it does not report the
                 // same collider again. Its length is 50 minus the distance already covered, so
                 // both rays together never reach past 50 units.
-                Ray ray2 = new Ray(hit.point + ray.direction * 0.1f, ray.direction);
-                RaycastHit hit2;
-                if (Physics.Raycast(ray2, out hit2, 50 - hit.distance, layerMasks[0].value))
+                Ray rayBehind = new Ray(hit.point + ray.direction * 0.1f, ray.direction);
+                RaycastHit hitBehind;
+                if (Physics.Raycast(rayBehind, out hitBehind, 50 - hit.distance, layerMasks[0].value))
                 {
-                    if (hit2.collider.attachedRigidbody != null)
+                    if (hitBehind.collider.attachedRigidbody != null)
                     {
-                        var_lockableShootableObject = hit2.collider.attachedRigidbody.GetComponent<ShootableObject>();
+                        var_lockableShootableObject = hitBehind.collider.attachedRigidbody.GetComponent<ShootableObject>();
 
                         if (var_lockableShootableObject != null)
                         {
@@ -71,7 +71,6 @@ public partial class shooterRoot : MonoBehaviour
 
             // The pick pass on layerMasks[1] runs even when the first ray hit nothing, and its
             // result never changes the returned target.
-            hit = new RaycastHit();
             if (Physics.Raycast(ray, out hit, 50, layerMasks[1].value))
             {
                 Pickable var_pickable = hit.collider.GetComponent<Pickable>();
@@ -427,9 +426,9 @@ public partial class shooterRoot : MonoBehaviour
                 // from the player with an upward component, and no knock-back follows.
                 if (body.velocity.sqrMagnitude < 2f)
                 {
-                    Vector3 dir1 = (_hit.normal * -1f).normalized;
-                    dir1.y = 1f;
-                    body.AddForce(dir1, ForceMode.Acceleration);
+                    Vector3 pushDirection = (_hit.normal * -1f).normalized;
+                    pushDirection.y = 1f;
+                    body.AddForce(pushDirection, ForceMode.Acceleration);
                     return;
                 }
             }
@@ -683,13 +682,13 @@ public partial class shooterRoot : MonoBehaviour
 
     private void UseDroneBomb()
     {
-        Vector3 adrenalinePosition = transform.position;
+        Vector3 droneBombPosition = transform.position;
         Quaternion droneBombRotation = Quaternion.identity;
 
-        GameObject ob2 = Instantiate(droneBomb_ob0, adrenalinePosition, droneBombRotation) as GameObject;
+        GameObject droneBomb = Instantiate(droneBomb_ob0, droneBombPosition, droneBombRotation) as GameObject;
 
-        ob2.transform.parent = droneBomb_ob0.transform.parent;
-        ob2.SetActive(true);
+        droneBomb.transform.parent = droneBomb_ob0.transform.parent;
+        droneBomb.SetActive(true);
     }
 
     /// <summary>
@@ -701,11 +700,10 @@ public partial class shooterRoot : MonoBehaviour
     {
         Ray ray = Camera.main.ScreenPointToRay(_screenPoint);
         RaycastHit hit;
-        hit = new RaycastHit();
         if (Physics.Raycast(ray, out hit, 100, layerMasks[5].value))
         {
          
-            Vector3 flatEuler;
+            Vector3 flatDirection;
             Quaternion rotation;
 
             Vector3 vectorToTarget = hit.point - myTransform.position;
@@ -722,23 +720,22 @@ public partial class shooterRoot : MonoBehaviour
             }
 
 
-            flatEuler = vectorToTarget;
-            flatEuler.y = 0;
-            float positiveHeight = Mathf.Abs(vectorToTarget.y);
+            flatDirection = vectorToTarget;
+            flatDirection.y = 0;
 
 
-            rotation = Quaternion.LookRotation(flatEuler);
+            rotation = Quaternion.LookRotation(flatDirection);
 
             // The grenade starts 1 unit up and 0.5 units toward the target so it does not spawn
             // inside the player's collider.
-            Vector3 fragStartPoint = transform.position + Vector3.up + flatEuler.normalized * 0.5f;
+            Vector3 fragStartPoint = transform.position + Vector3.up + flatDirection.normalized * 0.5f;
   
-            GameObject ob0 = null;
+            GameObject grenade = null;
             if (_isReal)
             {
-                ob0 = Instantiate(grenade_ob1, fragStartPoint, rotation) as GameObject;
-                ob0.transform.parent = grenade_ob1.transform.parent;
-                ob0.SetActive(true);
+                grenade = Instantiate(grenade_ob1, fragStartPoint, rotation) as GameObject;
+                grenade.transform.parent = grenade_ob1.transform.parent;
+                grenade.SetActive(true);
             }
 
             float newTime = CalculateReachTime(fragStartPoint, hit.point);
@@ -747,13 +744,13 @@ public partial class shooterRoot : MonoBehaviour
             fragReachTime = Mathf.Lerp(fragReachTime, newTime, 0.8f);
             fragVelocity = CalculateVelocity(fragStartPoint, hit.point, fragReachTime);
 
-            if (ob0 != null)
+            if (grenade != null)
             {
-                ob0.rigidbody.velocity = fragVelocity;
-                ob0.rigidbody.AddTorque(ob0.transform.forward * 10f, ForceMode.VelocityChange);
+                grenade.rigidbody.velocity = fragVelocity;
+                grenade.rigidbody.AddTorque(grenade.transform.forward * 10f, ForceMode.VelocityChange);
 
-                ob0.GetComponent<Grenade>().wannaBangPosition = hit.point;
-                ob0.GetComponent<Grenade>().timeToBang = Time.time + 3f;
+                grenade.GetComponent<Grenade>().wannaBangPosition = hit.point;
+                grenade.GetComponent<Grenade>().timeToBang = Time.time + 3f;
             }
 
             if (!_isReal && mySBPC.GetComponent<SBPC_Kali>() != null)
@@ -821,26 +818,26 @@ public partial class shooterRoot : MonoBehaviour
     /// </summary>
     public float CalculateReachTime(Vector3 origin, Vector3 targetPoint)
     {
-        Vector3 dir1 = (targetPoint - origin).normalized;
+        Vector3 forwardDirection = (targetPoint - origin).normalized;
 
-        float dist1 = Vector3.Distance(origin, targetPoint);
-        float rayDist = dist1 - 0.1f;
+        float distance = Vector3.Distance(origin, targetPoint);
+        float rayDist = distance - 0.1f;
         // The clearance rays are kept at least 0.1 units long so a very close target still gets
         // tested.
         if (rayDist < 0.1f) rayDist = 0.1f;
 
-        Vector3 dir2 = -dir1;
+        Vector3 backDirection = -forwardDirection;
 
-        dir1.y = Mathf.Abs(dir1.y);
-        dir2.y = dir1.y;
+        forwardDirection.y = Mathf.Abs(forwardDirection.y);
+        backDirection.y = forwardDirection.y;
 
         int avoidCount = 1;
         if (avoidCount == 1)
         {
-            dir1.y += 1f - dir1.y;
-            dir1.Normalize();
-            dir2.y += 1f - dir2.y;
-            dir2.Normalize();
+            forwardDirection.y += 1f - forwardDirection.y;
+            forwardDirection.Normalize();
+            backDirection.y += 1f - backDirection.y;
+            backDirection.Normalize();
         }
 
         // This body runs only once. A blocked ray raises avoidCount to 2, which lengthens the
@@ -850,29 +847,29 @@ public partial class shooterRoot : MonoBehaviour
             bool isOneTime = true;
 
             // The ray starts 0.05 units out so it does not hit the surface it starts on.
-            Ray ray = new Ray(origin + dir1 * 0.05f, dir1);
+            Ray ray = new Ray(origin + forwardDirection * 0.05f, forwardDirection);
             if (Physics.Raycast(ray, rayDist, layerMasks[6].value))
             {
-                dir1.y += 1f - dir1.y;
-                dir1.Normalize();
+                forwardDirection.y += 1f - forwardDirection.y;
+                forwardDirection.Normalize();
                 isOneTime = false;
             }
 
-            ray = new Ray(targetPoint + dir2 * 0.05f, dir2);
+            ray = new Ray(targetPoint + backDirection * 0.05f, backDirection);
             if (Physics.Raycast(ray, rayDist, layerMasks[6].value))
             {
-                dir2.y += 1f - dir2.y;
-                dir2.Normalize();
+                backDirection.y += 1f - backDirection.y;
+                backDirection.Normalize();
                 isOneTime = false;
             }
 
             if (isOneTime) break;
             avoidCount++;
         }
-        float calculatedReachTime = dist1 * 0.1f;
+        float calculatedReachTime = distance * 0.1f;
         if (calculatedReachTime > 1) calculatedReachTime = 1;
 
-        calculatedReachTime += (float)avoidCount / (50 + dist1) * 40;
+        calculatedReachTime += avoidCount / (50 + distance) * 40;
 
         return calculatedReachTime;
     }
@@ -1165,7 +1162,7 @@ public partial class shooterRoot : MonoBehaviour
             mySBPC.myAnimator.speed = 0.7f;
         }
 
-        myTransform.FindChild(("effect_debuffFlame")).particleSystem.Play();
+        myTransform.FindChild("effect_debuffFlame").particleSystem.Play();
 
         float timeCount = 0;
 
@@ -1194,13 +1191,13 @@ public partial class shooterRoot : MonoBehaviour
             mySBPC.myAnimator.speed = 1;
         }
 
-        myTransform.FindChild(("effect_debuffFlame")).particleSystem.Stop();
+        myTransform.FindChild("effect_debuffFlame").particleSystem.Stop();
     }
 
     private IEnumerator Burning()
     {
 
-        myTransform.FindChild(("effect_debuffBurning")).particleSystem.Play();
+        myTransform.FindChild("effect_debuffBurning").particleSystem.Play();
 
         float timeCount = 0;
 
@@ -1231,6 +1228,6 @@ public partial class shooterRoot : MonoBehaviour
             mySBPC.myAnimator.speed = 1;
         }
 
-        myTransform.FindChild(("effect_debuffBurning")).particleSystem.Stop();
+        myTransform.FindChild("effect_debuffBurning").particleSystem.Stop();
     }
 }

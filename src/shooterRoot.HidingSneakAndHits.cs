@@ -305,8 +305,6 @@ public partial class shooterRoot : MonoBehaviour
 
             float thisDistance = Vector3.Distance(myTransform.position,thisTransform.position);
 
-            float thisDistance_2 = thisDistance;
-
             bool isVisible = false;
             
             Vector3 thisScreenPosition = Camera.main.WorldToViewportPoint(thisTransform.position);
@@ -529,7 +527,7 @@ public partial class shooterRoot : MonoBehaviour
         DoVibrate(0.5f, 1);
         myAudio_effect.PlayOneShot(audioClips[4]);
         // A full bite applies 0.2 + 0.2 + 0.2 + 0.4 = 1.0 times damageB.
-        DamageHitPoint((float)BossBeast.oneThis.damageB * 0.2f);
+        DamageHitPoint(BossBeast.oneThis.damageB * 0.2f);
         StartZoomCamera();
 
         bool isScreamed = false;
@@ -548,7 +546,7 @@ public partial class shooterRoot : MonoBehaviour
             if (!isScreamed && timer>0.4f)
             {
                 myAudio_effect.PlayOneShot(audioClips[UnityEngine.Random.Range(3, 5)]);
-                DamageHitPoint((float)BossBeast.oneThis.damageB * 0.2f);
+                DamageHitPoint(BossBeast.oneThis.damageB * 0.2f);
                 StartZoomCamera();
                 isScreamed = true;
             }
@@ -569,7 +567,7 @@ public partial class shooterRoot : MonoBehaviour
         KnockUp(0.6f);
         StartCoroutine(ShakeScreen(1, 0.4f));
         myAudio_effect.PlayOneShot(audioClips[4]);
-        DamageHitPoint((float)BossBeast.oneThis.damageB * 0.2f);
+        DamageHitPoint(BossBeast.oneThis.damageB * 0.2f);
 
         // The throw lasts 1 second at speeds of 16, then 8, then 4.
         for (float timer = 0; timer < 1; timer += Time.deltaTime)
@@ -613,7 +611,7 @@ public partial class shooterRoot : MonoBehaviour
         myAudio_effect.PlayOneShot(audioClips[5]);
         if (mySBPC != null)
             mySBPC.myAnimator.speed = 1;
-        DamageHitPoint((float)BossBeast.oneThis.damageB * 0.4f);
+        DamageHitPoint(BossBeast.oneThis.damageB * 0.4f);
 
         yield return new WaitForSeconds(0.4f);
         codeNumberOfAnimator = 0;
@@ -919,10 +917,10 @@ public partial class shooterRoot : MonoBehaviour
 
     public void Set_effect_simpleHit(Vector3 position)
     {
-        GameObject clone = theOne.oneThis.effect_simpleHit_original;
+        GameObject hitEffectOriginal = theOne.oneThis.effect_simpleHit_original;
         // Scattered randomly up to 0.4 units from the position.
         position += UnityEngine.Random.insideUnitSphere * 0.4f;
-        UnityEngine.Object.Instantiate(clone, position, clone.transform.rotation);
+        UnityEngine.Object.Instantiate(hitEffectOriginal, position, hitEffectOriginal.transform.rotation);
     }
 
     void StopHitKnockBack()

@@ -257,7 +257,7 @@ public partial class shooterRoot : MonoBehaviour {
 		StartCoroutine (ShakeScreen(1f, 0.5f));
 		DoVibrate (1f, 0.2f);
 		if(BossBeast.oneThis != null){
-			DamageHitPoint((float)BossBeast.oneThis.damageA*0.6f);
+			DamageHitPoint(BossBeast.oneThis.damageA*0.6f);
 		}
 		
 		float duration = 0.4f;
@@ -277,7 +277,7 @@ public partial class shooterRoot : MonoBehaviour {
 			} 
 		}
 		if(BossBeast.oneThis != null){
-			DamageHitPoint((float)BossBeast.oneThis.damageA*0.4f);
+			DamageHitPoint(BossBeast.oneThis.damageA*0.4f);
 		}
 		moveDirection = myTransform.forward;
 		moveSpeed = 1f;
@@ -489,16 +489,16 @@ public partial class shooterRoot : MonoBehaviour {
 			
 			PvPScore.oneThis.SetLabel();
 
-			StringBuilder sb = new StringBuilder();
-			sb.Append("[FF0000]");
-			sb.Append(killMeGun.myPvPBot.myNickName);
-			sb.Append("[-]");
+			StringBuilder killerName = new StringBuilder();
+			killerName.Append("[FF0000]");
+			killerName.Append(killMeGun.myPvPBot.myNickName);
+			killerName.Append("[-]");
 
-			StringBuilder sb2 = new StringBuilder();
-			sb2.Append("[00FF00]");
-			sb2.Append(JAManager.I.myData.manage.m_stMyInfo.m_sName);
-			sb2.Append("[-]");
-			PvPMessage(sb.ToString(), sb2.ToString(), pvpKills);
+			StringBuilder corpseName = new StringBuilder();
+			corpseName.Append("[00FF00]");
+			corpseName.Append(JAManager.I.myData.manage.m_stMyInfo.m_sName);
+			corpseName.Append("[-]");
+			PvPMessage(killerName.ToString(), corpseName.ToString(), pvpKills);
 			
 			// isOnStage is set back to true so the 3 s wait can detect whether something else took
 			// the player off the stage meanwhile. If it did, the respawn is dropped.
@@ -604,35 +604,35 @@ public partial class shooterRoot : MonoBehaviour {
 		followingCameraRootIsOutControlled = true;
 		followingCameraRoot.smoothFollow = -1f;
 		if(Application.loadedLevelName == "Stage1-3"){
-			GameObject temp = Instantiate(one.gos[22], 
+			GameObject drownEffect = Instantiate(one.gos[22], 
 			                              followingCameraRoot.theTarget.position - Vector3.up*2f, 
 			                              Quaternion.identity) as GameObject;
-			temp.SetActive(true);
+			drownEffect.SetActive(true);
 		}
 		
 		isDrown = true;
 	}
 
-	Mob RandomSpawnMob(GameObject mob0){
+	Mob RandomSpawnMob(GameObject mobPrefab){
 		// Returns null when the mob manager has no free slot in group 1. Callers must handle null.
 		if(one.oneMobsManager.CountEmptyArray(1) <= 0){
 			return null;
 		}
 		#region
 		Vector3 thisPos = RandomStage.oneThis.RandomPositionC(myTransform.position, 16f, 20f);
-		GameObject temp = Instantiate(mob0, thisPos, Quaternion.identity) as GameObject;
-		Mob tempMob = temp.GetComponent<Mob>();
-		tempMob.indexNumber = one.oneMobsManager.AddMobB(temp.transform, 1);
-		tempMob.textureNumber = 0;
-		tempMob.wakeNumber = 0;
-		tempMob.mustFakeDead = false;
-		tempMob.myItemCode = theOne.GOCode.none;
-		tempMob.isInitiallyHostile = true;
+		GameObject mobObject = Instantiate(mobPrefab, thisPos, Quaternion.identity) as GameObject;
+		Mob mob = mobObject.GetComponent<Mob>();
+		mob.indexNumber = one.oneMobsManager.AddMobB(mobObject.transform, 1);
+		mob.textureNumber = 0;
+		mob.wakeNumber = 0;
+		mob.mustFakeDead = false;
+		mob.myItemCode = theOne.GOCode.none;
+		mob.isInitiallyHostile = true;
 		
-		temp.SetActive (true);
+		mobObject.SetActive (true);
 		#endregion
 		
-		return tempMob;
+		return mob;
 	}
 	
 	/// <summary>
@@ -741,18 +741,18 @@ public partial class shooterRoot : MonoBehaviour {
 	}
 
 	public void SpawnItemCaseFromBoss(Vector3 position){
-		GameObject go;
+		GameObject itemCasePrefab;
 		if(Random.Range(0,2) == 0){
-			go = theOne.oneThis.gos[(int)theOne.GOCode.itemCaseD];
+			itemCasePrefab = theOne.oneThis.gos[(int)theOne.GOCode.itemCaseD];
 		}else{
-			go = theOne.oneThis.gos[(int)theOne.GOCode.itemCaseC];
+			itemCasePrefab = theOne.oneThis.gos[(int)theOne.GOCode.itemCaseC];
 		}
-		if(go == null){
+		if(itemCasePrefab == null){
 			return;
 		}
 		
-		GameObject temp = Instantiate (go, position, go.transform.rotation) as GameObject;
-		temp.SetActive (true);
+		GameObject itemCase = Instantiate (itemCasePrefab, position, itemCasePrefab.transform.rotation) as GameObject;
+		itemCase.SetActive (true);
 	}
 
 	internal IEnumerator RotateCameraPivot(float _toAngle, float _time){

@@ -387,26 +387,26 @@ public partial class shooterRoot : MonoBehaviour
 			// Real time is used so the fade still runs when Time.timeScale is zero, for example
 			// while paused.
 			float realTime = Time.realtimeSinceStartup;
-			float thetime = fromAlpha;
+			float alpha = fromAlpha;
 			
-			while (thetime < toAlpha) {
-				screenCover.alpha = thetime;
+			while (alpha < toAlpha) {
+				screenCover.alpha = alpha;
 				realTime = Time.realtimeSinceStartup;
 				yield return null;
-				float thetime2 = Time.realtimeSinceStartup;
-				thetime += (thetime2-realTime) * speed;
+				float nowRealTime = Time.realtimeSinceStartup;
+				alpha += (nowRealTime-realTime) * speed;
 			}
 
 		} else {
 			float realTime = Time.realtimeSinceStartup;
-			float thetime = fromAlpha;
+			float alpha = fromAlpha;
 			
-			while (thetime > toAlpha) {
-				screenCover.alpha = thetime;
+			while (alpha > toAlpha) {
+				screenCover.alpha = alpha;
 				realTime = Time.realtimeSinceStartup;
 				yield return null;
-				float thetime2 = Time.realtimeSinceStartup;
-				thetime -= (thetime2-realTime) * speed;
+				float nowRealTime = Time.realtimeSinceStartup;
+				alpha -= (nowRealTime-realTime) * speed;
 			}
 		}
 
@@ -575,9 +575,9 @@ public partial class shooterRoot : MonoBehaviour
 
 		// The comment list is indexed directly by the final code, so it must hold an entry for
 		// every code that can reach here.
-		string[] message = one.transform.Find("TextDatas/GetItemComment").GetComponent<StringStore_Google>().strings();
+		string[] itemComments = one.transform.Find("TextDatas/GetItemComment").GetComponent<StringStore_Google>().strings();
 
-		string comment = message[code];
+		string comment = itemComments[code];
 		string iconName = string.Empty;
 		string itemMessage = string.Empty;
 
@@ -589,9 +589,9 @@ public partial class shooterRoot : MonoBehaviour
 			iconName = "icon_Credit";
 			// Random.Range with ints excludes the upper bound, so the credit is 100 up to
 			// AbyssLevel*50-1; an AbyssLevel of 2 or less gives an empty or reversed range.
-			int getValue = UnityEngine.Random.Range(100,(int)AbyssLevel*50);
-			itemMessage = "+" + getValue.ToString();
-			GetAbyssScore(getValue);
+			int credits = UnityEngine.Random.Range(100,(int)AbyssLevel*50);
+			itemMessage = "+" + credits.ToString();
+			GetAbyssScore(credits);
 			break;
 
 		case 1:
@@ -601,9 +601,9 @@ public partial class shooterRoot : MonoBehaviour
 
 		case 2:
 			iconName = "icon_Bullet";
-			int quentity2 = UnityEngine.Random.Range(10, 30);
-			itemMessage = "+" + quentity2.ToString();
-			bulletsCount = bulletsCount + quentity2;
+			int addedBullets = UnityEngine.Random.Range(10, 30);
+			itemMessage = "+" + addedBullets.ToString();
+			bulletsCount = bulletsCount + addedBullets;
 
 			if (bulletsCount > maxBullet) {
 				bulletsCount = maxBullet;
@@ -615,9 +615,9 @@ public partial class shooterRoot : MonoBehaviour
 		case 3:
 			iconName = "icon_Grenade";
 			// Integer Range(1, 3) yields 1 or 2 grenades, and the total is capped at 30.
-			int quentity3 = UnityEngine.Random.Range(1, 3);
-			itemMessage = "+" + quentity3.ToString();
-			grenadesCount = grenadesCount + quentity3;
+			int addedGrenades = UnityEngine.Random.Range(1, 3);
+			itemMessage = "+" + addedGrenades.ToString();
+			grenadesCount = grenadesCount + addedGrenades;
 
 			if( grenadesCount > 30 ){
 				grenadesCount = 30;
@@ -914,9 +914,9 @@ public partial class shooterRoot : MonoBehaviour
 		SetStageLevel (JAStruckMng.I.m_pStageInfo [index].m_nStageLevel);
 		Set_stagePhaseSet (index);
 
-		string[] name = theOne.oneThis.transform.Find ("TextDatas/StageNames").GetComponent<StringStore_Google_Stages> ().Title ();
+		string[] stageNames = theOne.oneThis.transform.Find ("TextDatas/StageNames").GetComponent<StringStore_Google_Stages> ().Title ();
 
-		nowStageName = name [index];
+		nowStageName = stageNames [index];
 		nowStageNumber = index;
 		ButtonDifficulty.BD.SetToggle ();
 

@@ -89,25 +89,25 @@ public partial class shooterRoot : MonoBehaviour
 		// The panel is only instantiated when the field is still empty. A second Start does not
 		// create a duplicate.
 		if(panel_TitleMenuA == null) {
-			Object resource0 = Resources.Load("Prefabs/UI/Panel_TitleMenuA");
-			GameObject instanced0 = Instantiate(resource0) as GameObject;
+			Object titleMenuAPrefab = Resources.Load("Prefabs/UI/Panel_TitleMenuA");
+			GameObject titleMenuAObject = Instantiate(titleMenuAPrefab) as GameObject;
 			// The "(Clone)" suffix is removed so the object keeps the prefab's name.
-			instanced0.name = ReplaceString(instanced0.name, "(Clone)", string.Empty);
+			titleMenuAObject.name = ReplaceString(titleMenuAObject.name, "(Clone)", string.Empty);
 			// Assigning parent keeps the world transform. Scale and position are therefore reset
 			// to local identity under the UI root's first child.
-			instanced0.transform.parent = one.oneUIRoot.transform.GetChild(0);
-			instanced0.transform.localScale = Vector3.one;
-			instanced0.transform.localPosition = Vector3.zero;
-			panel_TitleMenuA = instanced0.GetComponent<NGUIPanel>();
+			titleMenuAObject.transform.parent = one.oneUIRoot.transform.GetChild(0);
+			titleMenuAObject.transform.localScale = Vector3.one;
+			titleMenuAObject.transform.localPosition = Vector3.zero;
+			panel_TitleMenuA = titleMenuAObject.GetComponent<NGUIPanel>();
 		}
 		if(panel_TitleMenuB == null) {
-			Object resource1 = Resources.Load("Prefabs/UI/Panel_TitleMenuB");
-			GameObject instanced1 = Instantiate(resource1) as GameObject;
-			instanced1.name = ReplaceString(instanced1.name, "(Clone)", string.Empty);
-			instanced1.transform.parent = one.oneUIRoot.transform.GetChild(0);
-			instanced1.transform.localScale = Vector3.one;
-			instanced1.transform.localPosition = Vector3.zero;
-			panel_TitleMenuB = instanced1.GetComponent<NGUIPanel>();
+			Object titleMenuBPrefab = Resources.Load("Prefabs/UI/Panel_TitleMenuB");
+			GameObject titleMenuBObject = Instantiate(titleMenuBPrefab) as GameObject;
+			titleMenuBObject.name = ReplaceString(titleMenuBObject.name, "(Clone)", string.Empty);
+			titleMenuBObject.transform.parent = one.oneUIRoot.transform.GetChild(0);
+			titleMenuBObject.transform.localScale = Vector3.one;
+			titleMenuBObject.transform.localPosition = Vector3.zero;
+			panel_TitleMenuB = titleMenuBObject.GetComponent<NGUIPanel>();
 		}
 		jtjPanel = one.oneUIRoot.transform.Find("UICamera(2D)/GameUI/jtj/Panel").GetComponent<NGUIPanel>();
 
@@ -354,7 +354,7 @@ public partial class shooterRoot : MonoBehaviour
 		// Every SelfOffInScene under cameraCenter receives the new scene name and decides for
 		// itself how to react.
 		for(int i=0;i<cameraCenter.childCount;i++) {
-			SelfOffInScene sosOffInScene = (cameraCenter.GetChild(i) as Transform).GetComponent<SelfOffInScene>();
+			SelfOffInScene sosOffInScene = cameraCenter.GetChild(i).GetComponent<SelfOffInScene>();
 			if(sosOffInScene!=null) {
 				sosOffInScene.Do(Application.loadedLevelName);
 			}

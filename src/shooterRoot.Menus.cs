@@ -11,18 +11,18 @@ public partial class shooterRoot : MonoBehaviour
 {
 	void SetSomethingsOffWhenExitTitleScene()
 	{
-		OpeningNemo o = FindObjectOfType<OpeningNemo>();
-		if (o != null)
+		OpeningNemo openingNemo = FindObjectOfType<OpeningNemo>();
+		if (openingNemo != null)
 		{
-			if (o.m_pRockOnRoot_Src == null)
+			if (openingNemo.m_pRockOnRoot_Src == null)
 			{
 				return;
 			}
-			o.m_pRockOnRoot_Src.Destroy();
-			SetTweenAlpha(o.m_pRockOnRoot_Src.m_pRockOn_Src[0].transform.FindChild("Label_weaponA").GetComponent<TweenAlpha>(), 1, 0, 0.1f);
-			SetTweenAlpha(o.m_pRockOnRoot_Src.m_pRockOn_Src[1].transform.FindChild("Label_weaponB").GetComponent<TweenAlpha>(), 1, 0, 0.1f);
-			SetTweenAlpha(o.m_pRockOnRoot_Src.m_pRockOn_Src[2].transform.FindChild("Label_weaponC").GetComponent<TweenAlpha>(), 1, 0, 0.1f);
-			SetTweenAlpha(o.m_pRockOnRoot_Src.m_pRockOn_Src[3].transform.FindChild("Label_weaponD").GetComponent<TweenAlpha>(), 1, 0, 0.1f);
+			openingNemo.m_pRockOnRoot_Src.Destroy();
+			SetTweenAlpha(openingNemo.m_pRockOnRoot_Src.m_pRockOn_Src[0].transform.FindChild("Label_weaponA").GetComponent<TweenAlpha>(), 1, 0, 0.1f);
+			SetTweenAlpha(openingNemo.m_pRockOnRoot_Src.m_pRockOn_Src[1].transform.FindChild("Label_weaponB").GetComponent<TweenAlpha>(), 1, 0, 0.1f);
+			SetTweenAlpha(openingNemo.m_pRockOnRoot_Src.m_pRockOn_Src[2].transform.FindChild("Label_weaponC").GetComponent<TweenAlpha>(), 1, 0, 0.1f);
+			SetTweenAlpha(openingNemo.m_pRockOnRoot_Src.m_pRockOn_Src[3].transform.FindChild("Label_weaponD").GetComponent<TweenAlpha>(), 1, 0, 0.1f);
 		}
 		SetTweenAlpha(panel_TitleMenuA.wigets[1].transform.Find("Group/Label_level").GetComponent<TweenAlpha>(), 1, 0, 0.1f);
 		SetTweenAlpha(panel_TitleMenuA.wigets[1].transform.Find("Group/Label_levelClass").GetComponent<TweenAlpha>(), 1, 0, 0.1f);
@@ -112,7 +112,7 @@ public partial class shooterRoot : MonoBehaviour
 			panel_GameOverMenu.wigets[6].SetActive(false);
 		}
 
-		gameOverMenuState = (sbyte)0;
+		gameOverMenuState = 0;
 
 		if (onOff)
 		{
@@ -135,7 +135,7 @@ public partial class shooterRoot : MonoBehaviour
             yield return StartCoroutine(WaitForRealSeconds(0.6f));
             panel_GameOverMenu.gameObject.SetActive(true);
 
-            gameOverMenuState = (sbyte)1;
+            gameOverMenuState = 1;
 		}
 		else
 		{
@@ -153,7 +153,7 @@ public partial class shooterRoot : MonoBehaviour
 
             // The state goes to -1 only after the fade wait, so GameOverMenuButton ignores taps
             // both during the fade-in (0) and the fade-out.
-            gameOverMenuState = (sbyte)(-1);
+            gameOverMenuState = -1;
 
             panel_GameOverMenu.gameObject.SetActive(false);
 		}
@@ -163,7 +163,7 @@ public partial class shooterRoot : MonoBehaviour
 	{
         // Buttons only respond once the menu has finished opening (state 1), which stops double
         // actions during a fade.
-        if (gameOverMenuState != (sbyte)1)
+        if (gameOverMenuState != 1)
         {
             return;
         }
@@ -287,11 +287,10 @@ public partial class shooterRoot : MonoBehaviour
 
 		if (GameMode == ENUMgameMode.Abyss)
 		{
-			string[] src = GameObject.Find("TextDatas/RandomStage").GetComponent<StringStore_Google>().strings();
+			string[] randomStageTexts = GameObject.Find("TextDatas/RandomStage").GetComponent<StringStore_Google>().strings();
 			// The "??" placeholder in the second RandomStage string is replaced with the Abyss
 			// depth relative to AbyssStart; e.g. level 12 from start 10 shows 2.
-			string str = src[1].Replace("??", (AbyssLevel-AbyssStart).ToString());
-			stageInfoText = str;
+			stageInfoText = randomStageTexts[1].Replace("??", (AbyssLevel-AbyssStart).ToString());
 		}
 		return stageInfoText;
 	}
@@ -322,7 +321,7 @@ public partial class shooterRoot : MonoBehaviour
 
 			// 11 marks the pause menu as opening and -11 as closing; only 1 lets PauseMenuButton
 			// act.
-			pauseMenuState = (sbyte)11;
+			pauseMenuState = 11;
             if (GameMode == ENUMgameMode.Abyss)
             {
                 // In Abyss mode, being at or beyond a saved level shows a third widget instead of
@@ -362,11 +361,11 @@ public partial class shooterRoot : MonoBehaviour
 				yield break;
 			}
 
-			pauseMenuState = (sbyte)1;
+			pauseMenuState = 1;
 		}
 		else
 		{
-			pauseMenuState = (sbyte)(-11);
+			pauseMenuState = -11;
 			panel_PauseMenu.StartFadeNGUIPanel(0, 2f, true);
 			if (!isAutoPlaying)
 			{
@@ -385,13 +384,13 @@ public partial class shooterRoot : MonoBehaviour
 				OutControl(false);
 			}
 
-			pauseMenuState = (sbyte)(-1);
+			pauseMenuState = -1;
 		}
 	}
 
 	void PauseMenuButton(GameObject thisButton)
 	{
-        if (pauseMenuState != (sbyte)1)
+        if (pauseMenuState != 1)
         {
             return;
         }
@@ -447,31 +446,31 @@ public partial class shooterRoot : MonoBehaviour
 
 	void OptionMenuButton(GameObject thisButton)
 	{
-		// The texture limit is kept between val and 3, where val is 1 on mobile and 0 elsewhere; a
+		// The texture limit is kept between minTextureLimit (1 on mobile, 0 elsewhere) and 3; a
 		// lower masterTextureLimit means higher-resolution textures, so "Up" decrements it.
-		int val = 1;
+		int minTextureLimit = 1;
 		switch (thisButton.transform.parent.name)
 		{
 			case "Button_Texture_Up":
-				val = 1;
+				minTextureLimit = 1;
 				if (!isMobilePlatform)
 				{
-					val = 0;
+					minTextureLimit = 0;
 				}
 				TextureSize = QualitySettings.masterTextureLimit;
 				// An out-of-range current limit (above 3) is reset to the floor before stepping.
 				if ((int)TextureSize > 3)
 				{
-					TextureSize = val;
+					TextureSize = minTextureLimit;
 				}
-				if ((int)TextureSize < val)
+				if ((int)TextureSize < minTextureLimit)
 				{
-					TextureSize = val;
+					TextureSize = minTextureLimit;
 				}
 				TextureSize--;
-				if ((int)TextureSize < val)
+				if ((int)TextureSize < minTextureLimit)
 				{
-					TextureSize = val;
+					TextureSize = minTextureLimit;
 				}
 				PlayerPrefsSave(false);
 				// masterTextureLimit is only written when it changes, avoiding a needless texture
@@ -483,15 +482,15 @@ public partial class shooterRoot : MonoBehaviour
 				ResetCheck.SetActive(false);
 				break;
 			case "Button_Texture_Down":
-				val = 1;
+				minTextureLimit = 1;
 				if (!isMobilePlatform)
 				{
-					val = 0;
+					minTextureLimit = 0;
 				}
 				TextureSize = QualitySettings.masterTextureLimit;
-				if ((int)TextureSize < val)
+				if ((int)TextureSize < minTextureLimit)
 				{
-					TextureSize = val;
+					TextureSize = minTextureLimit;
 				}
 				TextureSize++;
 				if ((int)TextureSize > 3)
@@ -725,7 +724,7 @@ public partial class shooterRoot : MonoBehaviour
 		}
 
 		UILabel labelTalkerName = panel__Public.wigets[2].transform.Find("Label_talkerName").GetComponent<UILabel>();
-		string[] src = GameObject.Find("TextDatas/ChatName").GetComponent<StringStore_Google>().strings();
+		string[] chatNames = GameObject.Find("TextDatas/ChatName").GetComponent<StringStore_Google>().strings();
 		// Talker index 0 means no name is shown; other indices select an entry from the ChatName
 		// strings.
 		if (chatterNumber == 0)
@@ -734,7 +733,7 @@ public partial class shooterRoot : MonoBehaviour
 		}
 		else
 		{
-			labelTalkerName.text = src[chatterNumber];
+			labelTalkerName.text = chatNames[chatterNumber];
 		}
 		labelTalkerName.gameObject.SetActive(onOff);
 	}

@@ -20,7 +20,7 @@ public partial class shooterRoot : MonoBehaviour
         }
         // The ChatName table holds pairs: even entries are tags to look for in the text, and the
         // odd entry after each is the speaker name.
-        string[] cTexts = GameObject.Find("TextDatas/ChatName").GetComponent<StringStore_Google>().strings();
+        string[] chatNames = GameObject.Find("TextDatas/ChatName").GetComponent<StringStore_Google>().strings();
 
         text = ReplaceString(text, "[agName]", "KALI");
         if (text.Contains("["))
@@ -28,9 +28,9 @@ public partial class shooterRoot : MonoBehaviour
             chatterNumber = 0;
             // The first tag found wins. chatterNumber then points at the odd name entry, and stays
             // 0 when no tag matches.
-            for (int a = 0; a < cTexts.Length / 2; a++)
+            for (int a = 0; a < chatNames.Length / 2; a++)
             {
-                if (text.Contains(cTexts[a * 2]))
+                if (text.Contains(chatNames[a * 2]))
                 {
                     chatterNumber = (a * 2) + 1;
                     break;
@@ -191,8 +191,7 @@ public partial class shooterRoot : MonoBehaviour
     {
         // This is integer math. For example, size 10 at width 1080 gives 54, and any remainder is
         // dropped.
-        int NewSize = (size * Screen.width) / 200;
-        return NewSize;
+        return (size * Screen.width) / 200;
     }
 
     private bool FragTestIsWellDone()
@@ -507,14 +506,14 @@ public partial class shooterRoot : MonoBehaviour
 
         while (true)
         {
-            SwitchManager SWM = GameObject.Find("Switchs").GetComponent<SwitchManager>();
-            bool check = true;
+            SwitchManager switchManager = GameObject.Find("Switchs").GetComponent<SwitchManager>();
+            bool allSwitchesOn = true;
             nowCount = 0;
             // Switches are numbered from 1, so index 0 of EventSwitch is never read.
             for (int a = 1; a < SwitchCount + 1; a++)
             {
                 UnityEngine.Debug.Log("SwitchNum = " + a);
-                if (SWM.EventSwitch[a])
+                if (switchManager.EventSwitch[a])
                 {
                     UnityEngine.Debug.Log("SwitchNum = " + a + " = true");
                     nowCount++;
@@ -522,7 +521,7 @@ public partial class shooterRoot : MonoBehaviour
                 else
                 {
                     UnityEngine.Debug.Log("SwitchNum = " + a + " = false");
-                    check = false;
+                    allSwitchesOn = false;
                 }
 
                 // The quest text is rewritten only when the count rises above the highest shown so
@@ -543,7 +542,7 @@ public partial class shooterRoot : MonoBehaviour
             }
 
             // This passes only when every switch from 1 to SwitchCount is on.
-            if (check)
+            if (allSwitchesOn)
             {
                 thisExternalAutoPlay.Do();
                 yield break;
@@ -589,11 +588,11 @@ public partial class shooterRoot : MonoBehaviour
     {
         if (autoPlayCodeD != null)
         {
-            ExternalAutoPlay d = autoPlayCodeD;
+            ExternalAutoPlay queuedAutoPlay = autoPlayCodeD;
             // The slot is cleared before Do runs, so Do can queue another action without it being
             // dropped.
             autoPlayCodeD = null;
-            d.Do();
+            queuedAutoPlay.Do();
         }
     }
 

@@ -57,7 +57,7 @@ public partial class shooterRoot : MonoBehaviour
 	private void ClearMenuButton(GameObject button)
 	{
 		DisableShootAWhile();
-		bool a = true;
+		bool closesMenu = true;
 		switch(button.transform.parent.name)
 		{
 		case "ButtonSet_Next":
@@ -74,14 +74,14 @@ public partial class shooterRoot : MonoBehaviour
 		case "ButtonSet_facebook":
 			// The stage shown is one-based to match the preview labels.
 			StartCoroutine(ScreenShotClearToSNS(1,"SilverBullet: Stage"+(nowStageNumber+1)+ " Clear!!"));
-			a = false;
+			closesMenu = false;
 			break;
 		case "ButtonSet_twitter":
 			StartCoroutine(ScreenShotClearToSNS(2,"SilverBullet: Stage"+(nowStageNumber+1)+ " Clear!!"));
-			a = false;
+			closesMenu = false;
 			break;
 		}
-		if (a) {
+		if (closesMenu) {
 			jtjPanel.wigets[4].transform.FindChild("ButtonSet_Next").GetComponent<TweenPosition>().PlayReverse();
 			jtjPanel.wigets[4].transform.FindChild("ButtonSet_Restart").GetComponent<TweenPosition>().PlayReverse();
 			jtjPanel.wigets[4].transform.FindChild("ButtonSet_exit").GetComponent<TweenPosition>().PlayReverse();
@@ -110,18 +110,18 @@ public partial class shooterRoot : MonoBehaviour
 		yield return StartCoroutine("BGMFadeOut", 0.4f);
 		panel__Play.StartFadeNGUIPanel(0f, 2f, false);
 		
-		StringBuilder sb0 = new StringBuilder();
+		StringBuilder eventNameBuilder = new StringBuilder();
 		// D3 zero-pads the event name, so stage 7 logs "Clear_Mission_007".
-		sb0.AppendFormat("Clear_Mission_{0:D3}", nowStageNumber);
-		Debug.Log(sb0.ToString());
+		eventNameBuilder.AppendFormat("Clear_Mission_{0:D3}", nowStageNumber);
+		Debug.Log(eventNameBuilder.ToString());
 		
-		string stageName = sb0.ToString();
+		string clearEventName = eventNameBuilder.ToString();
 		Dictionary<string, object> stageParameters = new Dictionary<string, object>();
 		stageParameters.Add("StageLevel", (int)nowStageNumber);
 		stageParameters.Add("PlayerLevel", (int)theLevel);
 		stageParameters.Add("BulletCount", (int)maxBullet);
 		stageParameters.Add("Used Continue", (int)ContinueCount);
-		UnityAnalytics.CustomEvent(stageName, stageParameters);
+		UnityAnalytics.CustomEvent(clearEventName, stageParameters);
 		
 		// Stages beyond the achievement code table unlock nothing, and the index cannot run past
 		// the array.
@@ -143,32 +143,32 @@ public partial class shooterRoot : MonoBehaviour
 		PlayerPrefsSave(true);
 		// A next stage of 0 is also skipped, so only a positive next index shows a preview.
 		if (NextStageLebel > 0) {
-			StringBuilder sb = new StringBuilder();
-			sb.Append("Stage ");
+			StringBuilder nextStageLabel = new StringBuilder();
+			nextStageLabel.Append("Stage ");
 			// Stage indexes are zero-based and labels are one-based, so index 4 shows "Stage 5".
-			sb.Append(NextStageLebel + 1);
-			StringBuilder sb2 = new StringBuilder();
-			sb2.Append("Stage ");
-			sb2.Append(nowStageNumber + 1);
+			nextStageLabel.Append(NextStageLebel + 1);
+			StringBuilder thisStageLabel = new StringBuilder();
+			thisStageLabel.Append("Stage ");
+			thisStageLabel.Append(nowStageNumber + 1);
 			
-			string stageName2 = JAStruckMng.I.GetStageName(NextStageLebel);
+			string nextStageName = JAStruckMng.I.GetStageName(NextStageLebel);
 			string stageDescription = JAStruckMng.I.GetStageDescription(NextStageLebel);
 			string stagePreview = JAStruckMng.I.GetStagePreview(NextStageLebel);
 			
-			string[] texts = GameObject.Find("TextDatas/MainText").GetComponent<StringStore_Google>().strings();
-			jtjPanel.wigets[5].transform.FindChild("Preview_StageNum").GetComponent<UILabel>().text = sb.ToString();
-			jtjPanel.wigets[5].transform.FindChild("Preview_Label").GetComponent<UILabel>().text = stageName2;
+			string[] mainTexts = GameObject.Find("TextDatas/MainText").GetComponent<StringStore_Google>().strings();
+			jtjPanel.wigets[5].transform.FindChild("Preview_StageNum").GetComponent<UILabel>().text = nextStageLabel.ToString();
+			jtjPanel.wigets[5].transform.FindChild("Preview_Label").GetComponent<UILabel>().text = nextStageName;
 			jtjPanel.wigets[5].transform.FindChild("Description").GetComponent<UILabel>().text = stageDescription;
 			jtjPanel.wigets[5].GetComponent<UISprite>().spriteName = stagePreview;
 			jtjPanel.wigets[5].GetComponent<UISprite>().MarkAsChanged();
 			
-			// The texts indexes point at localized strings in the MainText store, and their order
+			// The mainTexts indexes point at localized strings in the MainText store, and their order
 			// must stay in step with it.
-			jtjPanel.wigets[4].transform.FindChild("ButtonSet_Next").transform.FindChild("Stage_Name_Next").GetComponent<UILabel>().text = texts[35];
-			jtjPanel.wigets[4].transform.FindChild("ButtonSet_Next").transform.FindChild("Stage_Next").GetComponent<UILabel>().text = sb.ToString();
-			jtjPanel.wigets[4].transform.FindChild("ButtonSet_Restart").transform.FindChild("Stage_Name_Restart").GetComponent<UILabel>().text = texts[33];
-			jtjPanel.wigets[4].transform.FindChild("ButtonSet_Restart").transform.FindChild("Stage_Restart").GetComponent<UILabel>().text = sb2.ToString();
-			jtjPanel.wigets[4].transform.FindChild("ButtonSet_exit").transform.FindChild("Exit_Label").GetComponent<UILabel>().text = texts[34];
+			jtjPanel.wigets[4].transform.FindChild("ButtonSet_Next").transform.FindChild("Stage_Name_Next").GetComponent<UILabel>().text = mainTexts[35];
+			jtjPanel.wigets[4].transform.FindChild("ButtonSet_Next").transform.FindChild("Stage_Next").GetComponent<UILabel>().text = nextStageLabel.ToString();
+			jtjPanel.wigets[4].transform.FindChild("ButtonSet_Restart").transform.FindChild("Stage_Name_Restart").GetComponent<UILabel>().text = mainTexts[33];
+			jtjPanel.wigets[4].transform.FindChild("ButtonSet_Restart").transform.FindChild("Stage_Restart").GetComponent<UILabel>().text = thisStageLabel.ToString();
+			jtjPanel.wigets[4].transform.FindChild("ButtonSet_exit").transform.FindChild("Exit_Label").GetComponent<UILabel>().text = mainTexts[34];
 			
 			jtjPanel.wigets[4].transform.FindChild("ButtonSet_Next").GetComponent<TweenPosition>().PlayForward();
 			jtjPanel.wigets[4].transform.FindChild("ButtonSet_Restart").GetComponent<TweenPosition>().PlayForward();
@@ -337,7 +337,7 @@ public partial class shooterRoot : MonoBehaviour
 	public IEnumerator ScreenShotToSNS(int type, string Message)
 	{
 		MenuDepth = 1;
-		ScreenShotObject.SetActive(false);;
+		ScreenShotObject.SetActive(false);
 		
 		yield return null;
 		

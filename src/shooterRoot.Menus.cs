@@ -705,7 +705,7 @@ public partial class shooterRoot : MonoBehaviour
 	void SetTalkBox(string text, bool onOff)
 	{
 		// Language code 0 uses a larger talk font (36) than the other languages (30).
-		if (LanguageCode == 0)
+		if (LanguageCode == global::LanguageCode.Korean)
 		{
 			panel__Public.wigets[2].transform.Find("Label_talk").GetComponent<UILabel>().fontSize = 36;
 		}
@@ -740,7 +740,7 @@ public partial class shooterRoot : MonoBehaviour
 
 	IEnumerator PresetTalkBox(UILabel Label, string text)
 	{
-		if (LanguageCode == 0)
+		if (LanguageCode == global::LanguageCode.Korean)
 		{
 			Label.fontSize = 36;
 		}

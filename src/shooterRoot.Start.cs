@@ -157,22 +157,22 @@ public partial class shooterRoot : MonoBehaviour
 		#region ContainerLanguage
 		// Language indexes are 0 Korean, 1 English, 2 Japanese and 3 Russian. Any other system
 		// language falls back to 1.
-		int defaultLanguage = 1;
+		int defaultLanguage = global::LanguageCode.English;
 		switch(Application.systemLanguage) {
 		case SystemLanguage.Korean:
-			defaultLanguage = 0;
+			defaultLanguage = global::LanguageCode.Korean;
 			break;
 		case SystemLanguage.Japanese:
-			defaultLanguage = 2;
+			defaultLanguage = global::LanguageCode.Japaness;
 			break;
 		case SystemLanguage.English:
-			defaultLanguage = 1;
+			defaultLanguage = global::LanguageCode.English;
 			break;
 		case SystemLanguage.Russian:
-			defaultLanguage = 3;
+			defaultLanguage = global::LanguageCode.Russian;
 			break;
 		default:
-			defaultLanguage = 1;
+			defaultLanguage = global::LanguageCode.English;
 			break;
 		}
 		#endregion

@@ -36,7 +36,7 @@ public partial class shooterRoot : MonoBehaviour
         this.SetStageLevel(ObscuredPrefs.GetInt("stageLevel"));
         this.BestAbyssLevel = ObscuredPrefs.GetInt("AbyssLevel");
         this.SavedAbyssLevel = ObscuredPrefs.GetInt("SavedAbyssLevel");
-        Debug.Log("Loaded StageLevel = " + (int)RandomStage.stageLevel);
+        Debug.Log("Loaded StageLevel = " + RandomStage.stageLevel);
         if (this.BestAbyssLevel < this.AbyssStart)
         {
             this.BestAbyssLevel = this.AbyssStart;
@@ -64,18 +64,18 @@ public partial class shooterRoot : MonoBehaviour
         this.TextureSize = ObscuredPrefs.GetInt("TextureSize");
         this.OnlineService = ObscuredPrefs.GetInt("OnlineService");
         this.UseOnlineSave = ObscuredPrefs.GetBool("UseOnlineSave");
-        StringBuilder stringBuilder = new StringBuilder();
-        stringBuilder.Append((int)this.maxBullet);
-        stringBuilder.Append("/");
-        stringBuilder.Append((int)this.maxBullet);
-        this.myBulletsStringLabel.SetText(stringBuilder.ToString(), 0);
+        StringBuilder bulletsText = new StringBuilder();
+        bulletsText.Append((int)this.maxBullet);
+        bulletsText.Append("/");
+        bulletsText.Append((int)this.maxBullet);
+        this.myBulletsStringLabel.SetText(bulletsText.ToString(), 0);
         // bulletsCount is not loaded here, so this fill uses whatever value it already has.
         // maxBullet is at least 300 at this point, so the division is safe.
         this.fragCoolUIFilledSprite.fillAmount = (float)this.bulletsCount / (float)this.maxBullet;
-        StringBuilder stringBuilder2 = new StringBuilder();
-        stringBuilder2.Append((int)this.Continue);
-        stringBuilder2.Append("/30");
-        this.myCrossLabel.SetText(stringBuilder2.ToString(), 0);
+        StringBuilder continueText = new StringBuilder();
+        continueText.Append((int)this.Continue);
+        continueText.Append("/30");
+        this.myCrossLabel.SetText(continueText.ToString(), 0);
         ratio = (float)this.Continue / 30f;
         if (ratio > 1f)
         {
@@ -144,7 +144,7 @@ public partial class shooterRoot : MonoBehaviour
         ObscuredPrefs.SetInt("playerLevel", this.theLevel);
         ObscuredPrefs.SetInt("stageLevelLimit", this.stageLevelLimit);
         ObscuredPrefs.SetInt("stageLevel", RandomStage.stageLevel);
-        Debug.Log("Saved StageLevel = " + (int)RandomStage.stageLevel);
+        Debug.Log("Saved StageLevel = " + RandomStage.stageLevel);
         ObscuredPrefs.SetInt("AbyssLevel", this.BestAbyssLevel);
         ObscuredPrefs.SetInt("SavedAbyssLevel", this.SavedAbyssLevel);
         // The extra 10000 goes only into the stored karma value. After the write, any in-memory
@@ -199,13 +199,7 @@ public partial class shooterRoot : MonoBehaviour
         }
         if (this.stagePhaseNumber < this.stagePhaseSet.Length)
         {
-            Debug.Log(string.Concat(new object[]
-            {
-                "Phase = ",
-                this.stagePhaseNumber,
-                "stage = ",
-                this.stagePhaseSet[this.stagePhaseNumber]
-            }));
+            Debug.Log("Phase = " + this.stagePhaseNumber + "stage = " + this.stagePhaseSet[this.stagePhaseNumber]);
             if (this.GameMode == shooterRoot.ENUMgameMode.Abyss)
             {
                 result = this.GetRandomStageName();
@@ -222,9 +216,8 @@ public partial class shooterRoot : MonoBehaviour
 
     private string GetRandomStageName()
     {
-        int roll;
         string result = string.Empty;
-        roll = UnityEngine.Random.Range(0, 100);
+        int roll = UnityEngine.Random.Range(0, 100);
         // The 10% shelter roll counts only when the current level is more than 2 above the saved
         // level or below it. The two overrides that follow take priority over the roll, and the
         // last one wins.
@@ -259,21 +252,22 @@ public partial class shooterRoot : MonoBehaviour
     private void Set_stagePhaseSet(int number)
     {
         this.StageLimit = JAStruckMng.I.TotalStageCount - 1;
-        string[] strings;
+        string[] phaseSet;
         if (number >= 0)
         {
             this.GameMode = shooterRoot.ENUMgameMode.Normal;
             // Stage 30 gets a second phase, "Up008", played after its own scene.
             if (number == 30)
             {
-                string[] array = new string[2];
-                array[0] = JAStruckMng.I.GetStageScene(number);
-                array[1] = "Up008";
-                strings = array;
+                phaseSet = new string[]
+                {
+                    JAStruckMng.I.GetStageScene(number),
+                    "Up008"
+                };
             }
             else
             {
-                strings = new string[]
+                phaseSet = new string[]
                 {
                     JAStruckMng.I.GetStageScene(number)
                 };
@@ -284,7 +278,7 @@ public partial class shooterRoot : MonoBehaviour
             switch (number)
             {
                 case -2:
-                    strings = new string[]
+                    phaseSet = new string[]
                     {
                         "Harbor1"
                     };
@@ -295,7 +289,7 @@ public partial class shooterRoot : MonoBehaviour
                 case -1:
                     this.GameMode = shooterRoot.ENUMgameMode.Abyss;
                     this.SetStageLevel((int)this.AbyssLevel);
-                    strings = new string[]
+                    phaseSet = new string[]
                     {
                         this.GetRandomStageName()
                     };
@@ -303,12 +297,12 @@ public partial class shooterRoot : MonoBehaviour
                 // Any negative number other than -1 or -2 gives an empty phase set, so
                 // NextStageName returns the title scene.
                 default:
-                    strings = new string[0];
+                    phaseSet = new string[0];
                     this.GameMode = shooterRoot.ENUMgameMode.Normal;
                     break;
             }
         }
-        this.stagePhaseSet = strings;
+        this.stagePhaseSet = phaseSet;
     }
 
     private void ExitGame()
@@ -346,16 +340,16 @@ public partial class shooterRoot : MonoBehaviour
         this.isRescueMode = false;
         this.DisableContinue = false;
         this.ClearQuest(0, false);
-        StringBuilder stringBuilder = new StringBuilder();
-        stringBuilder.Append((int)this.bulletsCount);
-        stringBuilder.Append("/");
-        stringBuilder.Append((int)this.maxBullet);
-        this.myBulletsStringLabel.SetText(stringBuilder.ToString(), 0);
+        StringBuilder bulletsText = new StringBuilder();
+        bulletsText.Append((int)this.bulletsCount);
+        bulletsText.Append("/");
+        bulletsText.Append((int)this.maxBullet);
+        this.myBulletsStringLabel.SetText(bulletsText.ToString(), 0);
         this.fragCoolUIFilledSprite.fillAmount = (float)this.bulletsCount / (float)this.maxBullet;
-        StringBuilder stringBuilder2 = new StringBuilder();
-        stringBuilder2.Append((int)this.Continue);
-        stringBuilder2.Append("/30");
-        this.myCrossLabel.SetText(stringBuilder2.ToString(), 0);
+        StringBuilder continueText = new StringBuilder();
+        continueText.Append((int)this.Continue);
+        continueText.Append("/30");
+        this.myCrossLabel.SetText(continueText.ToString(), 0);
         float ratio = (float)this.Continue / 30f;
         if (ratio > 1f)
         {
@@ -390,17 +384,17 @@ public partial class shooterRoot : MonoBehaviour
 
             // This looks up the objects by name and calls methods on the result, so both must
             // exist in the scene whenever mySBPC is set.
-            var monster = GameObject.Find("Dogma13L").
+            var leftRenderers = GameObject.Find("Dogma13L").
                     GetComponentsInChildren<MeshRenderer>();
 
-            var monster2 = GameObject.Find("Dogma13R").
+            var rightRenderers = GameObject.Find("Dogma13R").
                 GetComponentsInChildren<MeshRenderer>();
 
-            for (int i = 0; i < monster.Length; ++i)
-                monster[i].enabled = true;
+            for (int i = 0; i < leftRenderers.Length; ++i)
+                leftRenderers[i].enabled = true;
 
-            for (int i = 0; i < monster2.Length; ++i)
-                monster2[i].enabled = true;
+            for (int i = 0; i < rightRenderers.Length; ++i)
+                rightRenderers[i].enabled = true;
         }
         this.panel__Play.wigets[2].transform.Find("RightRingFrame").GetComponent<UISprite>().color = new Color(1f, 1f, 1f, 1f);
         this.underTree = false;
@@ -607,22 +601,22 @@ public partial class shooterRoot : MonoBehaviour
         // this shows as level 1.
         this.AbyssLevel = (int)this.AbyssStart + 1;
         this.AbyssScore = 0;
-        string[] array = GameObject.Find("TextDatas/MainText").GetComponent<StringStore_Google>().strings();
-        StringBuilder stringBuilder = new StringBuilder();
-        stringBuilder.Append(array[60]);
-        stringBuilder.Append((int)this.SavedAbyssLevel - (int)this.AbyssStart);
-        stringBuilder.Append(")");
-        GameObject gameObject = this.AskAbyssStart.transform.FindChild("Window").FindChild("TextLabels").FindChild("MainText").FindChild("MainLabel").gameObject;
-        gameObject.GetComponent<UILabel>().text = stringBuilder.ToString();
+        string[] mainTexts = GameObject.Find("TextDatas/MainText").GetComponent<StringStore_Google>().strings();
+        StringBuilder askText = new StringBuilder();
+        askText.Append(mainTexts[60]);
+        askText.Append((int)this.SavedAbyssLevel - (int)this.AbyssStart);
+        askText.Append(")");
+        GameObject mainLabel = this.AskAbyssStart.transform.FindChild("Window").FindChild("TextLabels").FindChild("MainText").FindChild("MainLabel").gameObject;
+        mainLabel.GetComponent<UILabel>().text = askText.ToString();
         // Only when a saved level beyond the first exists does the player get asked to choose. The
         // No button starts at level 1 and the Yes button at the saved level.
         if (this.SavedAbyssLevel > (int)this.AbyssStart + 1)
         {
-            StringBuilder stringBuilder2 = new StringBuilder();
-            stringBuilder2.Append("Level ");
-            stringBuilder2.Append((int)this.SavedAbyssLevel - (int)this.AbyssStart);
+            StringBuilder savedLevelText = new StringBuilder();
+            savedLevelText.Append("Level ");
+            savedLevelText.Append((int)this.SavedAbyssLevel - (int)this.AbyssStart);
             this.AskAbyssStart.transform.FindChild("Window").FindChild("Buttons").FindChild("No").FindChild("Label").GetComponent<UILabel>().text = "Level 1";
-            this.AskAbyssStart.transform.FindChild("Window").FindChild("Buttons").FindChild("Yes").FindChild("Label").GetComponent<UILabel>().text = stringBuilder2.ToString();
+            this.AskAbyssStart.transform.FindChild("Window").FindChild("Buttons").FindChild("Yes").FindChild("Label").GetComponent<UILabel>().text = savedLevelText.ToString();
             this.AskAbyssStart.SetActive(true);
         }
         else
@@ -717,8 +711,8 @@ public partial class shooterRoot : MonoBehaviour
         {
             // A level-up refills hit points and gives one random item out of three, once per call
             // no matter how many levels were gained.
-            GameObject gameObject = UnityEngine.Object.Instantiate(this.LevelUpEffect, base.transform.position, base.transform.rotation) as GameObject;
-            gameObject.SetActive(true);
+            GameObject effectInstance = UnityEngine.Object.Instantiate(this.LevelUpEffect, base.transform.position, base.transform.rotation) as GameObject;
+            effectInstance.SetActive(true);
             base.StartCoroutine(this.LevelUpMessege());
             this.SetHitPoint((float)this.hitPointMax);
             int itemRoll = UnityEngine.Random.Range(0, 3);

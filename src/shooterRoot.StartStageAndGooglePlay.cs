@@ -225,8 +225,8 @@ public partial class shooterRoot : MonoBehaviour
             // The "(Clone)" suffix is stripped so the objects keep their prefab names.
             if (this.panel_TitleMenuA == null)
             {
-                Object go0 = Resources.Load("Prefabs/UI/Panel_TitleMenuA");
-                GameObject go = Instantiate(go0) as GameObject;
+                Object prefab = Resources.Load("Prefabs/UI/Panel_TitleMenuA");
+                GameObject go = Instantiate(prefab) as GameObject;
                 go.name = this.ReplaceString(go.name, "(Clone)", string.Empty);
                 go.transform.parent = this.one.oneUIRoot.transform.GetChild(0);
                 go.transform.localScale = Vector3.one;
@@ -235,8 +235,8 @@ public partial class shooterRoot : MonoBehaviour
             }
             if (this.panel_TitleMenuB == null)
             {
-                Object go0 = Resources.Load("Prefabs/UI/Panel_TitleMenuB");
-                GameObject go = Instantiate(go0) as GameObject;
+                Object prefab = Resources.Load("Prefabs/UI/Panel_TitleMenuB");
+                GameObject go = Instantiate(prefab) as GameObject;
                 go.name = this.ReplaceString(go.name, "(Clone)", string.Empty);
                 go.transform.parent = this.one.oneUIRoot.transform.GetChild(0);
                 go.transform.localScale = Vector3.one;
@@ -318,10 +318,10 @@ public partial class shooterRoot : MonoBehaviour
             string[] tips = GameObject.Find("TextDatas/Tips").GetComponent<StringStore_Google>().strings();
             // Random.Range with int bounds excludes the upper bound, so the index stays within
             // tips. An empty tips list has no valid index.
-            int rand = UnityEngine.Random.Range(0, tips.Length);
+            int tipIndex = UnityEngine.Random.Range(0, tips.Length);
             StringBuilder sb = new StringBuilder();
             sb.Append("Tip: ");
-            sb.Append(tips[rand]);
+            sb.Append(tips[tipIndex]);
             this.StopAutoPlay();
             this.StartBlackScreen(1, 1f, 1f);
             yield return new WaitForSeconds(0.5f);
@@ -350,19 +350,19 @@ public partial class shooterRoot : MonoBehaviour
             // missions send nowStageNumber.
             if (this.GameMode == shooterRoot.ENUMgameMode.Abyss)
             {
-                string n = "Start_Abyss";
-                Dictionary<string, object> d = new Dictionary<string, object>();
-                d.Add("StageLevel", (int)this.AbyssLevel);
-                d.Add("PlayerLevel", (int)this.theLevel);
-                UnityAnalytics.CustomEvent(n, d);
+                string eventName = "Start_Abyss";
+                Dictionary<string, object> eventData = new Dictionary<string, object>();
+                eventData.Add("StageLevel", (int)this.AbyssLevel);
+                eventData.Add("PlayerLevel", (int)this.theLevel);
+                UnityAnalytics.CustomEvent(eventName, eventData);
             }
             else
             {
-                string n = "Start_Mission";
-                Dictionary<string, object> d = new Dictionary<string, object>();
-                d.Add("StageLevel", (int)this.nowStageNumber);
-                d.Add("PlayerLevel", (int)this.theLevel);
-                UnityAnalytics.CustomEvent(n, d);
+                string eventName = "Start_Mission";
+                Dictionary<string, object> eventData = new Dictionary<string, object>();
+                eventData.Add("StageLevel", (int)this.nowStageNumber);
+                eventData.Add("PlayerLevel", (int)this.theLevel);
+                UnityAnalytics.CustomEvent(eventName, eventData);
                 if (this.GameMode == shooterRoot.ENUMgameMode.Abyss)
                 {
                     this.HardMode = false;
@@ -434,16 +434,16 @@ public partial class shooterRoot : MonoBehaviour
 
     private void ActionConflict(GP_SnapshotConflict result)
     {
-        GP_Snapshot snapshot1 = result.Snapshot;
-        GP_Snapshot snapshot2 = result.ConflictingSnapshot;
-        GP_Snapshot tmp = snapshot1;
+        GP_Snapshot snapshot = result.Snapshot;
+        GP_Snapshot conflicting = result.ConflictingSnapshot;
+        GP_Snapshot newer = snapshot;
         // Keeps whichever snapshot was modified later. On equal timestamps the primary Snapshot is
         // kept.
-        if (snapshot1.meta.LastModifiedTimestamp < snapshot2.meta.LastModifiedTimestamp)
+        if (snapshot.meta.LastModifiedTimestamp < conflicting.meta.LastModifiedTimestamp)
         {
-            tmp = snapshot2;
+            newer = conflicting;
         }
-        result.Resolve(tmp);
+        result.Resolve(newer);
     }
 
     private void OnPlayerDisconnected()
@@ -617,12 +617,12 @@ public partial class shooterRoot : MonoBehaviour
             this.SetLevel((int)this.theLevel);
             // Fill is experience divided by level × 500, capped at 1. For example, 750 experience
             // at level 3 gives 750 / 1500 = 0.5.
-            float tmpLvAmount = loadData.exp / ((int)this.theLevel * 500f);
-            if (tmpLvAmount > 1f)
+            float ratio = loadData.exp / ((int)this.theLevel * 500f);
+            if (ratio > 1f)
             {
-                tmpLvAmount = 1f;
+                ratio = 1f;
             }
-            this.LvFilledSprite.fillAmount = tmpLvAmount;
+            this.LvFilledSprite.fillAmount = ratio;
             this.LanguageCode = loadData.Language;
             this.experiencePoint = loadData.exp;
             this.stageLevelLimit = loadData.StageLimit;

@@ -283,26 +283,25 @@ public partial class shooterRoot : MonoBehaviour
 
 	public bool isHumanoid (Mob myMob)
 	{
-		bool isTrue =  myMob.myMobType == Mob.MobType.soldier || 
+		bool humanoid =  myMob.myMobType == Mob.MobType.soldier || 
 			myMob.myMobType == Mob.MobType.sniper || 
 			myMob.myMobType == Mob.MobType.elite ||
 			myMob.myMobType == Mob.MobType.zombie ||
 				myMob.myMobType == Mob.MobType.GangFat;
 		
-		return isTrue;
+		return humanoid;
 	}
     
 	public bool isAbleMelee (Mob myMob)
 	{
-		bool isTrue = true;
-		bool isFalse = myMob.myMobType == Mob.MobType.turret || 
+		bool excludedFromMelee = myMob.myMobType == Mob.MobType.turret || 
 			myMob.myMobType == Mob.MobType.spider ||
 				myMob.myMobType == Mob.MobType.psoldier || 
 					myMob.myMobType == Mob.MobType.fire || 
 						myMob.myMobType == Mob.MobType.golam || 
-							myMob.m_bBigMob == isTrue;
+							myMob.m_bBigMob;
 		
-		return isFalse;
+		return excludedFromMelee;
 	}
     
 	private void StageJumpButton()

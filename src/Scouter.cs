@@ -57,26 +57,26 @@ public class Scouter : MonoBehaviour {
 			
 			Debug.Log(stickAxisX+"."+stickAxisY);
 			
-			Vector2 v =InputManager.ActiveDevice.RightStick;
+			Vector2 stickDelta =InputManager.ActiveDevice.RightStick;
 			// Stick input is accumulated as a screen-pixel offset at 500 px per second, so holding
 			// the stick keeps the marker moving.
-			v*=Time.deltaTime* 500f;
+			stickDelta*=Time.deltaTime* 500f;
 			
-			Stick+=v;
+			Stick+=stickDelta;
 		
 			// With no mouse button and a centred stick the marker hides; OnEnable then clears the
 			// accumulated stick offset.
 			if (Input.GetMouseButton(0) || stickAxisX!=0 || stickAxisY!=0) {
 			
-				Vector2 v2 = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+				Vector2 pointer = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 				// Dragging moves the marker opposite to the pointer: the offset is anchor minus
 				// pointer, plus the stick sum.
-				Vector2 v3 = anchor - v2 + Stick;
+				Vector2 offset = anchor - pointer + Stick;
 				
 				// Screen pixels map to world units by 20 per screen width, e.g. a 960 px drag on a
 				// 1920 px screen moves 10 units on x or z.
-				Vector3 v3b = new Vector3(v3.x, 0,v3.y)*20f/Screen.width;
-				Vector3 alvo = anchorB + v3b;
+				Vector3 worldOffset = new Vector3(offset.x, 0,offset.y)*20f/Screen.width;
+				Vector3 alvo = anchorB + worldOffset;
 				
 				// Clamp to within 7 units of myRect on each axis; wigets 1 and 2 are the x edge
 				// hints, 0 and 3 the z edge hints, each faded from 1 to 0 over 1 s.
@@ -123,10 +123,10 @@ public class Scouter : MonoBehaviour {
 				gameObject.SetActive(false);
 			} else {
 			
-				Vector2 v3 = anchor - (Vector2) t.position;
+				Vector2 offset = anchor - t.position;
 				
-				Vector3 v3b = new Vector3(v3.x, 0,v3.y)*20f/Screen.width;
-				Vector3 alvo = anchorB + v3b;
+				Vector3 worldOffset = new Vector3(offset.x, 0,offset.y)*20f/Screen.width;
+				Vector3 alvo = anchorB + worldOffset;
 				
 				if (alvo.x<myRect.position.x-7) {
 					alvo.x= myRect.position.x-7;

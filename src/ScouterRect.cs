@@ -42,13 +42,13 @@ public class ScouterRect : MonoBehaviour {
 		
 		float t = 0;
 		
-		Color z;
+		Color tint;
 		
 		while (t < duration) {
 			
-			z = Color.Lerp(Color.red,Color.black, t/duration);
+			tint = Color.Lerp(Color.red,Color.black, t/duration);
 			
-			myMeshRenderer.material.SetColor("_TintColor", z);
+			myMeshRenderer.material.SetColor("_TintColor", tint);
 			
 			yield return null;
 			
@@ -57,9 +57,9 @@ public class ScouterRect : MonoBehaviour {
 		
 		// Setting black after the loop covers the last frame, where t usually passes duration
 		// between steps.
-		z = Color.black;
+		tint = Color.black;
 		
-		myMeshRenderer.material.SetColor("_TintColor", z);
+		myMeshRenderer.material.SetColor("_TintColor", tint);
 		
 		myMeshRenderer.enabled = false;
 		

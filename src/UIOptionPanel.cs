@@ -81,27 +81,27 @@ public class UIOptionPanel : MonoBehaviour
 		// masterTextureLimit 0 is full size and each step halves textures, so string indices run
 		// backwards, 0 to 46 and 3 to 43.
 		shrt.TextureSize = QualitySettings.masterTextureLimit;
-		string[] val = mainText.strings();
+		string[] texts = mainText.strings();
 
-		if(shrt.TextureSize == 0 ) {Texture.text = val[46];}
-		else if(shrt.TextureSize == 1 ) {Texture.text = val[45];}
-		else if(shrt.TextureSize == 2 ) {Texture.text = val[44];}
-		else if(shrt.TextureSize == 3 ) {Texture.text = val[43];}
+		if(shrt.TextureSize == 0 ) {Texture.text = texts[46];}
+		else if(shrt.TextureSize == 1 ) {Texture.text = texts[45];}
+		else if(shrt.TextureSize == 2 ) {Texture.text = texts[44];}
+		else if(shrt.TextureSize == 3 ) {Texture.text = texts[43];}
 		else Texture.text = "Error";
 
-		if(shrt.LanguageCode == 0) {Language.text = "Korean";}
-		else if(shrt.LanguageCode == 1) {Language.text = "English";}
-		else if(shrt.LanguageCode == 2) {Language.text = "Japanese";}
-		else if(shrt.LanguageCode == 3) {Language.text = "Russian";}
-		else if(shrt.LanguageCode == 4) {Language.text = "Chinese(Simple)";}
-		else if(shrt.LanguageCode == 5) {Language.text = "Chinese(Trad)";}
+		if(shrt.LanguageCode == LanguageCode.Korean) {Language.text = "Korean";}
+		else if(shrt.LanguageCode == LanguageCode.English) {Language.text = "English";}
+		else if(shrt.LanguageCode == LanguageCode.Japaness) {Language.text = "Japanese";}
+		else if(shrt.LanguageCode == LanguageCode.Russian) {Language.text = "Russian";}
+		else if(shrt.LanguageCode == LanguageCode.ChineseK) {Language.text = "Chinese(Simple)";}
+		else if(shrt.LanguageCode == LanguageCode.ChineseB) {Language.text = "Chinese(Trad)";}
 		else Language.text = "Klingon";
 
 		// Google Service and the Google Login
 		if(shrt.OnlineService == 1)
 		{
-			if(shrt.GoogleLoggedIn == true) UseGoogle.text = val[49];
-			else UseGoogle.text = val[50];
+			if(shrt.GoogleLoggedIn == true) UseGoogle.text = texts[49];
+			else UseGoogle.text = texts[50];
 
 			// Online save is drawn dimmed, alpha 0.2, while the online service is off.
 			OnlineSaveTitle.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);	
@@ -109,18 +109,18 @@ public class UIOptionPanel : MonoBehaviour
 		}
 		else
 		{
-			UseGoogle.text = val[51];
+			UseGoogle.text = texts[51];
 
 			OnlineSaveTitle.color = new Color(1.0f, 1.0f, 1.0f, 0.2f);	
 			OnlineSaveBox.color = new Color(1.0f, 1.0f, 1.0f, 0.2f);	
 		}
 
 		// On and off texts 53 and 54 are shared with the vibration readout.
-		if(shrt.UseOnlineSave == true)	OnlineSave.text = val[53];
-		else	OnlineSave.text = val[54];
+		if(shrt.UseOnlineSave == true)	OnlineSave.text = texts[53];
+		else	OnlineSave.text = texts[54];
 
 		// Vibration
-		if(shrt.useVibration == true)	Vibration.text = val[53];
-		else	Vibration.text = val[54];
+		if(shrt.useVibration == true)	Vibration.text = texts[53];
+		else	Vibration.text = texts[54];
 	}
 }

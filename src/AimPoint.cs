@@ -74,9 +74,9 @@ public class AimPoint : MonoBehaviour {
 		
 		if (shrt.mySBPC==null) {return;}
 		
-		int i = SetCodeNumber();
+		int code = SetCodeNumber();
 		
-		switch (i) {
+		switch (code) {
 			
 		case 0:
 			break;
@@ -130,7 +130,7 @@ public class AimPoint : MonoBehaviour {
 			
 		}
 		
-		switch (i) {
+		switch (code) {
 		
 		case 2:
 		
@@ -172,7 +172,7 @@ public class AimPoint : MonoBehaviour {
 		
 		// A target still held outside lock mode is released once; a lock-on test consumes the flag
 		// instead of releasing.
-		if (lockedTarget!=null && i!=3) {
+		if (lockedTarget!=null && code!=3) {
 			
 			if (shrt.isLockOnTesting) {
 				shrt.isLockOnTesting = false;

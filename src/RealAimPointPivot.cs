@@ -28,12 +28,12 @@ public class RealAimPointPivot : MonoBehaviour {
 	/// </summary>
 	void Update () {
 		transform.rotation = Quaternion.LookRotation(myAP.aimPosition - transform.position);
-		float a = transform.eulerAngles.y - shrt.transform.eulerAngles.y;
-		if (a > 180f) {
-			a -= 360f;
-		} else if (a < -180f) {
-			a += 360f;
+		float relativeYaw = transform.eulerAngles.y - shrt.transform.eulerAngles.y;
+		if (relativeYaw > 180f) {
+			relativeYaw -= 360f;
+		} else if (relativeYaw < -180f) {
+			relativeYaw += 360f;
 		}
-		angle_relativeRoot = a;
+		angle_relativeRoot = relativeYaw;
 	}
 }

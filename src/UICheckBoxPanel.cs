@@ -63,12 +63,12 @@ public class UICheckBoxPanel : MonoBehaviour
 	/// </summary>
 	public int GetResult() 
 	{
-		int er = PopResult;
+		int result = PopResult;
 		Debug.Log("Check Result = " + PopResult);
-		if(er > 0)
+		if(result > 0)
 			gameObject.SetActive(false);
 
-		return er;
+		return result;
 	}
 
 	public void Show()

@@ -58,12 +58,12 @@ public class theOne : MonoBehaviour
 	/// With isXZ, the vertical part is dropped before normalizing, so (3,5,4) becomes (0.6,0,0.8).
 	/// A zero vector stays zero.
 	/// </summary>
-	public static Vector3 SetDirection(Vector3 vector3, bool isXZ)
+	public static Vector3 SetDirection(Vector3 direction, bool isXZ)
 	{
 		if (isXZ) {
-			vector3.y = 0f;
+			direction.y = 0f;
 		}
-		vector3.Normalize();
-		return vector3;
+		direction.Normalize();
+		return direction;
 	}
 }

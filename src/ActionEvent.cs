@@ -25,7 +25,7 @@ public class ActionEvent : MonoBehaviour {
 
 		float range = 0.0f;
 		// Volume grows with speed, capped at 0.75: speed 2 gives 0.7, speed 3 or more 0.75.
-		range = ( (float)0.5 + (float)theOne.oneThis.oneShooterRoot.moveSpeed/10.0f );
+		range = ( 0.5f + (float)theOne.oneThis.oneShooterRoot.moveSpeed/10.0f );
 
 		if(range > 0.75f) range = 0.75f;
 

@@ -165,19 +165,19 @@ public class StringStore_Google : MonoBehaviour {
 		// The language is fixed at 1, so this always returns the English array.
 		int tempLanguageCode = 1;
 		
-		if(tempLanguageCode == 0){
+		if(tempLanguageCode == LanguageCode.Korean){
 			return Ostrings1;
-		}		if(tempLanguageCode == 1){
+		}		if(tempLanguageCode == LanguageCode.English){
 			return Ostrings2;
 		}
-		if(tempLanguageCode == 2){
+		if(tempLanguageCode == LanguageCode.Japaness){
 			return Ostrings3;
 		}		
-		if(tempLanguageCode == 3){
+		if(tempLanguageCode == LanguageCode.Russian){
 			return Ostrings4;
-		}					if(tempLanguageCode == 4){
+		}					if(tempLanguageCode == LanguageCode.ChineseK){
 			return Ostrings5;
-		}		if(tempLanguageCode == 5){
+		}		if(tempLanguageCode == LanguageCode.ChineseB){
 			return Ostrings6;
 		}		return Ostrings2;
 	}

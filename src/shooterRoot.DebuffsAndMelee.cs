@@ -821,9 +821,9 @@ public partial class shooterRoot : MonoBehaviour {
 						Mob mob = shootable.myShotMaster.GetComponent< Mob >();
 						PvPBot pvpBot = shootable.myShotMaster.GetComponent< PvPBot >();
 						if(mob != null){
-							// A mob is offered as a dash target only when isAbleMelee is false and
+							// A mob is offered as a dash target only when isUnableMelee is false and
 							// it is not distorted; pvp bots skip both checks.
-							if(isAbleMelee(mob)==false && mob.isDistorted==false){
+							if(isUnableMelee(mob)==false && mob.isDistorted==false){
 								targetTransform = mob.transform;
 							}
 						}else if(pvpBot != null){

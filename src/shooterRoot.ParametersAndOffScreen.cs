@@ -292,7 +292,7 @@ public partial class shooterRoot : MonoBehaviour
 		return humanoid;
 	}
     
-	public bool isAbleMelee (Mob myMob)
+	public bool isUnableMelee (Mob myMob)
 	{
 		bool excludedFromMelee = myMob.myMobType == Mob.MobType.turret || 
 			myMob.myMobType == Mob.MobType.spider ||

@@ -340,7 +340,7 @@ public partial class shooterRoot : MonoBehaviour
 
             if (meleeMob != null)
             {
-                if (isAbleMelee(meleeMob))
+                if (isUnableMelee(meleeMob))
                 {
                     meleeMob = null;
                 }

@@ -57,7 +57,7 @@ public partial class shooterRoot : MonoBehaviour {
 	[HideInInspector]internal ObscuredBool Inv = false;
 
 	internal string LanguageName = "Korean"; // English, Korean, Japanese
-	internal ObscuredInt LanguageCode = 0; // English = 0, Korean = 1, Japanese = 2
+	internal ObscuredInt LanguageCode = 0; // Korean = 0, English = 1, Japanese = 2
 	internal ObscuredInt GraphicOption = 1; // 0 = low, 1 = Medium, 2 = high. iPhone 3G,3GS,4,4S = 0, iPad = 1, iPhone5 = 2, iPhone5S = 3, Android is variable.
 	internal ObscuredInt TextureSize = 2; // as above.
 	internal ObscuredInt OnlineService = 1; // 0 - local only, 1 - play by persistence sp protocol, 2 - play by exclusive Server

@@ -637,14 +637,14 @@ public partial class shooterRoot : MonoBehaviour
 		Vector3 playerGroundPoint = Vector3.zero;
 		Vector3 targetGroundPoint = Vector3.zero;
 		Ray playerRay = Camera.main.ScreenPointToRay(playerScreenPoint);
-		if (Physics.Raycast(playerRay, out var hitInfo, 50f, layerMasks[12].value))
+		if (Physics.Raycast(playerRay, out var playerHit, 50f, layerMasks[12].value))
 		{
-			playerGroundPoint = hitInfo.point;
+			playerGroundPoint = playerHit.point;
 		}
 		Ray targetRay = Camera.main.ScreenPointToRay(targetScreenPoint);
-		if (Physics.Raycast(targetRay, out var hitInfo2, 50f, layerMasks[12].value))
+		if (Physics.Raycast(targetRay, out var targetHit, 50f, layerMasks[12].value))
 		{
-			targetGroundPoint = hitInfo2.point;
+			targetGroundPoint = targetHit.point;
 		}
 		return (targetGroundPoint - playerGroundPoint).normalized;
 	}
